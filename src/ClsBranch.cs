@@ -1,6 +1,5 @@
 using System.Data.SqlClient;
 using Core;
-using APP_Appeal;
 
 namespace BeldeRix
 {

@@ -323,10 +323,6 @@ namespace BeldeRix
         {
             try
             {
-                    // EPPlus version 5 and later throw unless a license context is set before a
-                    // package is created.
-                    ExcelPackage.LicenseContext = LicenseContext.Commercial;
-
                     using (var package = new ExcelPackage(new FileInfo(vFilepath)))
                     {
                         // Adding a sheet named "Sheet1" throws if the package loaded from an
@@ -652,9 +648,9 @@ namespace BeldeRix
                     worksheet.Cells[i, 17].Value = "";
                     worksheet.Cells[i, 18].Value = "CCT";
                     worksheet.Cells[i, 19].Value = cCTCode;
-                    // The running item number within the claim is written here, under the "HOW
-                    // MANY LINES ON CLAIM" header.
-                    worksheet.Cells[i, 20].Value = rowcount;
+                    // The number of items on the claim is written here, under the "HOW MANY
+                    // LINES ON CLAIM" header.
+                    worksheet.Cells[i, 20].Value = tblItem.Rows.Count;
                     worksheet.Cells[i, 21].Value = "PSHO";
                     worksheet.Cells[i, 22].Value = "18L";
                     worksheet.Cells[i, 23].Value = "";
@@ -662,16 +658,16 @@ namespace BeldeRix
                     worksheet.Cells[i, 25].Value = "";
                     worksheet.Cells[i, 26].Value = "";
                     worksheet.Cells[i, 27].Value = "Expense";
-                    worksheet.Cells[i, 28].Value = grossAmt;
+                    worksheet.Cells[i, 28].Value = NetValue;
                     worksheet.Cells[i, 29].Value = "0";
                     worksheet.Cells[i, 30].Value = VATSTATUS;
                     worksheet.Cells[i, 31].Value = "1";
                     worksheet.Cells[i, 32].Value = "CCT";
                     worksheet.Cells[i, 33].Value = "";
                     worksheet.Cells[i, 34].Value = "REG";
-                    worksheet.Cells[i, 35].Value = AreaCode;
+                    worksheet.Cells[i, 35].Value = RegionCode;
                     worksheet.Cells[i, 36].Value = "ARE";
-                    worksheet.Cells[i, 37].Value = RegionCode;
+                    worksheet.Cells[i, 37].Value = AreaCode;
                     worksheet.Cells[i, 38].Value = "";
                     worksheet.Cells[i, 39].Value = "";
                     worksheet.Cells[i, 40].Value = "";

@@ -1,20 +1,10 @@
 using System;
 using System.Collections.Generic;
-using DataLib;
-using CommonLib;
 using Common;
-using DataBaseLib;
 using System.Data.SqlClient;
-using BasicLib;
 using System.Web.Script.Serialization;
-using ErrorHandlerLibrary;
 using Validations;
 using System.Web.Script.Serialization;
-using Shifts;
-using ActiveSystemConfiguration;
-using UserLocks;
-using LocationManagement;
-using DepartmentManagement;
 namespace BeldeRix
 {
     #region GAlloWance

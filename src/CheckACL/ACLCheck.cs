@@ -1,0 +1,10 @@
+namespace CheckACL
+{
+    /// <summary>Access check object; the code only creates it.</summary>
+    public class ACLCheck
+    {
+        public ACLCheck(int AccountId)
+        {
+        }
+    }
+}
