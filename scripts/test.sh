@@ -14,9 +14,9 @@ fi
 export MONO_IOMAP=all LANG=en_GB.UTF-8
 runner="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 out=tests/BeldeRix.Tests/bin/Release/net48
-rm -rf /tmp/belderix && mkdir -p /tmp/belderix
+rm -rf /tmp/belderix && mkdir -p /tmp/belderix/mail /tmp/belderix/log
 set +e
-mono "$runner" "$out/BeldeRix.Tests.dll" -noshadow -xml /tmp/belderix/results.xml "$@"
+mono "$runner" "$out/BeldeRix.Tests.dll" -noshadow -parallel none -xml /tmp/belderix/results.xml "$@"
 set -e
 passed=$(grep -o 'passed="[0-9]*"' /tmp/belderix/results.xml | head -1 | grep -o '[0-9]*')
 failed=$(grep -o 'failed="[0-9]*"' /tmp/belderix/results.xml | head -1 | grep -o '[0-9]*')

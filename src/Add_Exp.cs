@@ -528,6 +528,7 @@ namespace BeldeRix
                 dtExpFuelReq.Columns.Add("UploadFlag");
 
                 double Amount = 0;
+                string vMastDoc = Doc;
 
                 // Item fields not present in an entry keep the value from the previous entry
                 // (ItemId, VatNil, Descr, amounts and Flag). Only RechargeTo, Category, PayMtd,
@@ -573,9 +574,6 @@ namespace BeldeRix
                         {
                             ExpItmFlag = (job["Flag"]).ToString() == null ? 0 : Convert.ToInt32((job["Flag"]).ToString());
                         }
-                        // Doc is overwritten on every item. The master record below therefore gets
-                        // the last item's upload_file, or "" when that item has none, instead of
-                        // the top-level Doc.
                         if (job.Contains("upload_file"))
                         {
                             Doc = (job["upload_file"]).ToString() == null ? "" : Convert.ToString((job["upload_file"]).ToString());
@@ -619,7 +617,7 @@ namespace BeldeRix
 
                 // The master row is saved before any item, so a failure partway through the items
                 // leaves the master and the earlier items already stored.
-                DataTable dtExp = ocExp.AddExpenseDetails(vExpFuelReqId, vDate, ExpNotes, Doc, pUserId, vType, pFlag, pEmpId);
+                DataTable dtExp = ocExp.AddExpenseDetails(vExpFuelReqId, vDate, ExpNotes, vMastDoc, pUserId, vType, pFlag, pEmpId);
                 if (dtExp == null)
                 {
                     if (ocExp.ErrorFlag)
@@ -672,9 +670,12 @@ namespace BeldeRix
                         }
                         catch (Exception) { flag = 0; }
 
-                        // Every item counts toward the total here, even Flag 3 items, which
-                        // Correction leaves out.
-                        vTotAmt = vTotAmt + vAmt;
+                        // Items with Flag 3 are still saved but are left out of the total, as in
+                        // Correction.
+                        if (flag != 3)
+                        {
+                            vTotAmt = vTotAmt + vAmt;
+                        }
 
                         try
                         {

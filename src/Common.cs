@@ -88,7 +88,11 @@ namespace Common
                 using (MailMessage mail = new MailMessage(smtp.From, toAddress, subject, htmlBody))
                 {
                     mail.IsBodyHtml = true;
-                    new SmtpClient().Send(mail);
+                    // Mono's SmtpClient does not read the delivery method and pickup folder from the config.
+                    SmtpClient client = new SmtpClient();
+                    client.DeliveryMethod = smtp.DeliveryMethod;
+                    client.PickupDirectoryLocation = smtp.SpecifiedPickupDirectory.PickupDirectoryLocation;
+                    client.Send(mail);
                 }
                 return true;
             }

@@ -552,12 +552,12 @@ namespace BeldeRix
 
                 }
 
-                // An edit may proceed only when the rule found for this requester and type is the
-                // rule being edited. When no rule is found and vRuleId is 0, both values are 0,
-                // the edit also proceeds, and the master update is skipped.
-                if (vRuleId == vRuleExits)
+                // An edit may proceed when the rule found for this requester and type is the rule
+                // being edited, or when no rule covers the requester yet (a new requester). The
+                // master update is skipped only for vRuleId 0.
+                if (vRuleId == vRuleExits || vRuleExits == 0)
                 {
-                    if (vRuleExits != 0)
+                    if (vRuleId != 0)
                     {
                         bool bResult = UpdateApproveRuleMaster(vRuleId, vRuleName, vUpdatedBy, vType);
                         if (bResult == false)

@@ -71,7 +71,7 @@ namespace BeldeRix
             {
                 ClearErrors();
                 DataTable dt = new DataTable();
-                dt.Columns.Add("GLId");
+                dt.Columns.Add("GLId", typeof(int));
                 dt.Columns.Add("ExpCatId");
                 dt.Columns.Add("ExpCatName");
                 dt.Columns.Add("GLCode");

@@ -159,7 +159,7 @@ namespace BeldeRix
 
 
                        XmlNode Id6 = xd1.CreateElement("ExpReqId");
-                       Id6.InnerText = System.Convert.ToString(_ExpFuelId);
+                       Id6.InnerText = System.Convert.ToString(_ExpFuelReqId);
                        MasterName.AppendChild(Id6);
                        XmlNode Id7 = xd1.CreateElement("ExpDate");
                        // Dates are written day-first, as "05-03-2024", whatever the server

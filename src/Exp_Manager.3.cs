@@ -611,10 +611,7 @@ namespace BeldeRix
                                     eMakeModel.InnerText = Convert.ToString(dr1["MakeModel"]);
                                     aCarDetail.AppendChild(eMakeModel);
 
-                                    // Two FuelId elements are written. The first holds the
-                                    // FuelType column and the second holds the FuelId column, so a
-                                    // selector taking the first FuelId gets the fuel type text.
-                                    XmlNode FuelType = vDomDoc.CreateElement("FuelId");
+                                    XmlNode FuelType = vDomDoc.CreateElement("FuelType");
                                     FuelType.InnerText = Convert.ToString(dr1["FuelType"]);
                                     aCarDetail.AppendChild(FuelType);
 

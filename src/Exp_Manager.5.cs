@@ -587,8 +587,8 @@ public partial class Exp_Manager
 
             /// <summary>
             /// Records a correction note, sets the request's status to 4 (Corrections), then writes
-            /// an action log entry with action 4. The three steps run separately, so a failure
-            /// part-way leaves the earlier ones in place.
+            /// an action log entry with action 4 (5 in the BP log). The three steps run separately,
+            /// so a failure part-way leaves the earlier ones in place.
             /// </summary>
             public bool StoreExpFuelCorrection(int vExpFuelReqId, string vCorrectionNote, int vCreatedBy, string vReqType)
             {
@@ -610,11 +610,20 @@ public partial class Exp_Manager
                         throw new Exception(ocExpDB.ErrorLog);
                     }
 
-                    // Only the exact text "Expense" goes to the expense log. Every other value,
-                    // including null or a different case, goes to the fuel log.
-                    if (vReqType == "Expense")
+                    // "Expense" and "Petty Cash" go to the expense log, "BP Number" to the BP log
+                    // (status 5, the BP correction code). Every other value, including null or a
+                    // different case, goes to the fuel log.
+                    if (vReqType == "Expense" || vReqType == "Petty Cash")
                     {
                         bool success2 = ocExpDB.StoreExpActionLog(vExpFuelReqId, 4, vCreatedBy, vDate);
+                        if (!success2)
+                        {
+                            throw new Exception(ocExpDB.ErrorLog);
+                        }
+                    }
+                    else if (vReqType == "BP Number")
+                    {
+                        bool success2 = ocExpDB.StoreBPNoActionLog(vExpFuelReqId, 5, vCreatedBy, vDate);
                         if (!success2)
                         {
                             throw new Exception(ocExpDB.ErrorLog);

@@ -58,18 +58,17 @@ namespace BeldeRix
         }
 
         /// <summary>
-        /// Reads the CSV into a table and passes each row's "product_id" value on for logging. The
-        /// "BpNumber" in the name does not reflect what the code does, because nothing here stores
-        /// a business-partner number.
+        /// Reads the CSV (header "EmployeeID,Number") into a table and stores each row's BP number
+        /// for its employee.
         /// </summary>
         public bool SaveBpNumberBulkData(string Filepath, int UserId)
         {
             try
             {
                 ClearErrors();
-                DataTable tblData = GetProductId(Filepath);
-                // GetProductId returns null only from its catch block, and that block always sets
-                // cErrorFlag, so a null table always leads to the throw below.
+                DataTable tblData = GetBPCodeFromCSV(Filepath);
+                // GetBPCodeFromCSV returns null only from its catch block, and that block always
+                // sets cErrorFlag, so a null table always leads to the throw below.
                 if (tblData == null)
                 {
                     if (ErrorFlag)
@@ -77,7 +76,7 @@ namespace BeldeRix
                         throw new Exception(ErrorLog);
                     }
                 }
-                if (!MakeSelectQueryFrmPId(tblData))
+                if (!StoreBPNumberCSVData(tblData, UserId))
                 {
                     if (ErrorFlag)
                     {
