@@ -116,7 +116,7 @@ namespace BeldeRix
                         if (ErrorFlag == true) { throw new System.Exception(ErrorLog); }
                     }
 
-                    string vUrl = "https://accept.iqxanywhere.net/job/ObvoroSendWorkedShifts";
+                    string vUrl = System.Configuration.ConfigurationManager.AppSettings["IQXWebURL"];
                     // Returns null on failure and sets the error flag. StoreIQXWebLog clears that
                     // flag on entry, so the rows below are still marked when the reply log
                     // succeeds.
