@@ -136,7 +136,6 @@ BEGIN
   ORDER BY l.ActionOn, l.Id;
 END //
 
--- Credit card: no correction is ever written to CreditCardActionLog, so every row counts.
 DROP PROCEDURE IF EXISTS sp_GetCreditCardActionStatus //
 CREATE PROCEDURE sp_GetCreditCardActionStatus(
   IN EmpId    BIGINT,
@@ -146,6 +145,9 @@ BEGIN
   FROM CreditCardActionLog l
   WHERE l.ExpFuelReqMast_Id = ExpReqId AND ExpReqId <> 0
     AND l.ActionBy = EmpId
+    AND l.ActionStatus NOT IN (4, 5)
+    AND l.Id > IFNULL((SELECT MAX(c.Id) FROM CreditCardActionLog c
+                       WHERE c.ExpFuelReqMast_Id = ExpReqId AND c.ActionStatus IN (4, 5)), 0)
   ORDER BY l.ActionOn, l.Id;
 END //
 
@@ -203,6 +205,9 @@ BEGIN
   SELECT l.ActionBy, l.ActionStatus
   FROM CreditCardActionLog l
   WHERE l.ExpFuelReqMast_Id = ExpId AND ExpId <> 0
+    AND l.ActionStatus NOT IN (4, 5)
+    AND l.Id > IFNULL((SELECT MAX(c.Id) FROM CreditCardActionLog c
+                       WHERE c.ExpFuelReqMast_Id = ExpId AND c.ActionStatus IN (4, 5)), 0)
   ORDER BY l.ActionOn, l.Id;
 END //
 
@@ -243,6 +248,9 @@ BEGIN
   SELECT l.ActionBy, l.ActionStatus
   FROM CreditCardActionLog l
   WHERE l.ExpFuelReqMast_Id = ExpFuelId AND ExpFuelId <> 0
+    AND l.ActionStatus NOT IN (4, 5)
+    AND l.Id > IFNULL((SELECT MAX(c.Id) FROM CreditCardActionLog c
+                       WHERE c.ExpFuelReqMast_Id = ExpFuelId AND c.ActionStatus IN (4, 5)), 0)
   ORDER BY l.ActionOn, l.Id;
 END //
 

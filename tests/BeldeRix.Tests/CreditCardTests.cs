@@ -215,6 +215,16 @@ namespace BeldeRix.Tests
             int declined = Submit(4, Statement("E004", 4, Tag()));
             Assert.Equal(declined, (int)Claim(5, 4, declined, 3)["data"]);
             Assert.Equal("2", (string)Claim(1, 4, declined, 4)["Success"]);
+
+            // Sent back and corrected, the claim starts its chain again at the managers.
+            int card = Statement("E004", 4, Tag());
+            int corrected = Submit(4, card);
+            Assert.Equal(corrected, (int)Claim(2, 4, corrected, 4)["data"]);
+            Assert.True(new Exp_Manager(1).StoreExpFuelCorrection(corrected, "Wrong category", 1, "Credit Card"));
+            Assert.Equal("2", (string)Claim(2, 4, corrected, 4)["Success"]);
+            Assert.Equal(corrected, (int)Claim(4, 4, corrected, 5, card)["data"]);
+            Assert.Equal(corrected, (int)Claim(2, 4, corrected, 4)["data"]);
+            Assert.Equal(2, Notices(1, corrected));
         }
 
         [Fact]
