@@ -1,7 +1,5 @@
 using System;
-using System.Configuration;
 using System.Data;
-using System.Data.SqlClient;
 using System.IO;
 using System.Xml;
 using BeldeRix;
@@ -24,19 +22,6 @@ namespace BeldeRix.Tests
             DataRow[] rows = dt.Select("RuleName = '" + name + "'");
             Assert.Single(rows);
             return Convert.ToInt32(rows[0]["Id"]);
-        }
-
-        static DataTable Query(string sql, int id)
-        {
-            using (SqlConnection conn = new SqlConnection(ConfigurationManager.ConnectionStrings["BeldeRix"].ConnectionString))
-            using (SqlCommand cmd = new SqlCommand(sql, conn))
-            {
-                cmd.Parameters.Add("@Id", SqlDbType.Int).Value = id;
-                conn.Open();
-                DataTable dt = new DataTable();
-                using (SqlDataReader dr = cmd.ExecuteReader()) dt.Load(dr);
-                return dt;
-            }
         }
 
         [Fact]
@@ -78,7 +63,7 @@ namespace BeldeRix.Tests
             Assert.Equal("{\"ApprovalStr\":\"43,Approval Head,1,1!41,Approval Clerk,2,1\",\"ReqestedBy\":\"42,Approval Lead\"}",
                 rule.GetApprovalStr(id));
             Assert.Equal(id, RuleId(renamed));
-            DataTable log = Query("SELECT Log_Type, OldValue, NewValue, CreatedBy FROM ExpApprovalRuleLog WHERE Rule_Id = @Id ORDER BY Id", id);
+            DataTable log = Db.Query("SELECT Log_Type, OldValue, NewValue, CreatedBy FROM ExpApprovalRuleLog WHERE Rule_Id = @Id ORDER BY Id", id);
             string[] entries = Array.ConvertAll(log.Select(), r => r["Log_Type"] + " " + r["OldValue"] + ">" + r["NewValue"] + " by " + r["CreatedBy"]);
             Assert.Contains("Priority 1>2 by 2", entries);
             Assert.Contains("Add Rule 0>41 by 2", entries);
@@ -100,7 +85,7 @@ namespace BeldeRix.Tests
             Assert.True(rule.CheckRequestBy(45));
             Assert.False(rule.CheckRequestBy(46));
             Assert.False(rule.ErrorFlag);
-            DataTable log = Query("SELECT Log_Type, OldValue, NewValue FROM ExpApprovalRuleLog WHERE Rule_Id = @Id", id);
+            DataTable log = Db.Query("SELECT Log_Type, OldValue, NewValue FROM ExpApprovalRuleLog WHERE Rule_Id = @Id", id);
             Assert.Equal("Request By 46>45", log.Rows[0]["Log_Type"] + " " + log.Rows[0]["OldValue"] + ">" + log.Rows[0]["NewValue"]);
         }
 
@@ -153,7 +138,7 @@ namespace BeldeRix.Tests
         {
             ExpApprovalRule rule = new ExpApprovalRule(1);
             Assert.True(rule.AddAttActionLog(41, 42, DateTime.Now, 2));
-            DataTable dt = Query("SELECT ActionBy, ActionStatus FROM ExpActionLog WHERE Emp_Id = @Id AND ExpFuelReqMast_Id = 0", 41);
+            DataTable dt = Db.Query("SELECT ActionBy, ActionStatus FROM ExpActionLog WHERE Emp_Id = @Id AND ExpFuelReqMast_Id = 0", 41);
             Assert.Equal("42 2", dt.Rows[0]["ActionBy"] + " " + dt.Rows[0]["ActionStatus"]);
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Configuration;
 using System.Data;
-using System.Data.SqlClient;
 using System.Linq;
 using System.Net;
 using BeldeRix;
@@ -39,21 +38,9 @@ namespace BeldeRix.Tests
                     .Cast<JObject>().Where(b => b.ToString().Contains(shiftNumber.ToString())).ToArray();
         }
 
-        static DataTable Query(string sql)
-        {
-            using (SqlConnection conn = new SqlConnection(ConfigurationManager.ConnectionStrings["BeldeRix"].ConnectionString))
-            using (SqlCommand cmd = new SqlCommand(sql, conn))
-            {
-                conn.Open();
-                DataTable dt = new DataTable();
-                using (SqlDataReader dr = cmd.ExecuteReader()) dt.Load(dr);
-                return dt;
-            }
-        }
-
         static int Uploaded(int shiftNumber)
         {
-            return Convert.ToInt32(Query("SELECT Upload_Flag FROM IQXShift WHERE IQX_Shift_Id = " + shiftNumber).Rows[0][0]);
+            return Convert.ToInt32(Db.Query("SELECT Upload_Flag FROM IQXShift WHERE IQX_Shift_Id = " + shiftNumber).Rows[0][0]);
         }
 
         [Fact]
@@ -81,7 +68,7 @@ namespace BeldeRix.Tests
                 "{'shifts':[{'shiftNumber':930101,'startTime':'2032-04-01 09:00','endTime':'2032-04-01 17:00','break':30}," +
                 "{'shiftNumber':930102,'startTime':'2032-04-01 08:00','endTime':'2032-04-01 14:00','break':0}]}"), sent), sent.ToString());
 
-            DataTable log = Query("SELECT Log_Type, Json FROM IQXWebLog WHERE Id >= " +
+            DataTable log = Db.Query("SELECT Log_Type, Json FROM IQXWebLog WHERE Id >= " +
                 "(SELECT Id FROM IQXWebLog WHERE Log_Type = 3 AND Json LIKE '%930101%') ORDER BY Id LIMIT 2");
             Assert.Equal(2, log.Rows.Count);
             Assert.Equal(3, Convert.ToInt32(log.Rows[0]["Log_Type"]));
@@ -103,7 +90,7 @@ namespace BeldeRix.Tests
             Assert.Empty(Received(930103));
             Assert.Single(Received(930104));
             Assert.Equal(1, Uploaded(930104));
-            Assert.Equal(0, Convert.ToInt32(Query("SELECT COUNT(*) FROM IQXWebLog WHERE Json LIKE '%930103%'").Rows[0][0]));
+            Assert.Equal(0, Convert.ToInt32(Db.Query("SELECT COUNT(*) FROM IQXWebLog WHERE Json LIKE '%930103%'").Rows[0][0]));
         }
     }
 }

@@ -1,7 +1,5 @@
 using System;
-using System.Configuration;
 using System.Data;
-using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -73,12 +71,7 @@ namespace BeldeRix.Tests
 
         static int Scalar(string sql)
         {
-            using (SqlConnection c = new SqlConnection(ConfigurationManager.ConnectionStrings["BeldeRix"].ConnectionString))
-            using (SqlCommand cmd = new SqlCommand(sql, c))
-            {
-                c.Open();
-                return Convert.ToInt32(cmd.ExecuteScalar());
-            }
+            return Convert.ToInt32(Db.Query(sql).Rows[0][0]);
         }
 
         // Notices to an employee for one request (pending: the URL ends with its id) or, with

@@ -1,6 +1,4 @@
 using System;
-using System.Configuration;
-using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -90,12 +88,7 @@ namespace BeldeRix.Tests
 
         static int Scalar(string sql)
         {
-            using (SqlConnection c = new SqlConnection(ConfigurationManager.ConnectionStrings["BeldeRix"].ConnectionString))
-            using (SqlCommand cmd = new SqlCommand(sql, c))
-            {
-                c.Open();
-                return Convert.ToInt32(cmd.ExecuteScalar());
-            }
+            return Convert.ToInt32(Db.Query(sql).Rows[0][0]);
         }
 
         // Pending notices of one request to an employee, or (id 0) credit-card approval notices.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
-using System.Data.SqlClient;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -124,17 +123,8 @@ namespace BeldeRix.Tests
         // In-app notices (ToEmpId, FromUserId, Message, ActionUrl) matching a WHERE clause.
         static List<string[]> Notices(string where)
         {
-            var rows = new List<string[]>();
-            using (var con = new SqlConnection(ConfigurationManager.ConnectionStrings["BeldeRix"].ConnectionString))
-            {
-                con.Open();
-                var cmd = new SqlCommand("SELECT ToEmpId, FromUserId, Message, ActionUrl FROM Notifications WHERE "
-                    + where + " ORDER BY Id", con);
-                using (SqlDataReader r = cmd.ExecuteReader())
-                    while (r.Read())
-                        rows.Add(new[] { r[0].ToString(), r[1].ToString(), r[2].ToString(), r[3].ToString() });
-            }
-            return rows;
+            return Db.Query("SELECT ToEmpId, FromUserId, Message, ActionUrl FROM Notifications WHERE " + where + " ORDER BY Id")
+                .Rows.Cast<DataRow>().Select(r => r.ItemArray.Select(v => v.ToString()).ToArray()).ToList();
         }
 
         public ExpenseTests()

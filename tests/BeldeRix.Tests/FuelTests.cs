@@ -1,7 +1,5 @@
 using System;
-using System.Configuration;
 using System.Data;
-using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -88,16 +86,8 @@ namespace BeldeRix.Tests
         // Receivers of the pending notices that link to claim id, in order.
         static string PendingNotices(int id)
         {
-            using (SqlConnection conn = new SqlConnection(ConfigurationManager.ConnectionStrings["BeldeRix"].ConnectionString))
-            using (SqlCommand cmd = new SqlCommand(
-                "SELECT ToEmpId, Message FROM Notifications WHERE ActionUrl LIKE CONCAT('%ExpFuelID=', @Id) ORDER BY Id", conn))
-            {
-                cmd.Parameters.Add("@Id", SqlDbType.Int).Value = id;
-                conn.Open();
-                DataTable dt = new DataTable();
-                using (SqlDataReader dr = cmd.ExecuteReader()) dt.Load(dr);
-                return string.Join(",", dt.Rows.Cast<DataRow>().Select(r => r["ToEmpId"].ToString()));
-            }
+            DataTable dt = Db.Query("SELECT ToEmpId, Message FROM Notifications WHERE ActionUrl LIKE CONCAT('%ExpFuelID=', @Id) ORDER BY Id", id);
+            return string.Join(",", dt.Rows.Cast<DataRow>().Select(r => r["ToEmpId"].ToString()));
         }
 
         static bool Mailed(string to, string subject, string text)
