@@ -9,12 +9,12 @@
 -- the claimant's Designation_Id and whose master Type = the request type. The highest
 -- Priority acts first.
 --
--- Action logs (ExpActionLog 1/2, FuelActionLog 3, BPNoActionLog 5, CreditCardActionLog 6)
--- hold one row per approver action: 3 approved at that level, 2 declined; 4 (and 5 in
--- the BP log) mark a correction. A correction starts a new round: the readers of the
--- expense, fuel and BP logs return only the actions after the request's latest
--- correction row (none before any correction is the same as "all rows"), so after a
--- resubmit the chain starts again at the highest Priority. Rows with request id 0
+-- Action log ActionLog (LogType 1 expense/petty cash, 3 fuel, 5 BP number, 6 credit card)
+-- holds one row per approver action: 3 approved at that level, 2 declined; 4 and 5 mark a
+-- correction. A correction starts a new round: the readers return only the actions after
+-- the request's latest correction row in that log (none before any correction is the same
+-- as "all rows"), so after a resubmit the chain starts again at the highest Priority
+-- (fn_RoundStart, spGetRoundActions, fn_NextPriority). Rows with request id 0
 -- (spAddExpActionLog) belong to no request and are never returned by the readers.
 -- =====================================================================================
 
@@ -87,184 +87,122 @@ BEGIN
   WHERE r.Id = expFuelId;
 END //
 
--- ----------------------------------------------------------------- action status of one user
--- Actions user EmpId gave on request ExpReqId in the current round (the caller keeps
--- the last row's ActionStatus; none = -1).
+-- ----------------------------------------------------------------- current round
+
+-- Id of request pReqId's latest correction row (4 or 5) in log pLogType, 0 when none: the
+-- current round is the rows after it.
+DROP FUNCTION IF EXISTS fn_RoundStart //
+CREATE FUNCTION fn_RoundStart(pLogType INT, pReqId BIGINT) RETURNS INT
+READS SQL DATA
+BEGIN
+  RETURN IFNULL((SELECT MAX(c.Id) FROM ActionLog c
+                 WHERE c.LogType = pLogType AND c.ExpFuelReqMast_Id = pReqId
+                   AND c.ActionStatus IN (4, 5)), 0);
+END //
+
+-- The current round's actions (ActionBy, ActionStatus) on request pReqId in log pLogType,
+-- oldest first, correction rows left out; only approver pBy's unless pAnyone. Request id 0
+-- returns nothing.
+DROP PROCEDURE IF EXISTS spGetRoundActions //
+CREATE PROCEDURE spGetRoundActions(
+  IN pLogType INT,
+  IN pReqId   BIGINT,
+  IN pAnyone  BOOLEAN,
+  IN pBy      BIGINT)
+BEGIN
+  DECLARE vStart INT DEFAULT fn_RoundStart(pLogType, pReqId);
+  SELECT l.ActionBy, l.ActionStatus
+  FROM ActionLog l
+  WHERE l.LogType = pLogType AND l.ExpFuelReqMast_Id = pReqId AND pReqId <> 0
+    AND (pAnyone OR l.ActionBy = pBy)
+    AND l.ActionStatus NOT IN (4, 5) AND l.Id > vStart
+  ORDER BY l.ActionOn, l.Id;
+END //
+
+-- The highest Priority level of the chain (rules of request type pType for requester job role
+-- pRole) that has no approval (3) in the current round of request pReqId in log pLogType by an
+-- employee approving at that level; NULL when every level has approved (or there is no chain).
+-- The expense log (1) skips levels whose approving role has no employee, as spAddExpenseDetails
+-- always did; fuel (3) and BP number (5) wait for every level.
+DROP FUNCTION IF EXISTS fn_NextPriority //
+CREATE FUNCTION fn_NextPriority(pLogType INT, pReqId BIGINT, pType INT, pRole INT) RETURNS INT
+READS SQL DATA
+BEGIN
+  DECLARE vStart INT DEFAULT fn_RoundStart(pLogType, pReqId);
+  RETURN (SELECT MAX(d.Priority)
+          FROM ExpApprovalRules d
+          JOIN ExpApprovalRuleMaster m ON m.Id = d.Rule_Id AND m.Type = pType
+          WHERE d.RequestBy = pRole
+            AND (pLogType <> 1 OR EXISTS (SELECT 1 FROM Employees a WHERE a.Designation_Id = d.ApprovedBy))
+            AND NOT EXISTS (
+              SELECT 1
+              FROM ActionLog l
+              JOIN Employees a ON a.Id = l.ActionBy
+              JOIN ExpApprovalRules d2 ON d2.ApprovedBy = a.Designation_Id AND d2.RequestBy = pRole
+                                      AND d2.Priority = d.Priority
+              JOIN ExpApprovalRuleMaster m2 ON m2.Id = d2.Rule_Id AND m2.Type = pType
+              WHERE l.LogType = pLogType AND l.ExpFuelReqMast_Id = pReqId
+                AND l.ActionStatus = 3 AND l.Id > vStart));
+END //
+
+-- Public readers. sp_Get*ActionStatus: actions user EmpId gave on request ExpReqId (the
+-- caller keeps the last row's ActionStatus; none = -1). sp_Get*LastActionLog: every action
+-- on request ExpId (claimant EmpId); the caller uses the last row, no row = nobody acted yet.
+-- sp_GetAll*ByExpFuelId: every action on one request (the same-priority guard of the
+-- expense, BP and credit-card flows).
 
 DROP PROCEDURE IF EXISTS sp_GetExpActionStatus //
-CREATE PROCEDURE sp_GetExpActionStatus(
-  IN EmpId    BIGINT,
-  IN ExpReqId BIGINT)
-BEGIN
-  SELECT l.ActionBy, l.ActionStatus
-  FROM ExpActionLog l
-  WHERE l.ExpFuelReqMast_Id = ExpReqId AND ExpReqId <> 0
-    AND l.ActionBy = EmpId
-    AND l.ActionStatus NOT IN (4, 5)
-    AND l.Id > IFNULL((SELECT MAX(c.Id) FROM ExpActionLog c
-                       WHERE c.ExpFuelReqMast_Id = ExpReqId AND c.ActionStatus IN (4, 5)), 0)
-  ORDER BY l.ActionOn, l.Id;
-END //
+CREATE PROCEDURE sp_GetExpActionStatus(IN EmpId BIGINT, IN ExpReqId BIGINT)
+BEGIN CALL spGetRoundActions(1, ExpReqId, FALSE, EmpId); END //
 
 DROP PROCEDURE IF EXISTS sp_GetFuelActionStatus //
-CREATE PROCEDURE sp_GetFuelActionStatus(
-  IN EmpId    BIGINT,
-  IN ExpReqId BIGINT)
-BEGIN
-  SELECT l.ActionBy, l.ActionStatus
-  FROM FuelActionLog l
-  WHERE l.ExpFuelReqMast_Id = ExpReqId AND ExpReqId <> 0
-    AND l.ActionBy = EmpId
-    AND l.ActionStatus NOT IN (4, 5)
-    AND l.Id > IFNULL((SELECT MAX(c.Id) FROM FuelActionLog c
-                       WHERE c.ExpFuelReqMast_Id = ExpReqId AND c.ActionStatus IN (4, 5)), 0)
-  ORDER BY l.ActionOn, l.Id;
-END //
+CREATE PROCEDURE sp_GetFuelActionStatus(IN EmpId BIGINT, IN ExpReqId BIGINT)
+BEGIN CALL spGetRoundActions(3, ExpReqId, FALSE, EmpId); END //
 
 DROP PROCEDURE IF EXISTS sp_GetBPNoActionStatus //
-CREATE PROCEDURE sp_GetBPNoActionStatus(
-  IN EmpId    BIGINT,
-  IN ExpReqId BIGINT)
-BEGIN
-  SELECT l.ActionBy, l.ActionStatus
-  FROM BPNoActionLog l
-  WHERE l.ExpFuelReqMast_Id = ExpReqId AND ExpReqId <> 0
-    AND l.ActionBy = EmpId
-    AND l.ActionStatus NOT IN (4, 5)
-    AND l.Id > IFNULL((SELECT MAX(c.Id) FROM BPNoActionLog c
-                       WHERE c.ExpFuelReqMast_Id = ExpReqId AND c.ActionStatus IN (4, 5)), 0)
-  ORDER BY l.ActionOn, l.Id;
-END //
+CREATE PROCEDURE sp_GetBPNoActionStatus(IN EmpId BIGINT, IN ExpReqId BIGINT)
+BEGIN CALL spGetRoundActions(5, ExpReqId, FALSE, EmpId); END //
 
 DROP PROCEDURE IF EXISTS sp_GetCreditCardActionStatus //
-CREATE PROCEDURE sp_GetCreditCardActionStatus(
-  IN EmpId    BIGINT,
-  IN ExpReqId BIGINT)
-BEGIN
-  SELECT l.ActionBy, l.ActionStatus
-  FROM CreditCardActionLog l
-  WHERE l.ExpFuelReqMast_Id = ExpReqId AND ExpReqId <> 0
-    AND l.ActionBy = EmpId
-    AND l.ActionStatus NOT IN (4, 5)
-    AND l.Id > IFNULL((SELECT MAX(c.Id) FROM CreditCardActionLog c
-                       WHERE c.ExpFuelReqMast_Id = ExpReqId AND c.ActionStatus IN (4, 5)), 0)
-  ORDER BY l.ActionOn, l.Id;
-END //
-
--- ----------------------------------------------------------------- last action on a request
--- Actions on request ExpId (claimant EmpId) in the current round, oldest first: the
--- caller uses the last row (ActionBy, ActionStatus); no row = nobody acted yet.
+CREATE PROCEDURE sp_GetCreditCardActionStatus(IN EmpId BIGINT, IN ExpReqId BIGINT)
+BEGIN CALL spGetRoundActions(6, ExpReqId, FALSE, EmpId); END //
 
 DROP PROCEDURE IF EXISTS sp_GetExpLastActionLog //
-CREATE PROCEDURE sp_GetExpLastActionLog(
-  IN EmpId BIGINT,
-  IN ExpId BIGINT)
-BEGIN
-  SELECT l.ActionBy, l.ActionStatus
-  FROM ExpActionLog l
-  WHERE l.ExpFuelReqMast_Id = ExpId AND ExpId <> 0
-    AND l.ActionStatus NOT IN (4, 5)
-    AND l.Id > IFNULL((SELECT MAX(c.Id) FROM ExpActionLog c
-                       WHERE c.ExpFuelReqMast_Id = ExpId AND c.ActionStatus IN (4, 5)), 0)
-  ORDER BY l.ActionOn, l.Id;
-END //
+CREATE PROCEDURE sp_GetExpLastActionLog(IN EmpId BIGINT, IN ExpId BIGINT)
+BEGIN CALL spGetRoundActions(1, ExpId, TRUE, NULL); END //
 
 DROP PROCEDURE IF EXISTS sp_GetFuelLastActionLog //
-CREATE PROCEDURE sp_GetFuelLastActionLog(
-  IN EmpId BIGINT,
-  IN ExpId BIGINT)
-BEGIN
-  SELECT l.ActionBy, l.ActionStatus
-  FROM FuelActionLog l
-  WHERE l.ExpFuelReqMast_Id = ExpId AND ExpId <> 0
-    AND l.ActionStatus NOT IN (4, 5)
-    AND l.Id > IFNULL((SELECT MAX(c.Id) FROM FuelActionLog c
-                       WHERE c.ExpFuelReqMast_Id = ExpId AND c.ActionStatus IN (4, 5)), 0)
-  ORDER BY l.ActionOn, l.Id;
-END //
+CREATE PROCEDURE sp_GetFuelLastActionLog(IN EmpId BIGINT, IN ExpId BIGINT)
+BEGIN CALL spGetRoundActions(3, ExpId, TRUE, NULL); END //
 
 DROP PROCEDURE IF EXISTS sp_GetBPNoLastActionLog //
-CREATE PROCEDURE sp_GetBPNoLastActionLog(
-  IN EmpId BIGINT,
-  IN ExpId BIGINT)
-BEGIN
-  SELECT l.ActionBy, l.ActionStatus
-  FROM BPNoActionLog l
-  WHERE l.ExpFuelReqMast_Id = ExpId AND ExpId <> 0
-    AND l.ActionStatus NOT IN (4, 5)
-    AND l.Id > IFNULL((SELECT MAX(c.Id) FROM BPNoActionLog c
-                       WHERE c.ExpFuelReqMast_Id = ExpId AND c.ActionStatus IN (4, 5)), 0)
-  ORDER BY l.ActionOn, l.Id;
-END //
+CREATE PROCEDURE sp_GetBPNoLastActionLog(IN EmpId BIGINT, IN ExpId BIGINT)
+BEGIN CALL spGetRoundActions(5, ExpId, TRUE, NULL); END //
 
 DROP PROCEDURE IF EXISTS sp_GetCreditCardLastActionLog //
-CREATE PROCEDURE sp_GetCreditCardLastActionLog(
-  IN EmpId BIGINT,
-  IN ExpId BIGINT)
-BEGIN
-  SELECT l.ActionBy, l.ActionStatus
-  FROM CreditCardActionLog l
-  WHERE l.ExpFuelReqMast_Id = ExpId AND ExpId <> 0
-    AND l.ActionStatus NOT IN (4, 5)
-    AND l.Id > IFNULL((SELECT MAX(c.Id) FROM CreditCardActionLog c
-                       WHERE c.ExpFuelReqMast_Id = ExpId AND c.ActionStatus IN (4, 5)), 0)
-  ORDER BY l.ActionOn, l.Id;
-END //
-
--- ----------------------------------------------------------------- who already acted
--- Every action (ActionBy, ActionStatus) on one request in the current round, oldest first
--- (the same-priority guard of the expense, BP and fuel flows).
+CREATE PROCEDURE sp_GetCreditCardLastActionLog(IN EmpId BIGINT, IN ExpId BIGINT)
+BEGIN CALL spGetRoundActions(6, ExpId, TRUE, NULL); END //
 
 DROP PROCEDURE IF EXISTS sp_GetAllExpenseDetActionStatusByExpFuelId //
-CREATE PROCEDURE sp_GetAllExpenseDetActionStatusByExpFuelId(
-  IN ExpFuelId BIGINT)
-BEGIN
-  SELECT l.ActionBy, l.ActionStatus
-  FROM ExpActionLog l
-  WHERE l.ExpFuelReqMast_Id = ExpFuelId AND ExpFuelId <> 0
-    AND l.ActionStatus NOT IN (4, 5)
-    AND l.Id > IFNULL((SELECT MAX(c.Id) FROM ExpActionLog c
-                       WHERE c.ExpFuelReqMast_Id = ExpFuelId AND c.ActionStatus IN (4, 5)), 0)
-  ORDER BY l.ActionOn, l.Id;
-END //
+CREATE PROCEDURE sp_GetAllExpenseDetActionStatusByExpFuelId(IN ExpFuelId BIGINT)
+BEGIN CALL spGetRoundActions(1, ExpFuelId, TRUE, NULL); END //
 
 DROP PROCEDURE IF EXISTS sp_GetAllBpNoActionStatusByExpFuelId //
-CREATE PROCEDURE sp_GetAllBpNoActionStatusByExpFuelId(
-  IN ExpFuelId BIGINT)
-BEGIN
-  SELECT l.ActionBy, l.ActionStatus
-  FROM BPNoActionLog l
-  WHERE l.ExpFuelReqMast_Id = ExpFuelId AND ExpFuelId <> 0
-    AND l.ActionStatus NOT IN (4, 5)
-    AND l.Id > IFNULL((SELECT MAX(c.Id) FROM BPNoActionLog c
-                       WHERE c.ExpFuelReqMast_Id = ExpFuelId AND c.ActionStatus IN (4, 5)), 0)
-  ORDER BY l.ActionOn, l.Id;
-END //
+CREATE PROCEDURE sp_GetAllBpNoActionStatusByExpFuelId(IN ExpFuelId BIGINT)
+BEGIN CALL spGetRoundActions(5, ExpFuelId, TRUE, NULL); END //
 
 DROP PROCEDURE IF EXISTS sp_GetAllCCDetActionStatusByExpFuelId //
-CREATE PROCEDURE sp_GetAllCCDetActionStatusByExpFuelId(
-  IN ExpFuelId BIGINT)
-BEGIN
-  SELECT l.ActionBy, l.ActionStatus
-  FROM CreditCardActionLog l
-  WHERE l.ExpFuelReqMast_Id = ExpFuelId AND ExpFuelId <> 0
-    AND l.ActionStatus NOT IN (4, 5)
-    AND l.Id > IFNULL((SELECT MAX(c.Id) FROM CreditCardActionLog c
-                       WHERE c.ExpFuelReqMast_Id = ExpFuelId AND c.ActionStatus IN (4, 5)), 0)
-  ORDER BY l.ActionOn, l.Id;
-END //
+CREATE PROCEDURE sp_GetAllCCDetActionStatusByExpFuelId(IN ExpFuelId BIGINT)
+BEGIN CALL spGetRoundActions(6, ExpFuelId, TRUE, NULL); END //
 
 -- Fuel: only the LAST action of the current round (Add_Fuel.setExpJson).
 DROP PROCEDURE IF EXISTS sp_GetLastActionStatusByExpFuelId //
-CREATE PROCEDURE sp_GetLastActionStatusByExpFuelId(
-  IN ExpFuelId BIGINT)
+CREATE PROCEDURE sp_GetLastActionStatusByExpFuelId(IN ExpFuelId BIGINT)
 BEGIN
   SELECT l.ActionBy, l.ActionStatus
-  FROM FuelActionLog l
-  WHERE l.ExpFuelReqMast_Id = ExpFuelId AND ExpFuelId <> 0
-    AND l.ActionStatus NOT IN (4, 5)
-    AND l.Id > IFNULL((SELECT MAX(c.Id) FROM FuelActionLog c
-                       WHERE c.ExpFuelReqMast_Id = ExpFuelId AND c.ActionStatus IN (4, 5)), 0)
+  FROM ActionLog l
+  WHERE l.LogType = 3 AND l.ExpFuelReqMast_Id = ExpFuelId AND ExpFuelId <> 0
+    AND l.ActionStatus NOT IN (4, 5) AND l.Id > fn_RoundStart(3, ExpFuelId)
   ORDER BY l.ActionOn DESC, l.Id DESC
   LIMIT 1;
 END //
@@ -279,52 +217,40 @@ CREATE PROCEDURE spAddExpActionLog(
   IN ActionOn     DATETIME(3),
   IN ActionStatus TINYINT UNSIGNED)
 BEGIN
-  INSERT INTO ExpActionLog (ExpFuelReqMast_Id, Emp_Id, ActionBy, ActionStatus, ActionOn)
-  VALUES (0, IFNULL(EmpId, 0), IFNULL(ActionBy, 0), IFNULL(ActionStatus, 0), IFNULL(ActionOn, NOW(3)));
+  INSERT INTO ActionLog (LogType, ExpFuelReqMast_Id, Emp_Id, ActionBy, ActionStatus, ActionOn)
+  VALUES (1, 0, IFNULL(EmpId, 0), IFNULL(ActionBy, 0), IFNULL(ActionStatus, 0), IFNULL(ActionOn, NOW(3)));
 END //
 
--- Expense action-log row for a request (StoreExpFuelCorrection sends 4); the claimant
--- comes from the request master.
+-- A row of log pLogType for request pReqId (the claimant comes from the request master).
+DROP PROCEDURE IF EXISTS spStoreActionLog //
+CREATE PROCEDURE spStoreActionLog(
+  IN pLogType INT,
+  IN pReqId   BIGINT,
+  IN pStatus  TINYINT UNSIGNED,
+  IN pBy      BIGINT,
+  IN pOn      DATETIME(3))
+BEGIN
+  INSERT INTO ActionLog (LogType, ExpFuelReqMast_Id, Emp_Id, ActionBy, ActionStatus, ActionOn)
+  VALUES (pLogType, IFNULL(pReqId, 0),
+          IFNULL((SELECT r.Emp_Id FROM ExpFuelReqMast r WHERE r.Id = pReqId), 0),
+          IFNULL(pBy, 0), IFNULL(pStatus, 0), IFNULL(pOn, NOW(3)));
+END //
+
+-- Expense (StoreExpFuelCorrection sends 4), fuel and BP-number (5 = correction resubmitted) rows.
 DROP PROCEDURE IF EXISTS spStoreExpActionLog //
 CREATE PROCEDURE spStoreExpActionLog(
-  IN ExpFuelReqId BIGINT,
-  IN ReqStatus    TINYINT UNSIGNED,
-  IN CreatedBy    BIGINT,
-  IN CreatedOn    DATETIME(3))
-BEGIN
-  INSERT INTO ExpActionLog (ExpFuelReqMast_Id, Emp_Id, ActionBy, ActionStatus, ActionOn)
-  VALUES (IFNULL(ExpFuelReqId, 0),
-          IFNULL((SELECT r.Emp_Id FROM ExpFuelReqMast r WHERE r.Id = ExpFuelReqId), 0),
-          IFNULL(CreatedBy, 0), IFNULL(ReqStatus, 0), IFNULL(CreatedOn, NOW(3)));
-END //
+  IN ExpFuelReqId BIGINT, IN ReqStatus TINYINT UNSIGNED, IN CreatedBy BIGINT, IN CreatedOn DATETIME(3))
+BEGIN CALL spStoreActionLog(1, ExpFuelReqId, ReqStatus, CreatedBy, CreatedOn); END //
 
--- Fuel action-log row for a request.
 DROP PROCEDURE IF EXISTS spStoreFuelActionLog //
 CREATE PROCEDURE spStoreFuelActionLog(
-  IN ExpFuelReqId BIGINT,
-  IN ReqStatus    TINYINT UNSIGNED,
-  IN CreatedBy    BIGINT,
-  IN CreatedOn    DATETIME(3))
-BEGIN
-  INSERT INTO FuelActionLog (ExpFuelReqMast_Id, Emp_Id, ActionBy, ActionStatus, ActionOn)
-  VALUES (IFNULL(ExpFuelReqId, 0),
-          IFNULL((SELECT r.Emp_Id FROM ExpFuelReqMast r WHERE r.Id = ExpFuelReqId), 0),
-          IFNULL(CreatedBy, 0), IFNULL(ReqStatus, 0), IFNULL(CreatedOn, NOW(3)));
-END //
+  IN ExpFuelReqId BIGINT, IN ReqStatus TINYINT UNSIGNED, IN CreatedBy BIGINT, IN CreatedOn DATETIME(3))
+BEGIN CALL spStoreActionLog(3, ExpFuelReqId, ReqStatus, CreatedBy, CreatedOn); END //
 
--- BP-number action-log row for a request (5 = correction resubmitted).
 DROP PROCEDURE IF EXISTS sp_StoreBpNoActionLog //
 CREATE PROCEDURE sp_StoreBpNoActionLog(
-  IN ExpFueReqMastId BIGINT,
-  IN ActionStatus    TINYINT UNSIGNED,
-  IN ActionBy        BIGINT,
-  IN ActionOn        DATETIME(3))
-BEGIN
-  INSERT INTO BPNoActionLog (ExpFuelReqMast_Id, Emp_Id, ActionBy, ActionStatus, ActionOn)
-  VALUES (IFNULL(ExpFueReqMastId, 0),
-          IFNULL((SELECT r.Emp_Id FROM ExpFuelReqMast r WHERE r.Id = ExpFueReqMastId), 0),
-          IFNULL(ActionBy, 0), IFNULL(ActionStatus, 0), IFNULL(ActionOn, NOW(3)));
-END //
+  IN ExpFueReqMastId BIGINT, IN ActionStatus TINYINT UNSIGNED, IN ActionBy BIGINT, IN ActionOn DATETIME(3))
+BEGIN CALL spStoreActionLog(5, ExpFueReqMastId, ActionStatus, ActionBy, ActionOn); END //
 
 -- ----------------------------------------------------------------- rules: add
 

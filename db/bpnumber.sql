@@ -10,8 +10,8 @@
 --  * sp_AddBPNumber @Flag: 1 new (or update when the master exists), 2 resubmit (update the
 --    details), 3 decline (log 2, Status 2), 4 approve (log 3). Submissions write no log row.
 --  * The chain is complete (Access 1) when every Priority level of the claimant's type-5
---    chain has an approval (3) in BPNoActionLog after the last correction row (4 or 5, as
---    the approval readers count it); a claimant without a chain completes at
+--    chain has an approval (3) in ActionLog, LogType 5, after the last correction row (4 or
+--    5): fn_NextPriority of approval.sql is NULL; a claimant without a chain completes at
 --    the first approval. Completing sets Status 1, copies the bank details to the employee
 --    and stores a non-empty BP number in EmpBPNumber.
 --  * An approval that carries bank details or a BP number (e.g. finance entering the
@@ -45,8 +45,6 @@ BEGIN
   DECLARE vAccess INT DEFAULT 0;
   DECLARE vEmp INT DEFAULT IFNULL(EmpId, 0);
   DECLARE vType INT DEFAULT IFNULL(`Type`, 5);
-  DECLARE vLevels INT DEFAULT 0;
-  DECLARE vDone INT DEFAULT 0;
 
   IF vId = 0 THEN
     INSERT INTO ExpFuelReqMast (Emp_Id, Req_Type, Req_Date, Notes, TotalAmount, Status, CreatedBy, CreatedOn)
@@ -74,13 +72,13 @@ BEGIN
              b.UpdatedBy = UserId, b.UpdatedOn = NOW(3)
        WHERE b.ExpFuelReqMast_Id = vId;
     ELSEIF Flag = 3 THEN
-      INSERT INTO BPNoActionLog (ExpFuelReqMast_Id, Emp_Id, ActionBy, ActionStatus, ActionOn)
-      VALUES (vId, vEmp, IFNULL(UserId, 0), 2, IFNULL(`Date`, NOW(3)));
+      INSERT INTO ActionLog (LogType, ExpFuelReqMast_Id, Emp_Id, ActionBy, ActionStatus, ActionOn)
+      VALUES (5, vId, vEmp, IFNULL(UserId, 0), 2, IFNULL(`Date`, NOW(3)));
       UPDATE ExpFuelReqMast m SET m.Status = 2, m.UpdatedBy = UserId, m.UpdatedOn = NOW(3)
        WHERE m.Id = vId;
     ELSEIF Flag = 4 THEN
-      INSERT INTO BPNoActionLog (ExpFuelReqMast_Id, Emp_Id, ActionBy, ActionStatus, ActionOn)
-      VALUES (vId, vEmp, IFNULL(UserId, 0), 3, IFNULL(`Date`, NOW(3)));
+      INSERT INTO ActionLog (LogType, ExpFuelReqMast_Id, Emp_Id, ActionBy, ActionStatus, ActionOn)
+      VALUES (5, vId, vEmp, IFNULL(UserId, 0), 3, IFNULL(`Date`, NOW(3)));
       UPDATE BPNumberReq b
          SET b.BankName = IF(IFNULL(BankName, '') = '', b.BankName, BankName),
              b.AccountNo = IF(IFNULL(AccountNo, '') = '', b.AccountNo, AccountNo),
@@ -91,22 +89,7 @@ BEGIN
              b.UpdatedBy = UserId, b.UpdatedOn = NOW(3)
        WHERE b.ExpFuelReqMast_Id = vId;
 
-      SELECT COUNT(DISTINCT r.Priority) INTO vLevels
-        FROM Employees c
-        JOIN ExpApprovalRules r ON r.RequestBy = c.Designation_Id
-        JOIN ExpApprovalRuleMaster rm ON rm.Id = r.Rule_Id AND rm.Type = vType
-       WHERE c.Id = vEmp;
-      SELECT COUNT(DISTINCT r.Priority) INTO vDone
-        FROM BPNoActionLog l
-        JOIN Employees a ON a.Id = l.ActionBy
-        JOIN Employees c ON c.Id = vEmp
-        JOIN ExpApprovalRules r ON r.ApprovedBy = a.Designation_Id AND r.RequestBy = c.Designation_Id
-        JOIN ExpApprovalRuleMaster rm ON rm.Id = r.Rule_Id AND rm.Type = vType
-       WHERE l.ExpFuelReqMast_Id = vId AND l.ActionStatus = 3
-         AND l.Id > IFNULL((SELECT MAX(x.Id) FROM BPNoActionLog x
-                            WHERE x.ExpFuelReqMast_Id = vId AND x.ActionStatus IN (4, 5)), 0);
-
-      IF vDone >= vLevels THEN
+      IF fn_NextPriority(5, vId, vType, (SELECT c.Designation_Id FROM Employees c WHERE c.Id = vEmp)) IS NULL THEN
         SET vAccess = 1;
         UPDATE ExpFuelReqMast m SET m.Status = 1, m.UpdatedBy = UserId, m.UpdatedOn = NOW(3)
          WHERE m.Id = vId;
@@ -159,7 +142,7 @@ CREATE PROCEDURE spDelBPNumberReq(IN vExpFuelReqId BIGINT)
 BEGIN
   IF EXISTS (SELECT 1 FROM ExpFuelReqMast m WHERE m.Id = vExpFuelReqId AND m.Req_Type = 5) THEN
     DELETE b FROM BPNumberReq b WHERE b.ExpFuelReqMast_Id = vExpFuelReqId;
-    DELETE l FROM BPNoActionLog l WHERE l.ExpFuelReqMast_Id = vExpFuelReqId;
+    DELETE l FROM ActionLog l WHERE l.LogType = 5 AND l.ExpFuelReqMast_Id = vExpFuelReqId;
     DELETE c FROM ExpFuelCorrection c WHERE c.EFReq_Id = vExpFuelReqId;
     DELETE m FROM ExpFuelReqMast m WHERE m.Id = vExpFuelReqId;
   END IF;

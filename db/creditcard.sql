@@ -2,7 +2,7 @@
 -- CREDITCARD: credit-card statement lines imported from the card company's CSV
 -- (CreditCardStatement, the code's "CredCarMast" ids) and the claims employees make for them
 -- (request master ExpFuelReqMast, Req_Type 6, with lines CreditCardDetails and actions in
--- CreditCardActionLog) (procedures.md, section CREDITCARD, 13 entries; the section's
+-- ActionLog, LogType 6) (procedures.md, section CREDITCARD, 13 entries; the section's
 -- "Select Id From Employees Where Emp_Code=@EmpCode" is given SQL and needs no procedure).
 -- Conventions of tables.sql: parameter names = the SqlParameter names without '@', columns
 -- always alias-qualified, result columns named as the callers read them.
@@ -219,8 +219,8 @@ CREATE PROCEDURE spStoreCreditCardActionLog(
   IN ApprAccess INT,
   IN UpdatedBy  BIGINT)
 BEGIN
-  INSERT INTO CreditCardActionLog (ExpFuelReqMast_Id, Emp_Id, ActionBy, ActionStatus, ActionOn)
-  SELECT r.Id, r.Emp_Id, IFNULL(UpdatedBy, 0), IFNULL(ApprAccess, 0), NOW(3)
+  INSERT INTO ActionLog (LogType, ExpFuelReqMast_Id, Emp_Id, ActionBy, ActionStatus, ActionOn)
+  SELECT 6, r.Id, r.Emp_Id, IFNULL(UpdatedBy, 0), IFNULL(ApprAccess, 0), NOW(3)
   FROM ExpFuelReqMast r WHERE r.Id = ExpId;
 END //
 
@@ -279,7 +279,7 @@ BEGIN
   UPDATE CreditCardStatement s SET s.Status = 0, s.ExpFueReq_Id = 0
   WHERE s.ExpFueReq_Id = vExpFuelReqId AND vExpFuelReqId <> 0;
   DELETE d FROM CreditCardDetails d WHERE d.ExpFuelReqMast_Id = vExpFuelReqId;
-  DELETE l FROM CreditCardActionLog l WHERE l.ExpFuelReqMast_Id = vExpFuelReqId;
+  DELETE l FROM ActionLog l WHERE l.LogType = 6 AND l.ExpFuelReqMast_Id = vExpFuelReqId;
   DELETE r FROM ExpFuelReqMast r WHERE r.Id = vExpFuelReqId AND r.Req_Type = 6;
 END //
 

@@ -14,11 +14,11 @@
 --    pending grid, only those whose turn it is.
 --  * Search ("SFirst"): the text is matched anywhere in the claimant's code, first name,
 --    last name, full name, job role or request type name; NULL or '' matches every row.
---  * spAddExpenseDetails records the approver actions in ExpActionLog (3 approved at the
---    approver's level, 2 declined; a submit or resubmit writes no row). The chain is
+--  * spAddExpenseDetails records the approver actions in ActionLog, LogType 1 (3 approved
+--    at the approver's level, 2 declined; a submit or resubmit writes no row). The chain is
 --    complete (Access 1, Status 1) when every Priority level of the claimant's chain that
---    has an employee holds a status-3 action of the current round (the rows after the
---    request's latest correction row 4/5, as the readers of approval.sql count them).
+--    has an employee holds a status-3 action of the current round (fn_NextPriority of
+--    approval.sql is NULL).
 --  * Lines saved with Flag 3 stay with IsDeleted = 1 and are left out of the forms, lists
 --    and totals.
 -- =====================================================================================
@@ -45,11 +45,8 @@ BEGIN
   DECLARE vId     INT DEFAULT 0;
   DECLARE vAccess INT DEFAULT 0;
   DECLARE vFlag   INT DEFAULT IFNULL(Flag, 0);
-  DECLARE vEmp    INT DEFAULT 0;
   DECLARE vRole   INT DEFAULT 0;
   DECLARE vType   INT DEFAULT 0;
-  DECLARE vRound  INT DEFAULT 0;
-  DECLARE vOpen   INT DEFAULT 0;
 
   IF IFNULL(ExpFuelMastId, 0) = 0 THEN
     INSERT INTO ExpFuelReqMast
@@ -67,8 +64,8 @@ BEGIN
           r.Status = 0, r.UpdatedBy = UserId, r.UpdatedOn = NOW(3)
       WHERE r.Id = vId;
     ELSEIF vFlag IN (3, 4) THEN
-      INSERT INTO ExpActionLog (ExpFuelReqMast_Id, Emp_Id, ActionBy, ActionStatus, ActionOn)
-      SELECT r.Id, r.Emp_Id, IFNULL(UserId, 0), IF(vFlag = 3, 2, 3), NOW(3)
+      INSERT INTO ActionLog (LogType, ExpFuelReqMast_Id, Emp_Id, ActionBy, ActionStatus, ActionOn)
+      SELECT 1, r.Id, r.Emp_Id, IFNULL(UserId, 0), IF(vFlag = 3, 2, 3), NOW(3)
       FROM ExpFuelReqMast r WHERE r.Id = vId;
       UPDATE ExpFuelReqMast r
       SET r.Status = IF(vFlag = 3, 2, r.Status), r.UpdatedBy = UserId, r.UpdatedOn = NOW(3)
@@ -77,26 +74,10 @@ BEGIN
   END IF;
 
   IF vFlag IN (2, 4) AND EXISTS (SELECT 1 FROM ExpFuelReqMast r WHERE r.Id = vId) THEN
-    SELECT r.Emp_Id, r.Req_Type, IFNULL(e.Designation_Id, 0) INTO vEmp, vType, vRole
+    SELECT r.Req_Type, IFNULL(e.Designation_Id, 0) INTO vType, vRole
     FROM ExpFuelReqMast r LEFT JOIN Employees e ON e.Id = r.Emp_Id
     WHERE r.Id = vId;
-    SET vRound = IFNULL((SELECT MAX(c.Id) FROM ExpActionLog c
-                         WHERE c.ExpFuelReqMast_Id = vId AND c.ActionStatus IN (4, 5)), 0);
-    -- levels of the chain (with at least one employee) that nobody has approved yet
-    SELECT COUNT(*) INTO vOpen
-    FROM ExpApprovalRules d
-    JOIN ExpApprovalRuleMaster m ON m.Id = d.Rule_Id AND m.Type = vType
-    WHERE d.RequestBy = vRole
-      AND EXISTS (SELECT 1 FROM Employees a WHERE a.Designation_Id = d.ApprovedBy)
-      AND NOT EXISTS (
-        SELECT 1
-        FROM ExpActionLog l
-        JOIN Employees a ON a.Id = l.ActionBy
-        JOIN ExpApprovalRules d2 ON d2.ApprovedBy = a.Designation_Id AND d2.RequestBy = vRole
-                                AND d2.Priority = d.Priority
-        JOIN ExpApprovalRuleMaster m2 ON m2.Id = d2.Rule_Id AND m2.Type = vType
-        WHERE l.ExpFuelReqMast_Id = vId AND l.ActionStatus = 3 AND l.Id > vRound);
-    IF vOpen = 0 THEN
+    IF fn_NextPriority(1, vId, vType, vRole) IS NULL THEN
       UPDATE ExpFuelReqMast r SET r.Status = 1 WHERE r.Id = vId;
       SET vAccess = 1;
     END IF;

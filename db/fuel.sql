@@ -3,44 +3,14 @@
 -- fuel grids and forms (procedures.md, section FUEL, 22 entries).
 --
 -- A fuel claim is an ExpFuelReqMast row with Req_Type 3 and FuelDetails lines.
--- Approver actions go to FuelActionLog (3 approved at ActionBy's level, 2 declined,
--- 4 or 5 a correction, which starts a new round); a submission writes no log row. The
--- chain of a claimant is the approval rules whose RequestBy is the claimant's job role
--- and whose master Type is the request type; the highest Priority acts first. A level
--- counts as done when an employee whose job role approves at that level has a 3 row
--- after the last correction row.
+-- Approver actions go to ActionLog, LogType 3 (3 approved at ActionBy's level, 2 declined,
+-- 4 or 5 a correction, which starts a new round); a submission writes no log row. Whose
+-- turn it is and whether the chain is complete is fn_NextPriority of approval.sql (the
+-- highest Priority level of the claimant's chain without an approval in the current round).
 -- Columns are always alias-qualified (parameters hide columns of the same name).
 -- =====================================================================================
 
 DELIMITER //
-
--- The highest Priority of the request's chain that has not approved yet (since the last
--- correction); NULL when every level has approved (or the claimant has no chain).
-DROP FUNCTION IF EXISTS fn_FuelNextPriority //
-CREATE FUNCTION fn_FuelNextPriority(pReqId INT) RETURNS INT
-READS SQL DATA
-BEGIN
-  DECLARE vType INT;
-  DECLARE vRole INT;
-  DECLARE vLastCorr INT;
-  SET vType = (SELECT m.Req_Type FROM ExpFuelReqMast m WHERE m.Id = pReqId);
-  SET vRole = (SELECT e.Designation_Id FROM ExpFuelReqMast m
-               JOIN Employees e ON e.Id = m.Emp_Id WHERE m.Id = pReqId);
-  SET vLastCorr = IFNULL((SELECT MAX(l.Id) FROM FuelActionLog l
-                          WHERE l.ExpFuelReqMast_Id = pReqId AND l.ActionStatus IN (4, 5)), 0);
-  RETURN (SELECT MAX(r.Priority)
-          FROM ExpApprovalRules r
-          JOIN ExpApprovalRuleMaster rm ON rm.Id = r.Rule_Id
-          WHERE r.RequestBy = vRole AND rm.Type = vType
-            AND NOT EXISTS (
-              SELECT 1
-              FROM FuelActionLog l
-              JOIN Employees a ON a.Id = l.ActionBy
-              JOIN ExpApprovalRules r2 ON r2.ApprovedBy = a.Designation_Id
-                                      AND r2.RequestBy = vRole AND r2.Priority = r.Priority
-              JOIN ExpApprovalRuleMaster rm2 ON rm2.Id = r2.Rule_Id AND rm2.Type = vType
-              WHERE l.ExpFuelReqMast_Id = pReqId AND l.ActionStatus = 3 AND l.Id > vLastCorr));
-END //
 
 -- Fuel request master: Flag 1 new (insert when ExpFuelReqMastId is 0), 2 resubmit (back to
 -- pending), 3 decline (log 2, Status 2), 4 approve (log 3; Status 1 when the chain is
@@ -58,6 +28,9 @@ BEGIN
   DECLARE vId INT DEFAULT IFNULL(ExpFuelReqMastId, 0);
   DECLARE vAccess INT DEFAULT 0;
   DECLARE vFlag INT DEFAULT IFNULL(Flag, 0);
+  DECLARE vType INT DEFAULT (SELECT m.Req_Type FROM ExpFuelReqMast m WHERE m.Id = vId);
+  DECLARE vRole INT DEFAULT (SELECT e.Designation_Id FROM ExpFuelReqMast m
+                             JOIN Employees e ON e.Id = m.Emp_Id WHERE m.Id = vId);
 
   IF vFlag IN (1, 2) THEN
     IF vId = 0 THEN
@@ -72,13 +45,13 @@ BEGIN
       WHERE m.Id = vId;
     END IF;
   ELSEIF vFlag IN (3, 4) THEN
-    INSERT INTO FuelActionLog (ExpFuelReqMast_Id, Emp_Id, ActionBy, ActionStatus, ActionOn)
-    SELECT m.Id, m.Emp_Id, IFNULL(UserId, 0), IF(vFlag = 3, 2, 3), NOW(3)
+    INSERT INTO ActionLog (LogType, ExpFuelReqMast_Id, Emp_Id, ActionBy, ActionStatus, ActionOn)
+    SELECT 3, m.Id, m.Emp_Id, IFNULL(UserId, 0), IF(vFlag = 3, 2, 3), NOW(3)
     FROM ExpFuelReqMast m WHERE m.Id = vId;
     IF vFlag = 3 THEN
       UPDATE ExpFuelReqMast m SET m.Status = 2, m.UpdatedBy = UserId, m.UpdatedOn = NOW(3)
       WHERE m.Id = vId;
-    ELSEIF fn_FuelNextPriority(vId) IS NULL THEN
+    ELSEIF fn_NextPriority(3, vId, vType, vRole) IS NULL THEN
       UPDATE ExpFuelReqMast m SET m.Status = 1, m.UpdatedBy = UserId, m.UpdatedOn = NOW(3)
       WHERE m.Id = vId;
       SET vAccess = 1;
@@ -140,7 +113,7 @@ DROP PROCEDURE IF EXISTS spDelFuelReq //
 CREATE PROCEDURE spDelFuelReq(IN vExpFuelReqId INT)
 BEGIN
   DELETE d FROM FuelDetails d WHERE d.ExpFuelReqMast_Id = vExpFuelReqId;
-  DELETE l FROM FuelActionLog l WHERE l.ExpFuelReqMast_Id = vExpFuelReqId;
+  DELETE l FROM ActionLog l WHERE l.LogType = 3 AND l.ExpFuelReqMast_Id = vExpFuelReqId;
   DELETE m FROM ExpFuelReqMast m WHERE m.Id = vExpFuelReqId;
 END //
 
@@ -228,7 +201,7 @@ BEGIN
           SELECT 1 FROM ExpApprovalRules r
           JOIN ExpApprovalRuleMaster rm ON rm.Id = r.Rule_Id
           WHERE rm.Type = m.Req_Type AND r.RequestBy = e.Designation_Id AND r.ApprovedBy = vRole
-            AND (m.Status <> 0 OR r.Priority = fn_FuelNextPriority(m.Id))))
+            AND (m.Status <> 0 OR r.Priority = fn_NextPriority(3, m.Id, m.Req_Type, e.Designation_Id))))
     AND (IFNULL(vSearch, '') = ''
          OR e.Emp_Code LIKE CONCAT('%', vSearch, '%')
          OR e.FirstName LIKE CONCAT('%', vSearch, '%')

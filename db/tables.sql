@@ -42,10 +42,10 @@
 --  * ExpFuelReqMast.Status: 0 pending (default), 1 approved, 2 declined,
 --    4 corrections (the grids label 4 "Corrections"; the action guards treat 1/2/4 as
 --    locked and call 4 "Reimbursed").
---  * Action logs: ExpActionLog (types 1, 2), FuelActionLog (3), BPNoActionLog (5),
---    CreditCardActionLog (6); one row per APPROVER action, ExpFuelReqMast_Id = request,
---    Emp_Id = claimant, ActionBy = approver. ActionStatus codes (shared by writers
---    and readers in different files):
+--  * Action logs: one table ActionLog, LogType = the request type owning the log
+--    (1 expense and petty cash, 3 fuel, 5 BP number, 6 credit card); one row per
+--    APPROVER action, ExpFuelReqMast_Id = request, Emp_Id = claimant, ActionBy =
+--    approver. ActionStatus codes (shared by writers and readers in different files):
 --      3 = approved at ActionBy's level (the grids hide the buttons on 3 and the
 --          same-priority guard refuses when a peer already has 3),
 --      2 = declined,
@@ -356,53 +356,20 @@ CREATE TABLE ExpFuelReqMast (
   KEY IX_ExpFuelReqMast_Type_Status (Req_Type, Status)
 ) DEFAULT CHARSET=utf8mb4;
 
--- Action log of expense and petty-cash requests (types 1, 2): who did what and when.
+-- Action log of every request type, one LogType each (see KEY VALUES): who did what and when.
+-- LogType 3 also gets the corrections (4) of every label but Expense, Petty Cash and BP Number
+-- (spStoreFuelActionLog); spStoreCreditCardActionLog stores ApprAccess as ActionStatus.
 -- ExpFuelReqMast_Id is 0 for rows from spAddExpActionLog (which sends no request id).
-CREATE TABLE ExpActionLog (
+CREATE TABLE ActionLog (
   Id                INT NOT NULL AUTO_INCREMENT,
+  LogType           TINYINT UNSIGNED NOT NULL,
   ExpFuelReqMast_Id INT NOT NULL DEFAULT 0,
   Emp_Id            INT NOT NULL DEFAULT 0,
   ActionBy          INT NOT NULL,
   ActionStatus      TINYINT UNSIGNED NOT NULL,
   ActionOn          DATETIME(3) NOT NULL,
   PRIMARY KEY (Id),
-  KEY IX_ExpActionLog_Req (ExpFuelReqMast_Id)
-) DEFAULT CHARSET=utf8mb4;
-
--- Action log of fuel requests (type 3); corrections of every label but "Expense" land here too.
-CREATE TABLE FuelActionLog (
-  Id                INT NOT NULL AUTO_INCREMENT,
-  ExpFuelReqMast_Id INT NOT NULL DEFAULT 0,
-  Emp_Id            INT NOT NULL DEFAULT 0,
-  ActionBy          INT NOT NULL,
-  ActionStatus      TINYINT UNSIGNED NOT NULL,
-  ActionOn          DATETIME(3) NOT NULL,
-  PRIMARY KEY (Id),
-  KEY IX_FuelActionLog_Req (ExpFuelReqMast_Id)
-) DEFAULT CHARSET=utf8mb4;
-
--- Action log of BP-number requests (type 5).
-CREATE TABLE BPNoActionLog (
-  Id                INT NOT NULL AUTO_INCREMENT,
-  ExpFuelReqMast_Id INT NOT NULL DEFAULT 0,
-  Emp_Id            INT NOT NULL DEFAULT 0,
-  ActionBy          INT NOT NULL,
-  ActionStatus      TINYINT UNSIGNED NOT NULL,
-  ActionOn          DATETIME(3) NOT NULL,
-  PRIMARY KEY (Id),
-  KEY IX_BPNoActionLog_Req (ExpFuelReqMast_Id)
-) DEFAULT CHARSET=utf8mb4;
-
--- Action log of credit-card requests (type 6); spStoreCreditCardActionLog stores ApprAccess as ActionStatus.
-CREATE TABLE CreditCardActionLog (
-  Id                INT NOT NULL AUTO_INCREMENT,
-  ExpFuelReqMast_Id INT NOT NULL DEFAULT 0,
-  Emp_Id            INT NOT NULL DEFAULT 0,
-  ActionBy          INT NOT NULL,
-  ActionStatus      TINYINT UNSIGNED NOT NULL,
-  ActionOn          DATETIME(3) NOT NULL,
-  PRIMARY KEY (Id),
-  KEY IX_CreditCardActionLog_Req (ExpFuelReqMast_Id)
+  KEY IX_ActionLog_Req (LogType, ExpFuelReqMast_Id)
 ) DEFAULT CHARSET=utf8mb4;
 
 -- Correction notes on a request (spStoreExpFuelCorrection / spGetExpFuelCorrection).

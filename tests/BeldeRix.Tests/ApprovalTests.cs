@@ -138,7 +138,7 @@ namespace BeldeRix.Tests
         {
             ExpApprovalRule rule = new ExpApprovalRule(1);
             Assert.True(rule.AddAttActionLog(41, 42, DateTime.Now, 2));
-            DataTable dt = Db.Query("SELECT ActionBy, ActionStatus FROM ExpActionLog WHERE Emp_Id = @Id AND ExpFuelReqMast_Id = 0", 41);
+            DataTable dt = Db.Query("SELECT ActionBy, ActionStatus FROM ActionLog WHERE LogType = 1 AND Emp_Id = @Id AND ExpFuelReqMast_Id = 0", 41);
             Assert.Equal("42 2", dt.Rows[0]["ActionBy"] + " " + dt.Rows[0]["ActionStatus"]);
         }
 
