@@ -554,22 +554,9 @@ namespace BeldeRix
 
                 // An edit may proceed when the rule found for this requester and type is the rule
                 // being edited, or when no rule covers the requester yet (a new requester). The
-                // master update is skipped only for vRuleId 0.
+                // master update, after the approvers, is skipped only for vRuleId 0.
                 if (vRuleId == vRuleExits || vRuleExits == 0)
                 {
-                    if (vRuleId != 0)
-                    {
-                        bool bResult = UpdateApproveRuleMaster(vRuleId, vRuleName, vUpdatedBy, vType);
-                        if (bResult == false)
-                        {
-                            if (vErrorFlag == true)
-                            {
-                                throw new Exception(vErrorLog);
-                            }
-
-                        }
-                    }
-
                     // With an empty approval string, only the master row is updated. The approver,
                     // name and requester changes below are skipped.
                     if (vApprovalString != "")
@@ -646,8 +633,8 @@ namespace BeldeRix
 
 
                         }
-                        // A name change is only logged here. The name itself was already written
-                        // by UpdateApproveRuleMaster.
+                        // A name change is only logged here. The name itself is written by
+                        // UpdateApproveRuleMaster below.
                         if (vRuleName != vRuleNametemp)
                         {
                             bool rulIns = AddLogApprovalRules(vRuleId, "Rule Name", Convert.ToString(vRuleNametemp), Convert.ToString(vRuleName), vUpdatedBy);
@@ -688,6 +675,19 @@ namespace BeldeRix
                             {
                                 throw new Exception(vErrorLog);
                             }
+                        }
+                    }
+
+                    if (vRuleId != 0)
+                    {
+                        bool bResult = UpdateApproveRuleMaster(vRuleId, vRuleName, vUpdatedBy, vType);
+                        if (bResult == false)
+                        {
+                            if (vErrorFlag == true)
+                            {
+                                throw new Exception(vErrorLog);
+                            }
+
                         }
                     }
 

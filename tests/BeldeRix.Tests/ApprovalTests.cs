@@ -67,6 +67,7 @@ namespace BeldeRix.Tests
             string[] entries = Array.ConvertAll(log.Select(), r => r["Log_Type"] + " " + r["OldValue"] + ">" + r["NewValue"] + " by " + r["CreatedBy"]);
             Assert.Contains("Priority 1>2 by 2", entries);
             Assert.Contains("Add Rule 0>41 by 2", entries);
+            Assert.Contains("Rule Name " + name + ">" + renamed + " by 2", entries);
         }
 
         [Fact]
