@@ -441,8 +441,6 @@ BEGIN
                 WHERE d.RequestBy = e.Designation_Id AND a.Id = vUserId)
     AND (IFNULL(SearchString, '') = ''
          OR e.Emp_Code LIKE CONCAT('%', SearchString, '%')
-         OR e.FirstName LIKE CONCAT('%', SearchString, '%')
-         OR e.LastName LIKE CONCAT('%', SearchString, '%')
          OR CONCAT(e.FirstName, ' ', e.LastName) LIKE CONCAT('%', SearchString, '%')
          OR IFNULL(j.RoleName, '') LIKE CONCAT('%', SearchString, '%')
          OR IFNULL(t.Name, '') LIKE CONCAT('%', SearchString, '%'))
@@ -550,8 +548,6 @@ BEGIN
                     WHERE a1.RequestBy = e.Designation_Id AND a.Id = vUserId))
     AND (IFNULL(SearchString, '') = ''
          OR e.Emp_Code LIKE CONCAT('%', SearchString, '%')
-         OR e.FirstName LIKE CONCAT('%', SearchString, '%')
-         OR e.LastName LIKE CONCAT('%', SearchString, '%')
          OR CONCAT(e.FirstName, ' ', e.LastName) LIKE CONCAT('%', SearchString, '%')
          OR d.Descr LIKE CONCAT('%', SearchString, '%')
          OR IFNULL(c.Name, '') LIKE CONCAT('%', SearchString, '%'))

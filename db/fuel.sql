@@ -204,8 +204,6 @@ BEGIN
             AND (m.Status <> 0 OR r.Priority = fn_NextPriority(3, m.Id, m.Req_Type, e.Designation_Id))))
     AND (IFNULL(vSearch, '') = ''
          OR e.Emp_Code LIKE CONCAT('%', vSearch, '%')
-         OR e.FirstName LIKE CONCAT('%', vSearch, '%')
-         OR e.LastName LIKE CONCAT('%', vSearch, '%')
          OR CONCAT(e.FirstName, ' ', e.LastName) LIKE CONCAT('%', vSearch, '%')
          OR IFNULL(m.Notes, '') LIKE CONCAT('%', vSearch, '%'))
   ORDER BY m.Id DESC
