@@ -887,7 +887,7 @@ namespace BeldeRix
         /// The trailing separator on root stops a sibling such as "C:\a\12x" from matching
         /// "C:\a\12". The comparison ignores case, as Windows paths do.
         /// </summary>
-        private static bool IsWithinFolder(string folder, string path)
+        internal static bool IsWithinFolder(string folder, string path)
         {
             string root = System.IO.Path.GetFullPath(folder).TrimEnd('\\', '/') + System.IO.Path.DirectorySeparatorChar;
             string full = System.IO.Path.GetFullPath(path);

@@ -343,7 +343,7 @@ namespace BeldeRix
                 Directory.CreateDirectory(destinationFilename);
             }
             string fnldest = destinationFilename + @"\" + vDoc;
-            if (!IsWithinFolder(destinationFilename, fnldest))
+            if (!Add_Exp.IsWithinFolder(destinationFilename, fnldest))
             {
                 throw new Exception("Invalid file name : " + vDoc);
             }
@@ -351,7 +351,7 @@ namespace BeldeRix
             if (vTempPath != "")
             {
                 tempfnl = vTempPath + @"\" + vDoc;
-                if (!IsWithinFolder(vTempPath, tempfnl))
+                if (!Add_Exp.IsWithinFolder(vTempPath, tempfnl))
                 {
                     throw new Exception("Invalid file name : " + vDoc);
                 }
@@ -360,14 +360,6 @@ namespace BeldeRix
             {
                 File.Copy(tempfnl, fnldest, true);
             }
-        }
-
-        // Same check as Add_Exp.IsWithinFolder.
-        private static bool IsWithinFolder(string folder, string path)
-        {
-            string root = Path.GetFullPath(folder).TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
-            string full = Path.GetFullPath(path);
-            return full.StartsWith(root, StringComparison.OrdinalIgnoreCase);
         }
 
         // JSON values: an absent key, null or "" reads as "", 0 or 1900-01-01; text is read in
