@@ -225,7 +225,7 @@ CREATE PROCEDURE sp_UpdateBpNumber(
   IN SortCode       VARCHAR(50),
   IN EffectiveFrom  DATETIME(3),
   IN EffectiveTo    DATETIME(3),
-  IN BPNumber       BIGINT,
+  IN BPNumber       VARCHAR(50),
   IN UserId         BIGINT,
   IN EmpId          BIGINT,
   IN Email          VARCHAR(200),
@@ -235,7 +235,7 @@ BEGIN
      SET b.ExpFuelReqMast_Id = IFNULL(NewFReqMastId, b.ExpFuelReqMast_Id),
          b.BankName = IFNULL(BankName, ''), b.AccountNo = IFNULL(AccountNo, ''),
          b.SortCode = IFNULL(SortCode, ''), b.AccountName = IFNULL(AccountName, ''),
-         b.Email = IFNULL(Email, ''), b.BPNumber = IFNULL(CAST(BPNumber AS CHAR), b.BPNumber),
+         b.Email = IFNULL(Email, ''), b.BPNumber = IFNULL(BPNumber, b.BPNumber),
          b.EffectiveFrom = IFNULL(EffectiveFrom, b.EffectiveFrom),
          b.EffectiveTo = IFNULL(EffectiveTo, b.EffectiveTo),
          b.UpdatedBy = UserId, b.UpdatedOn = NOW(3)

@@ -1001,7 +1001,7 @@ namespace BeldeRix
                     {
                         vApprovedStatus = Convert.ToInt32(dr["Status"]);
                         vApprovedEmp = Convert.ToInt32(dr["EmpId"]);
-                        if (vApprovedStatus == Convert.ToInt32(Status.Approved))
+                        if (vApprovedStatus == 3)
                         {
                             int vEmpPriority = -1;
                             DataRow[] drEmpDet = dtApproverList.Select("EmployeeID='" + vApprovedEmp + "'");

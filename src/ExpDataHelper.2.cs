@@ -226,10 +226,7 @@ namespace BeldeRix
                 _SqlPrams[6] = new SqlParameter("@EffectiveTo", System.Data.SqlDbType.DateTime);
                 _SqlPrams[6].Value = Convert.ToDateTime("2100-01-1").ToString("yyyy-MM-dd");
 
-                _SqlPrams[7] = new SqlParameter("@BPNumber", System.Data.SqlDbType.BigInt);
-                // @BPNumber is typed BigInt here but NVarChar in AddBPNumber. The string must
-                // therefore convert to a number when the command runs; otherwise the call fails
-                // and false is returned.
+                _SqlPrams[7] = new SqlParameter("@BPNumber", System.Data.SqlDbType.NVarChar);
                 _SqlPrams[7].Value = vBPNumber;
 
                 _SqlPrams[8] = new SqlParameter("@UserId", System.Data.SqlDbType.BigInt);

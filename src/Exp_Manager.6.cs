@@ -322,10 +322,8 @@ namespace BeldeRix
         {
             try
             {
-                    using (var package = new ExcelPackage(new FileInfo(vFilepath)))
+                    using (var package = new ExcelPackage())
                     {
-                        // Adding a sheet named "Sheet1" throws if the package loaded from an
-                        // existing file already has a sheet with that name.
                         ExcelWorksheet worksheet = package.Workbook.Worksheets.Add("Sheet1");
 
                         // The order matters: headers first, then data, then width fitting, because

@@ -200,6 +200,21 @@ namespace BeldeRix.Tests
         }
 
         [Fact]
+        public void B1_ClaimantCorrectionWithoutBpNumberIsSaved()
+        {
+            int id = Submit(6, "Bank" + Num());
+            Assert.True(new Exp_Manager(1).StoreExpFuelCorrection(id, "Wrong account", 2, "BP Number"));
+            string bank = "Fixed" + Num();
+            JObject r = Send(6, 6, id, 5, bank);
+            Assert.Equal("1", (string)r["Success"]);
+            int newId = (int)r["data"];
+
+            Assert.Equal(bank, (string)Bank(new Exp_Manager(1).GetEmpBankData(6))["BankName"]);
+            Assert.Equal("0", V(Row(2, 0, newId), "Status"));
+            Assert.Equal(newId == id ? 2 : 1, Notices(5, newId));
+        }
+
+        [Fact]
         public void B1_DeletedRequestLeavesTheGrid()
         {
             int id = Submit(6, "Bank" + Num());

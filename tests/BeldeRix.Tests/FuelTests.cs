@@ -230,6 +230,18 @@ namespace BeldeRix.Tests
         }
 
         [Fact]
+        public void SecondApproverOfTheSameLevelAnswersProcessed()
+        {
+            int id = Submit("13/05/2026", Line(0, Car("RULE PEER"), "8.88", 1, "13/05/2026"));
+            Assert.Equal(Done(id), Act(2, id, 4, "13/05/2026"));
+
+            Assert.Equal(Processed, Act(5, id, 4, "13/05/2026"));
+            Assert.Equal("2,5,1", PendingNotices(id));
+            Assert.Equal(1, Directory.GetFiles("/tmp/belderix/mail", "*.eml").Select(File.ReadAllText)
+                .Count(t => t.Contains("To: emp1@example.test") && t.Contains("Subject: New Fuel request") && t.Contains("Total amount : <b>8.88</b>")));
+        }
+
+        [Fact]
         public void DeletedLineIsLeftOutOfTheTotal()
         {
             int car = Car("RULE DEL");

@@ -12,10 +12,10 @@ namespace BeldeRix.Tests
     public class ReportTests
     {
         // Runs the export and returns the data rows (row 2 on), each as its 55 cell values.
-        private static List<object[]> Export(DateTime from, DateTime to, out ExcelWorksheet sheet, out ExcelPackage package)
+        private static List<object[]> Export(DateTime from, DateTime to, out ExcelWorksheet sheet, out ExcelPackage package, string path = null)
         {
             Directory.CreateDirectory("/tmp/belderix-report");
-            string path = "/tmp/belderix-report/export-" + Guid.NewGuid().ToString("N") + ".xlsx";
+            path = path ?? "/tmp/belderix-report/export-" + Guid.NewGuid().ToString("N") + ".xlsx";
             Exp_Manager manager = new Exp_Manager(1);
             Assert.True(manager.ExpenseExcelReport(path, from, to), manager.ErrorLog);
 
@@ -78,6 +78,22 @@ namespace BeldeRix.Tests
                 Assert.Equal(9202.0, Convert.ToDouble(rows[0][14]));
                 Assert.Equal(55.0, Convert.ToDouble(rows[0][28]));
                 Assert.Equal(1.0, Convert.ToDouble(rows[0][20]));
+            }
+        }
+
+        [Fact]
+        public void ExportReplacesAnExistingFile()
+        {
+            ExcelWorksheet sheet;
+            ExcelPackage package;
+            string path = "/tmp/belderix-report/again-" + Guid.NewGuid().ToString("N") + ".xlsx";
+            Assert.Equal(2, Export(new DateTime(2031, 5, 1), new DateTime(2031, 5, 31), out sheet, out package, path).Count);
+            package.Dispose();
+            List<object[]> rows = Export(new DateTime(2031, 6, 1), new DateTime(2031, 6, 30), out sheet, out package, path);
+            using (package)
+            {
+                Assert.Single(rows);
+                Assert.Equal(9202.0, Convert.ToDouble(rows[0][14]));
             }
         }
     }
