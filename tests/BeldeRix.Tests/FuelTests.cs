@@ -90,11 +90,13 @@ namespace BeldeRix.Tests
             return string.Join(",", dt.Rows.Cast<DataRow>().Select(r => r["ToEmpId"].ToString()));
         }
 
-        static bool Mailed(string to, string subject, string text)
+        static int Mails(string to, string subject, string text)
         {
             return Directory.GetFiles("/tmp/belderix/mail", "*.eml").Select(File.ReadAllText)
-                .Any(t => t.Contains("To: " + to) && t.Contains("Subject: " + subject) && t.Contains(text));
+                .Count(t => t.Contains("To: " + to) && t.Contains("Subject: " + subject) && t.Contains(text));
         }
+
+        static bool Mailed(string to, string subject, string text) { return Mails(to, subject, text) > 0; }
 
         [Fact]
         public void SubmitSavesTheClaimCopiesTheReceiptAndNotifiesTheFirstApprovers()
@@ -237,8 +239,7 @@ namespace BeldeRix.Tests
 
             Assert.Equal(Processed, Act(5, id, 4, "13/05/2026"));
             Assert.Equal("2,5,1", PendingNotices(id));
-            Assert.Equal(1, Directory.GetFiles("/tmp/belderix/mail", "*.eml").Select(File.ReadAllText)
-                .Count(t => t.Contains("To: emp1@example.test") && t.Contains("Subject: New Fuel request") && t.Contains("Total amount : <b>8.88</b>")));
+            Assert.Equal(1, Mails("emp1@example.test", "New Fuel request", "Total amount : <b>8.88</b>"));
         }
 
         [Fact]
