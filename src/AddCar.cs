@@ -96,15 +96,15 @@ namespace BeldeRix
                 }
                 if (jsonObj.Contains("Status"))
                 {
-                    Status = ((object)jsonObj["Status"]).ToString() == null ? 0 : Convert.ToInt32(((object)jsonObj["Status"]).ToString());
+                    Status = ((object)jsonObj["Status"]).ToString() == "" ? 0 : Convert.ToInt32(((object)jsonObj["Status"]).ToString());
                 }
                 if (jsonObj.Contains("FuelType"))
                 {
-                    FuelType = ((object)jsonObj["FuelType"]).ToString() == null ? 0 : Convert.ToInt32(((object)jsonObj["FuelType"]).ToString());
+                    FuelType = ((object)jsonObj["FuelType"]).ToString() == "" ? 0 : Convert.ToInt32(((object)jsonObj["FuelType"]).ToString());
                 }
                 if (jsonObj.Contains("EngineSize"))
                 {
-                    eng_size = ((object)jsonObj["EngineSize"]).ToString() == null ? 0 : Convert.ToInt32(((object)jsonObj["EngineSize"]).ToString());
+                    eng_size = ((object)jsonObj["EngineSize"]).ToString() == "" ? 0 : Convert.ToInt32(((object)jsonObj["EngineSize"]).ToString());
                 }
 
               
@@ -112,6 +112,7 @@ namespace BeldeRix
                 if (Status == 5)
                 {
                     vflag = ocCar.UpdateCarDetail(CarId, pEmpId, CarReg,MakeModel,FuelType,eng_size);
+                    if (!vflag) { throw new Exception(ocCar.ErrorLog); }
                     return true;
                 }
                 else

@@ -5,6 +5,7 @@ using Jayrock.Json.Conversion;
 using Organization;
 using System;
 using System.Data;
+using System.Globalization;
 
 namespace BeldeRix
 {
@@ -305,12 +306,12 @@ namespace BeldeRix
                             string BPReqDate = Convert.ToDateTime(ocExpDBH.GetExpFuelReqMastDateById(vCxpFuTranId)).ToString("dd/MM/yyyy");
                             string vPriEmail = ocExpDBH.GetEmpEmailById(pEmpId);
                             string vDesc = "Approved BP Number request";
-                            string vBody = ocAddExp.NotiMailBody("BP Number", Convert.ToDateTime(BPReqDate), vType, decimal.Zero, 2);
+                            string vBody = ocAddExp.NotiMailBody("BP Number", DateTime.ParseExact(BPReqDate, "dd/MM/yyyy", CultureInfo.CurrentCulture), vType, decimal.Zero, 2);
                             if (!ocAddExp.AddNotification(vCxpFuTranId, pUserId, pEmpId, cEmpName, BPReqDate, 1, "BP Number", vPriEmail, vDesc, vBody, vAppWebFlag, vCxpFuTranId, vType))
                             {
-                                if (ErrorFlag)
+                                if (ocAddExp.ErrorFlag)
                                 {
-                                    throw new Exception(ErrorLog);
+                                    throw new Exception(ocAddExp.ErrorLog);
                                 }
                             }
                         }
@@ -379,12 +380,12 @@ namespace BeldeRix
                     string BPReqDate = Convert.ToDateTime(ocExpDBH.GetExpFuelReqMastDateById(vExpFuelReqMastId ) ).ToString("dd/MM/yyyy");
                     string vEmail1 = ocExpDBH.GetEmpEmailById(pEmpId);
                     string vDesc = "Approved BP Number request";
-                    string vBody = ocAddExp.NotiMailBody("BP Number", Convert.ToDateTime(BPReqDate), vType, decimal.Zero, 2);
+                    string vBody = ocAddExp.NotiMailBody("BP Number", DateTime.ParseExact(BPReqDate, "dd/MM/yyyy", CultureInfo.CurrentCulture), vType, decimal.Zero, 2);
                     if (!ocAddExp.AddNotification(vExpFuelReqMastId, pUserId, pEmpId, vEmpName, BPReqDate, 1, "BP Number", vEmail1, vDesc, vBody, vAppWebFlag, vExpFuelReqMastId, vType))
                     {
-                        if (ErrorFlag)
+                        if (ocAddExp.ErrorFlag)
                         {
-                            throw new Exception(ErrorLog);
+                            throw new Exception(ocAddExp.ErrorLog);
                         }
                     }
                 }
@@ -623,7 +624,7 @@ namespace BeldeRix
                     bool vadd = ocAddExp.AddNotification(vEFReqMastId, pUserId, vAppEmpId, cEmpName, cDate, 0, "BP Number", vEmail, vDesc, vBody, vAppWebFlag, vEFReqMastId, vReqType);
                     if (!vadd)
                     {
-                        throw new Exception(cErrorLog);
+                        throw new Exception(ocAddExp.ErrorLog);
                     }
                 }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ErrorHandler;
 using System.Data;
+using System.Globalization;
 using Jayrock.Json;
 using Jayrock.Json.Conversion;
 using Notifications;
@@ -824,9 +825,6 @@ namespace BeldeRix
                                 else if (vType == 2) { strtype = "Petty Cash"; }
                                 else if (vType == 5) { strtype = "BP Number"; }
 
-                                // The stored date is formatted to dd/MM/yyyy and parsed back in
-                                // the current culture. That round trip can throw or swap day and
-                                // month when the culture is not day-first.
                                 DateTime vExpDate = Convert.ToDateTime(ocExp.GetExpFuelReqMastDateById(vExpFuelReqId));
                                 string vDate1 = vExpDate.ToString("dd/MM/yyyy");
 
@@ -834,7 +832,7 @@ namespace BeldeRix
 
                                 string vSubject = "Approved " + strtype + " request";
 
-                                string vBody = NotiMailBody(strtype, Convert.ToDateTime(vDate1), vType, 0, 2);
+                                string vBody = NotiMailBody(strtype, vExpDate, vType, 0, 2);
 
                                 bool pStatus = AddNotification(vExpFuelReqId, pUserId, pEmpId, pEmpName, vDate1, 1, strtype, EmailID,
                                     vSubject, vBody, vAppWebFlag, vExpFuelReqId, vType);
@@ -969,7 +967,7 @@ namespace BeldeRix
 
                     string vSubject = "Approved " + strtype + " request";
 
-                    string vBody = NotiMailBody(strtype, Convert.ToDateTime(vExp_Date), vType, 0, 2);
+                    string vBody = NotiMailBody(strtype, DateTime.ParseExact(vExp_Date, "dd/MM/yyyy", CultureInfo.CurrentCulture), vType, 0, 2);
 
                     bool pStatus = AddNotification(vRetMastId, pUserId, pEmpId, EmpName, vExp_Date,
                         1, strtype, EmailID, vSubject, vBody, vAppWebFlag, vRetMastId, vType);

@@ -10,6 +10,7 @@ using Jayrock.Json;
 using System.Xml ;
 using Notifications;
 using System.IO;
+using System.Globalization;
 
 namespace BeldeRix
 {
@@ -184,7 +185,7 @@ namespace BeldeRix
                 int pEmpId1 = Convert.ToInt32(dr["EmployeeID"]);
                 string vEmail1 = Convert.ToString(dr["Email"]);
                 bool Res = objAdd_Exp.AddNotification(FuelExpId, pUserId, pEmpId1, pEmpname, vReqdate, 0, vRequestType, vEmail1, Notitext, MailBody,vAppWebFlag,vExpReqId,vReqType);
-                if (!Res) { throw new Exception(cErrorLog); }
+                if (!Res) { throw new Exception(objAdd_Exp.ErrorLog); }
             }
             return true;
         }
@@ -348,10 +349,18 @@ namespace BeldeRix
                                 Directory.CreateDirectory(MainFolder);
                             }
                             string vExpfilepath = MainFolder + "\\" + vDoc;
+                            if (!Add_Exp.IsWithinFolder(MainFolder, vExpfilepath))
+                            {
+                                throw new Exception("Invalid file name : " + vDoc);
+                            }
                             string vTempPath1 = string.Empty;
                             if (vTempPath != "")
                             {
                                 vTempPath1 = vTempPath + "\\" + vDoc;
+                                if (!Add_Exp.IsWithinFolder(vTempPath, vTempPath1))
+                                {
+                                    throw new Exception("Invalid file name : " + vDoc);
+                                }
 
                             }
                             if (!File.Exists(vExpfilepath))
@@ -532,12 +541,12 @@ namespace BeldeRix
                     string vEmail = ocFuel.GetEmpEmailById(pEmpId);
 
                     string vNotiHead = "Approved " + vRequestType + " request";
-                    string vNotiBody =  objAdd_Exp.NotiMailBody(vRequestType, Convert.ToDateTime(vReqDt), vType, decimal.Zero, Convert.ToInt32(NotifyTypes.Approved));
+                    string vNotiBody =  objAdd_Exp.NotiMailBody(vRequestType, DateTime.ParseExact(vReqDt, "dd/MM/yyyy", CultureInfo.CurrentCulture), vType, decimal.Zero, Convert.ToInt32(NotifyTypes.Approved));
 
                     bool Res = objAdd_Exp.AddNotification(vFuelMastId, pUserId, pEmpId, vEmpName, vReqDt, Convert.ToInt32(EFlag.Approved), vRequestType, vEmail, vNotiHead, vNotiBody, vAppWebFlag,vExpFuelReqMastId,vType);
                     if (!Res)
                     {
-                        if (ErrorFlag) { throw new Exception(ErrorLog); }
+                        if (objAdd_Exp.ErrorFlag) { throw new Exception(objAdd_Exp.ErrorLog); }
                     }
                 }
                 else
@@ -731,10 +740,18 @@ namespace BeldeRix
                                 Directory.CreateDirectory(MainFolder);
                             }
                             string vExpfilepath = MainFolder + "\\" + vDoc;
+                            if (!Add_Exp.IsWithinFolder(MainFolder, vExpfilepath))
+                            {
+                                throw new Exception("Invalid file name : " + vDoc);
+                            }
                             string vTempPath1 = string.Empty;
                             if (vTempPath != "")
                             {
                                 vTempPath1 = vTempPath + "\\" + vDoc;
+                                if (!Add_Exp.IsWithinFolder(vTempPath, vTempPath1))
+                                {
+                                    throw new Exception("Invalid file name : " + vDoc);
+                                }
 
                             }
                             if (!File.Exists(vExpfilepath))
@@ -839,12 +856,12 @@ namespace BeldeRix
                                 string vEmail = ocFuel.GetEmpEmailById(pEmpId);
 
                                 string vNotiHead = "Approved " + vRequestType + " request";
-                                string vNotiBody =  objAdd_Exp.NotiMailBody(vRequestType, Convert.ToDateTime(vReqDt), vtype, decimal.Zero,Convert.ToInt32(NotifyTypes.Approved));
+                                string vNotiBody =  objAdd_Exp.NotiMailBody(vRequestType, TmpDate, vtype, decimal.Zero,Convert.ToInt32(NotifyTypes.Approved));
 
                                 bool Res = objAdd_Exp.AddNotification(vExpFuelReqMastId, pUserId, pEmpId, pEmpname, vReqDt, Convert.ToInt32(EFlag.Approved), vRequestType, vEmail, vNotiHead, vNotiBody, vAppWebFlag,vExpFuelReqMastId,vtype);
                                 if (!Res)
                                 {
-                                    if (ErrorFlag) { throw new Exception(ErrorLog); }
+                                    if (objAdd_Exp.ErrorFlag) { throw new Exception(objAdd_Exp.ErrorLog); }
                                 }
                             }
                         }

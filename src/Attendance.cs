@@ -190,17 +190,17 @@ namespace BeldeRix
                         }
                         else
                         {
-                            // Age is measured from now, not from the date being calculated. On the
+                            // Age is measured on the date being calculated. On the
                             // birthday itself, one day is added so the floor reaches the new year.
                             // For example, 7305 days / 365.25 = 20.0, but 7304 days / 365.25 =
                             // 19.997 floors to 19.
-                            if (DateTime.Now.ToString("dd-MM") ==
+                            if (vNewFromDate.ToString("dd-MM") ==
                                 Convert.ToDateTime(vEmpDob).ToString("dd-MM"))
                             {
                                 vAge =
                                     Convert.ToInt32(
                                         Math.Floor(
-                                            ((DateTime.Now.Subtract(Convert.ToDateTime(vEmpDob)).TotalDays)
+                                            ((vNewFromDate.Subtract(Convert.ToDateTime(vEmpDob)).TotalDays)
                                              + 1) /
                                             365.25));
                             }
@@ -208,7 +208,7 @@ namespace BeldeRix
                             {
                                 vAge =
                                     Convert.ToInt32(
-                                        Math.Floor(DateTime.Now.Subtract(Convert.ToDateTime(vEmpDob)).TotalDays /
+                                        Math.Floor(vNewFromDate.Subtract(Convert.ToDateTime(vEmpDob)).TotalDays /
                                                    365.25));
                             }
                         }

@@ -78,7 +78,7 @@ namespace BeldeRix
                 bool bResult = objAttRule.AddApprovalRuleMaster(vRuleName, vCrtBy, System.DateTime.Now, vType);
                 if (bResult == false)
                 {
-                    if (vErrorFlag == true)
+                    if (objAttRule.ErrorFlag == true)
                         throw new Exception(objAttRule.ErrorLog);
                 }
                 return true;
@@ -347,7 +347,7 @@ namespace BeldeRix
                 DataTable dt = objAttRule.PopulateApprovalRule();
                 if (dt == null)
                 {
-                    if (vErrorFlag)
+                    if (objAttRule.ErrorFlag)
                     {
                         throw new Exception(objAttRule.ErrorLog);
                     }
@@ -424,7 +424,7 @@ namespace BeldeRix
         {
             try
             {
-
+                ClearErrors();
                 Dictionary<string, string> ApproveRules = new Dictionary<string, string>();
                 string vApproveStr = "";
                 string reqSTr = "";
@@ -564,13 +564,20 @@ namespace BeldeRix
                         DataTable dt = objAttRule.GetRuleDetail(vRuleId);
                         if (dt == null)
                         {
-                            throw new Exception(vErrorLog);
+                            throw new Exception(objAttRule.ErrorLog);
 
                         }
-                        // Assumes the rule has at least one detail row. The first row supplies the
-                        // stored name and requester that the new values are compared against.
-                        string vRuleNametemp = Convert.ToString(dt.Rows[0]["RuleName"]);
-                        int vReqBytemp = Convert.ToInt32(dt.Rows[0]["RequestBy"]);
+                        // The first detail row supplies the stored name and requester that the new
+                        // values are compared against. A rule saved without approvers has no row, so
+                        // the new values stand for the stored ones and no name or requester change
+                        // is logged.
+                        string vRuleNametemp = vRuleName;
+                        int vReqBytemp = vRequestBy;
+                        if (dt.Rows.Count > 0)
+                        {
+                            vRuleNametemp = Convert.ToString(dt.Rows[0]["RuleName"]);
+                            vReqBytemp = Convert.ToInt32(dt.Rows[0]["RequestBy"]);
+                        }
 
                         string[] vApprovedByStr = vApprovalString.Split('!');
                         int cnt = 0;
@@ -671,9 +678,9 @@ namespace BeldeRix
                                 throw new Exception(vErrorLog);
                             }
                             bool dResult = objAttRule.DeleteApprovedBy(tmpAppByDel);
-                            if (bResult == false)
+                            if (dResult == false)
                             {
-                                throw new Exception(vErrorLog);
+                                throw new Exception(objAttRule.ErrorLog);
                             }
                         }
                     }
@@ -889,7 +896,7 @@ namespace BeldeRix
                 // No table and no error means the export succeeds without writing a file.
                 if (dt == null)
                 {
-                    if (vErrorFlag)
+                    if (objAttRule.ErrorFlag)
                     {
                         throw new Exception(objAttRule.ErrorLog);
                     }

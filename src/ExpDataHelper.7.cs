@@ -523,13 +523,13 @@ namespace BeldeRix
         }
 
         /// <summary>
-        /// Returns the stored file name for a fuel item. This method does not clear earlier errors
-        /// first, so a stale cErrorFlag from an earlier call can remain set after success.
+        /// Returns the stored file name for a fuel item.
         /// </summary>
         public string GetFuelItmFileNameById(int vFuelDetId)
         {
             try
             {
+                ClearErrors();
                 string cStoreName = "sp_GetFuelItmFileNameById";
                 SqlParameter[] cSqlParam = new SqlParameter[1];
 

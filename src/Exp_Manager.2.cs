@@ -47,6 +47,7 @@ namespace BeldeRix
                    ocExpRows = ocTable.Select("STATUS = " + pstatus);
 
                }
+               _totalRec = ocExpRows.Length;
 
 
                // Any earlier output at this path is removed first, so a failure before Save leaves
@@ -578,6 +579,7 @@ namespace BeldeRix
        public DataTable ReadCSV(string vFileName)
        {
            int tot = 0;
+           StreamReader sr = null;
            try
            {
 
@@ -592,7 +594,6 @@ namespace BeldeRix
 
 
 
-               StreamReader sr = null;
 
                string sLine = string.Empty;
                sr = new StreamReader(vFileName);
@@ -625,6 +626,7 @@ namespace BeldeRix
                                {
                                    throw new Exception(ocExpDB.ErrorLog);
                                }
+                               throw new Exception("Employee code " + EmpCode + " not found");
                            }
                            // Decimal rounding here is to even, so 12.345 becomes 12.34 and 12.355
                            // becomes 12.36.
@@ -654,6 +656,13 @@ namespace BeldeRix
                // On any failure the caller gets null, and the reason is in ErrorLog; no partial
                // table is returned.
                return null;
+           }
+           finally
+           {
+               if (sr != null)
+               {
+                   sr.Close();
+               }
            }
 
 

@@ -110,9 +110,9 @@ namespace BeldeRix
                 System.Data.DataTable dtBranch = ocExpDB.GetBranchByEmpId(vEmpId);
                 if (dtBranch == null)
                 {
-                    if (ocExp.ErrorFlag)
+                    if (ocExpDB.ErrorFlag)
                     {
-                        throw new Exception(ocExp.ErrorLog);
+                        throw new Exception(ocExpDB.ErrorLog);
                     }
                 }
 
@@ -152,18 +152,18 @@ namespace BeldeRix
                 dtExpMaster = ocExpDB.GetExpMasters(1);
                 if (dtExpMaster == null)
                 {
-                    if (ocExp.ErrorFlag)
+                    if (ocExpDB.ErrorFlag)
                     {
-                        throw new Exception(ocExp.ErrorLog);
+                        throw new Exception(ocExpDB.ErrorLog);
                     }
                 }
 
                 System.Data.DataTable dtPayMethod = ocExpDB.GetPaymentMethod();
                 if (dtPayMethod == null)
                 {
-                    if (ocExp.ErrorFlag)
+                    if (ocExpDB.ErrorFlag)
                     {
-                        throw new Exception(ocExp.ErrorLog);
+                        throw new Exception(ocExpDB.ErrorLog);
                     }
                 }
 
@@ -171,9 +171,9 @@ namespace BeldeRix
                 dtExpItem = ocExpDB.GetExpItemDetails(pExpId);
                 if (dtExpItem == null)
                 {
-                    if (ocExp.ErrorFlag)
+                    if (ocExpDB.ErrorFlag)
                     {
-                        throw new Exception(ocExp.ErrorLog);
+                        throw new Exception(ocExpDB.ErrorLog);
                     }
                 }
 
@@ -796,6 +796,7 @@ namespace BeldeRix
                 {
                     dr = dtFuelReqs.Select("Status = " + pstatus);
                 }
+                iTotalRecords = dr.Length;
 
                 // The old file is deleted before the new document is built. If a later step
                 // throws, no file is left at pFilePath.
@@ -822,7 +823,7 @@ namespace BeldeRix
 
                 System.Xml.XmlElement oAEle = vDomDoc.CreateElement("TotalRec");
 
-                // TotalRec carries iTotalRecords, which stays 0 in this method.
+                // TotalRec carries iTotalRecords, the number of Fuel rows written below.
                 oAEle.InnerText = System.Convert.ToString(iTotalRecords);
                 ResultE.AppendChild(oAEle);
 

@@ -27,7 +27,7 @@ namespace BeldeRix
                     if (ocExpDB.ErrorFlag)
                     { throw new Exception(ocExpDB.ErrorLog); }
                 }
-                int vtotalRows = 0;
+                int vtotalRows = dt.Rows.Count;
 
                 DataRow[] rows = null;
 
@@ -67,7 +67,7 @@ namespace BeldeRix
 
 
                 XmlElement nodeTotRec = xmlDoc.CreateElement("TotalRec");
-                // TotalRec is written from vtotalRows as it stands at this point.
+                // TotalRec is the number of rows the query returned for this page.
                 nodeTotRec.InnerText = Convert.ToString(vtotalRows);
                 root.AppendChild(nodeTotRec);
 
@@ -223,7 +223,7 @@ namespace BeldeRix
                     if (ocExpDB.ErrorFlag)
                     { throw new Exception(ocExpDB.ErrorLog); }
                 }
-                int vtotalRows = 0;
+                int vtotalRows = dt.Rows.Count;
 
                 DataRow[] rows = null;
 
@@ -402,7 +402,7 @@ namespace BeldeRix
                     if (ocExpDB.ErrorFlag)
                     { throw new Exception(ocExpDB.ErrorLog); }
                 }
-                int vtotalRows = 0;
+                int vtotalRows = dt.Rows.Count;
 
                 DataRow[] rows = null;
 
@@ -838,12 +838,14 @@ namespace BeldeRix
                 //Get Employee List (which are under request logged user)
                 DataTable dtEmpList = ocExpDB.GetEmployeeListExp(vUserBranchXML, vUserJobRoleXML, pEmpId, pLimit, pPageNo, vMode, vSearchString);
                 if (dtEmpList == null)
-                { throw new Exception(ocExp.ErrorLog); }
+                { throw new Exception(ocExpDB.ErrorLog); }
 
                 // The accounting year starts at the FromDate of the expense settings; when several
                 // rows come back the last one read wins, and 1900-01-01 marks that none was found.
                 DateTime vCreatedOn = new DateTime(1900, 01, 01);
                 DataTable dtExpSettings = ocExpDB.GetExpSettings();
+                if (dtExpSettings == null)
+                { throw new Exception(ocExpDB.ErrorLog); }
                 foreach (DataRow row in dtExpSettings.Rows)
                 {
                     vCreatedOn = Convert.ToDateTime(row["FromDate"]);
@@ -852,8 +854,8 @@ namespace BeldeRix
                 // its error flag; otherwise the totals are taken from 1900 onward.
                 if (vCreatedOn.ToString("yyyy-MM-dd") == "1900-01-01")
                 {
-                    if (ocExp.ErrorFlag)
-                    { throw new Exception(ocExp.ErrorLog); }
+                    if (ocExpDB.ErrorFlag)
+                    { throw new Exception(ocExpDB.ErrorLog); }
                 }
                 // The window closes one day short of a full year after the start, so FromDate
                 // 01-04-2023 gives a closing date of 31-03-2024, and both dates are passed without
@@ -865,7 +867,7 @@ namespace BeldeRix
                 if (dtEmployeeExpen == null)
                 {
                     if (ocExpDB.ErrorFlag)
-                    { throw new Exception(ocExp.ErrorLog); }
+                    { throw new Exception(ocExpDB.ErrorLog); }
                 }
                 //Fuel
                 DataTable dtEmployeeFuel = ocExpDB.GetEmployeeFuel(vCreatedOn.Date, vToDateExpense.Date);

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Common;
@@ -178,12 +179,11 @@ namespace BeldeRix
                     int BpNumber = Convert.ToInt32(dr["Number"]);
                     if (!ocExpDB.StoreBpNumberFromCSV(EmployeeID, BpNumber, userId))
                     {
-                        // The flag checked here belongs to this object, and ClearErrors reset it
-                        // at the start. So a false result from the store call only aborts the loop
-                        // if that call set this object's flag.
-                        if (cErrorFlag)
+                        // The store call sets the data helper's flag, so a false result aborts the
+                        // loop with that call's error.
+                        if (ocExpDB.ErrorFlag)
                         {
-                            throw new Exception(cErrorLog);
+                            throw new Exception(ocExpDB.ErrorLog);
                         }
                     }
                 }
@@ -454,12 +454,8 @@ namespace BeldeRix
                     if (req_Type == 1)
                     {
                         // ExpReportData returns the last row it wrote, or 0 on failure. The
-                        // increment then moves to the next free row.
+                        // increment after the check then moves to the next free row.
                         rowIndex = ExpReportData(worksheet, Id, BPNum, req_Type, Indate, rowIndex);
-                        rowIndex++;
-                        // Because the increment comes before this test, a failed call gives 1
-                        // instead of 0, so the check never fires. The next request would then
-                        // overwrite row 1, the header row.
                         if (rowIndex == 0)
                         {
                             if (ErrorFlag)
@@ -467,6 +463,7 @@ namespace BeldeRix
                                 throw new Exception(ErrorLog);
                             }
                         }
+                        rowIndex++;
                     }
                 
                 }
@@ -575,7 +572,7 @@ namespace BeldeRix
                 // item.
                 foreach (DataRow dr in tbl.Rows)
                 {
-                    Exp_Date = Convert.ToDateTime(dr["Exp_Date"]).ToString("yyyyMMdd");
+                    Exp_Date = DateTime.ParseExact(Convert.ToString(dr["Exp_Date"]), "dd/MM/yyyy", CultureInfo.CurrentCulture).ToString("yyyyMMdd");
                 }
 
                 DataTable tblItem = ocExpDB.GetExpItemDetails(expFuelReqId);
@@ -723,7 +720,7 @@ namespace BeldeRix
                 }
                 foreach (DataRow dr in tbl.Rows)
                 {
-                    Exp_Date = Convert.ToDateTime(dr["Date"]).ToString("yyyyMMdd");
+                    Exp_Date = DateTime.ParseExact(Convert.ToString(dr["Date"]), "dd/MM/yyyy", CultureInfo.CurrentCulture).ToString("yyyyMMdd");
                     NetValue = Convert.ToDouble(dr["Amount"]);
                     GLCode = Convert.ToString(dr["GLCode"]);
                 }

@@ -677,7 +677,8 @@ namespace BeldeRix
                     {
                         XmlElement miscotOffItem = xmldoc.CreateElement("CreditCard");
                         miscotOffItems.AppendChild(miscotOffItem);
-                        int vEmpId1 = 0;
+                        // The line's own employee; its EmpId column may come after FileName.
+                        int vEmpId1 = Convert.ToInt32(dr["EmpId"].ToString());
 
                         foreach (DataColumn dc in dt1.Columns)
                         {
@@ -706,9 +707,7 @@ namespace BeldeRix
                                 if (dr[dc].ToString() != "")
                                 {
                                     string vFilePath = ocCommon.GetFilePath("CreditCard/");
-                                    // The employee part of the URL comes from the vEmpId
-                                    // parameter, not from the line's own EmpId.
-                                    vFilePath = vFilePath + cAccountId.ToString() + "/" + vEmpId.ToString() + "/" + dr[dc].ToString();
+                                    vFilePath = vFilePath + cAccountId.ToString() + "/" + vEmpId1.ToString() + "/" + dr[dc].ToString();
 
                                     ColumnNameFileUrl.InnerText = vFilePath;
                                 }
@@ -882,7 +881,7 @@ namespace BeldeRix
                     // set its flag.
                     throw new Exception(ocExpDB.ErrorLog);
                 }
-                int vTotalRecords = 0;
+                int vTotalRecords = dt.Rows.Count;
 
                 DataRow[] drr = null;
 
@@ -928,8 +927,6 @@ namespace BeldeRix
                 XmlElement Node = xmldoc.CreateElement("ExpenseFuels");
                 xmldoc.AppendChild(Node);
 
-                // TotalRec is always written as 0 because vTotalRecords is never changed after it
-                // is set.
                 XmlElement TotalRec = xmldoc.CreateElement("TotalRec");
                 TotalRec.InnerText = Convert.ToString(vTotalRecords);
                 Node.AppendChild(TotalRec);

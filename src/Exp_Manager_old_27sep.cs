@@ -88,11 +88,11 @@ namespace BeldeRix
                         //---------
                         if (InvItem.Contains("FuelDetId"))
                         {
-                            Json_FuelDetId = ((InvItem["FuelDetId"].ToString() != null)) ? Convert.ToInt32(InvItem["FuelDetId"].ToString()) : 0;
+                            Json_FuelDetId = ((InvItem["FuelDetId"].ToString() != "")) ? Convert.ToInt32(InvItem["FuelDetId"].ToString()) : 0;
                         }
                         if (InvItem.Contains("Category"))
                         {
-                            Json_Category = ((InvItem["Category"].ToString() != null)) ? Convert.ToInt32(InvItem["Category"].ToString()) : 0;
+                            Json_Category = ((InvItem["Category"].ToString() != "")) ? Convert.ToInt32(InvItem["Category"].ToString()) : 0;
                         }
                         if (InvItem.Contains("Doc"))
                         {
@@ -100,11 +100,11 @@ namespace BeldeRix
                         }
                         if (InvItem.Contains("Amt"))
                         {
-                            Json_Amt = ((InvItem["Amt"].ToString() != null)) ? Convert.ToDouble(InvItem["Amt"].ToString()) : 0;
+                            Json_Amt = ((InvItem["Amt"].ToString() != "")) ? Convert.ToDouble(InvItem["Amt"].ToString()) : 0;
                         }
                         if (InvItem.Contains("DistFlag"))
                         {
-                            Json_DistFlag = ((InvItem["DistFlag"].ToString() != null)) ? Convert.ToInt32(InvItem["DistFlag"].ToString()) : 0;
+                            Json_DistFlag = ((InvItem["DistFlag"].ToString() != "")) ? Convert.ToInt32(InvItem["DistFlag"].ToString()) : 0;
                         }
                         if (InvItem.Contains("DFrom"))
                         {
@@ -116,19 +116,19 @@ namespace BeldeRix
                         }
                         if (InvItem.Contains("DTotal"))
                         {
-                            Json_DTotal = ((InvItem["DTotal"].ToString() != null)) ? Convert.ToDouble(InvItem["DTotal"].ToString()) : 0;
+                            Json_DTotal = ((InvItem["DTotal"].ToString() != "")) ? Convert.ToDouble(InvItem["DTotal"].ToString()) : 0;
                         }
                         if (InvItem.Contains("TravelType"))
                         {
-                            Json_TravelType = ((InvItem["TravelType"].ToString() != null)) ? Convert.ToInt32(InvItem["TravelType"].ToString()) : 0;
+                            Json_TravelType = ((InvItem["TravelType"].ToString() != "")) ? Convert.ToInt32(InvItem["TravelType"].ToString()) : 0;
                         }
                         if (InvItem.Contains("Car_id"))
                         {
-                            Json_Car_id = ((InvItem["Car_id"].ToString() != null)) ? Convert.ToInt32(InvItem["Car_id"].ToString()) : 0;
+                            Json_Car_id = ((InvItem["Car_id"].ToString() != "")) ? Convert.ToInt32(InvItem["Car_id"].ToString()) : 0;
                         }
                         if (InvItem.Contains("Flag"))
                         {
-                            Json_ItemFlag = ((InvItem["Flag"].ToString() != null)) ? Convert.ToInt32(InvItem["Flag"].ToString()) : 0;
+                            Json_ItemFlag = ((InvItem["Flag"].ToString() != "")) ? Convert.ToInt32(InvItem["Flag"].ToString()) : 0;
                         }
                         if (InvItem.Contains("Date"))
                         {
@@ -144,9 +144,9 @@ namespace BeldeRix
                 DataTable dtResult = ocExpDB.AddFuelDetails(Json_Date, Json_Notes, pUserId, Json_Status, pEmpId, FuelId, Json_Type);
                 if (dtResult == null)
                 {
-                    if (ocFuel.ErrorFlag)
+                    if (ocExpDB.ErrorFlag)
                     {
-                        throw new Exception(ocFuel.ErrorLog);
+                        throw new Exception(ocExpDB.ErrorLog);
                     }
                 }
 
@@ -198,9 +198,9 @@ namespace BeldeRix
                         iFuelItemDetResult = ocExpDB.AddFuelItemDetails(Fuel_DetId, Json_Category, Json_DistFlag, Convert.ToDecimal(Json_DTotal), Json_DFrom, Json_DTo, Convert.ToDecimal(Json_Amt), Json_TravelType, Json_Car_id, Result, Json_ItemFlag, Json_Item_Date, Json_Doc);
                         if (iFuelItemDetResult == 0)
                         {
-                            if (ocFuel.ErrorFlag)
+                            if (ocExpDB.ErrorFlag)
                             {
-                                throw new Exception(ocFuel.ErrorLog);
+                                throw new Exception(ocExpDB.ErrorLog);
                             }
                         }
                     }
@@ -210,9 +210,9 @@ namespace BeldeRix
                 Boolean Updated = ocExpDB.UpdateTotalAmtById(Result, Convert.ToDecimal(vTotalAmt), 1);
                 if (Updated != true)
                 {
-                    if (ocFuel.ErrorFlag)
+                    if (ocExpDB.ErrorFlag)
                     {
-                        throw new Exception(ocFuel.ErrorLog);
+                        throw new Exception(ocExpDB.ErrorLog);
                     }
                 }
                 //--------
@@ -293,6 +293,8 @@ namespace BeldeRix
                         Category = 0;
                         PayMtd = 0;
                         RechargeTo = 0;
+                        Json_ItemId = 0; Json_Nil = 0; Json_Descr = ""; Json_Amt = 0;
+                        Json_VatAmt = 0; Json_GrossAmt = 0; Json_Flag = 0; Json_upload_file = "";
                         String Json_isDocs = "0";
                         DateTime Json_ItemDate = new DateTime(1900, 1, 1);
 
@@ -369,9 +371,12 @@ namespace BeldeRix
                     Json_Descr = ((dr["Descr"].ToString() != null)) ? Convert.ToString(dr["Descr"].ToString()) : "";
                     Json_Amt = ((dr["Amt"].ToString() != "")) ? Convert.ToDouble(dr["Amt"].ToString()) : 0;
                     
-                    vGrandTotal = vGrandTotal + Json_Amt;
                     //----------
                     Json_Flag = ((dr["Flag"].ToString() != null)) ? Convert.ToInt32(dr["Flag"].ToString()) : 0;
+                    if (Json_Flag != 3)
+                    {
+                        vGrandTotal = vGrandTotal + Json_Amt;
+                    }
                     Json_VatAmt = ((dr["VatAmt"].ToString() != "")) ? Convert.ToDouble(dr["VatAmt"].ToString()) : 0;
                     Json_GrossAmt = ((dr["GrossAmt"].ToString() != "")) ? Convert.ToDouble(dr["GrossAmt"].ToString()) : 0;
                     Json_upload_file = ((dr["Filename"].ToString() != null)) ? Convert.ToString(dr["Filename"].ToString()) : "";
@@ -397,21 +402,21 @@ namespace BeldeRix
                     //--------
                     int lsUploadFlag = Convert.ToInt32(dr["UploadFlag"].ToString());
 
-                    Result = ocExpDB.AddExpenseItemDetails(Json_ItemId, Json_Descr, Json_Amt, Json_Flag, pEmpId, Json_VatAmt, Json_GrossAmt, vInvoiceFileName, Json_Nil, vCategory, vPayMtd, vRechargeTo, vItemDate, vEpxId, lsUploadFlag);
+                    Result = ocExpDB.AddExpenseItemDetails(Json_ItemId, Json_Descr, Json_Amt, Json_Flag, pEmpId, Json_VatAmt, Json_GrossAmt, Json_upload_file, Json_Nil, vCategory, vPayMtd, vRechargeTo, vItemDate, vEpxId, lsUploadFlag);
                     if (Result == 0)
                     {
-                        if (ocExp.ErrorFlag)
+                        if (ocExpDB.ErrorFlag)
                         {
-                            throw new Exception(ocExp.ErrorLog);
+                            throw new Exception(ocExpDB.ErrorLog);
                         }
                     }
                 }
                 Boolean Updated = ocExpDB.UpdateTotalAmtById(vEpxId, Convert.ToDecimal(vGrandTotal), 1);
                 if (Updated != true)
                 {
-                    if (ocExp.ErrorFlag)
+                    if (ocExpDB.ErrorFlag)
                     {
-                        throw new Exception(ocExp.ErrorLog);
+                        throw new Exception(ocExpDB.ErrorLog);
                     }
                 }
                 //-------

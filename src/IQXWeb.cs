@@ -117,10 +117,13 @@ namespace BeldeRix
                     }
 
                     string vUrl = System.Configuration.ConfigurationManager.AppSettings["IQXWebURL"];
-                    // Returns null on failure and sets the error flag. StoreIQXWebLog clears that
-                    // flag on entry, so the rows below are still marked when the reply log
-                    // succeeds.
+                    // Returns null on failure and sets the error flag, which is rethrown before
+                    // StoreIQXWebLog clears it, so no row is marked for a failed upload.
                     string UploadShiftsRes =  UploadShifts(vUrl, responseStr);
+                    if (UploadShiftsRes == null)
+                    {
+                        if (ErrorFlag == true) { throw new System.Exception(ErrorLog); }
+                    }
 
                     bool StorelogRes2 = StoreIQXWebLog(4, UploadShiftsRes, System.DateTime.Now);
                     if (StorelogRes2 == false)
@@ -193,8 +196,7 @@ namespace BeldeRix
         }
 
         /// <summary>
-        /// The type tells request logs from reply logs. A null reply from UploadShifts is passed
-        /// through as the Json value.
+        /// The type tells request logs from reply logs.
         /// </summary>
         private bool StoreIQXWebLog(int vType, string vJson, DateTime vCurrDate)
         {
@@ -258,14 +260,15 @@ namespace BeldeRix
                 // character but two bytes.
                 WebReq.ContentLength = data.Length;
 
-                // Get the request stream.
-                Stream datastream = WebReq.GetRequestStream();
+                // Get the request stream; it is closed even when the write throws.
+                using (Stream datastream = WebReq.GetRequestStream())
+                {
+                    // Write the data to the request stream.
+                    datastream.Write(data, 0, data.Length);
 
-                // Write the data to the request stream.
-                datastream.Write(data, 0, data.Length);
-
-                // Close the Stream object.
-                datastream.Close();
+                    // Close the Stream object.
+                    datastream.Close();
+                }
                 // GetResponse throws on 4xx and 5xx replies, so those land in the catch and return
                 // null.
                 HttpWebResponse hwResp = (HttpWebResponse)WebReq.GetResponse();
@@ -278,6 +281,8 @@ namespace BeldeRix
                     resjson = responseStr.ToString();
                     
                 }
+                // Closing the response also closes its stream and frees the connection.
+                hwResp.Close();
                 return resjson;
             }
             catch (System.Exception Ex)

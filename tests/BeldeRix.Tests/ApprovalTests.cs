@@ -68,6 +68,14 @@ namespace BeldeRix.Tests
             Assert.Contains("Priority 1>2 by 2", entries);
             Assert.Contains("Add Rule 0>41 by 2", entries);
             Assert.Contains("Rule Name " + name + ">" + renamed + " by 2", entries);
+
+            // A rule saved without approvers gets its first approvers in an edit.
+            string bare = Fresh("Auditor Expense");
+            Assert.Equal(Ok, rule.AddApproveRulesJson(44, "", bare, 1, 1));
+            int bareId = RuleId(bare);
+            Assert.Equal(Ok, rule.UpdateApproveRulesJson(bareId, 44, "43,1", bare, 2, 1));
+            Assert.Equal("{\"ApprovalStr\":\"43,Approval Head,1,1\",\"ReqestedBy\":\"44,Approval Auditor\"}",
+                rule.GetApprovalStr(bareId));
         }
 
         [Fact]
@@ -132,6 +140,10 @@ namespace BeldeRix.Tests
             Assert.Equal(name, row["RuleName"].InnerText);
             Assert.Equal("6", row["reqType"].InnerText);
             Assert.Matches(@"^\d{2}/\d{2}/\d{4} \d{2}:\d{2}$", row["UpdatedOn"].InnerText);
+
+            // A mode the search does not know (here none) fails the export instead of passing without a file.
+            Assert.False(rule.PopulateApprovalRuleXML(0, 10, "", name, "Id", Dir + "rules-none.xml"));
+            Assert.True(rule.ErrorFlag);
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Configuration;
 using System.Data;
+using System.IO;
 using System.Linq;
 using System.Net;
 using BeldeRix;
@@ -59,6 +60,12 @@ namespace BeldeRix.Tests
         }
 
         [Fact]
+        public void TheRuleIsTheOneForTheAgeOnTheDateAsked()
+        {
+            Assert.Equal(10, Break(9305, 3)); // 18 on 3 March 2032, though a minor today: rule 0
+        }
+
+        [Fact]
         public void UploadSendsTheWorkedShiftsLogsRequestAndReplyAndMarksThemUploaded()
         {
             Upload(1, 1);
@@ -91,6 +98,34 @@ namespace BeldeRix.Tests
             Assert.Single(Received(930104));
             Assert.Equal(1, Uploaded(930104));
             Assert.Equal(0, Convert.ToInt32(Db.Query("SELECT COUNT(*) FROM IQXWebLog WHERE Json LIKE '%930103%'").Rows[0][0]));
+        }
+
+        [Fact]
+        public void AShiftIsNotMarkedUploadedWhenThePostFails()
+        {
+            // The upload runs in a domain of its own whose settings point IQXWebURL at a closed port.
+            string config = Path.GetTempFileName();
+            File.WriteAllText(config, File.ReadAllText(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile)
+                .Replace(ConfigurationManager.AppSettings["IQXWebURL"], "http://127.0.0.1:1/"));
+            AppDomainSetup setup = AppDomain.CurrentDomain.SetupInformation;
+            setup.ConfigurationFile = config;
+            AppDomain down = AppDomain.CreateDomain("IQX down", null, setup);
+            try
+            {
+                down.DoCallBack(UploadApril20);
+                Assert.False((bool)down.GetData("uploaded"));
+            }
+            finally
+            {
+                AppDomain.Unload(down);
+                File.Delete(config);
+            }
+            Assert.Equal(0, Uploaded(930105));
+        }
+
+        static void UploadApril20()
+        {
+            AppDomain.CurrentDomain.SetData("uploaded", new IQXWeb(1).UploadEmpIQXWebShift(Branch, new DateTime(2032, 4, 20), new DateTime(2032, 4, 20)));
         }
     }
 }

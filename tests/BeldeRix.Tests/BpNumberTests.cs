@@ -215,6 +215,17 @@ namespace BeldeRix.Tests
         }
 
         [Fact]
+        public void B1_GridTotalCountsTheListedRows()
+        {
+            Submit(4, "Bank" + Num());
+            Directory.CreateDirectory(Dir);
+            string path = Path.Combine(Dir, Guid.NewGuid().ToString("N") + ".xml");
+            Assert.True(new Exp_Manager(1).GetBPNoReq(path, 0, 2, "Approver"));
+            XElement root = XDocument.Load(path).Root;
+            Assert.Equal(root.Elements("ExpenseFuel").Count().ToString(), V(root, "TotalRec"));
+        }
+
+        [Fact]
         public void B1_DeletedRequestLeavesTheGrid()
         {
             int id = Submit(6, "Bank" + Num());

@@ -180,6 +180,12 @@ namespace BeldeRix.Tests
             Assert.Equal("http://127.0.0.1/UserFiles/CreditCard/1/4/" + tag + ".jpg", V(cc, "FileURL"));
             Assert.NotEmpty(data.Element("EmployeeBranch").Elements("Branch"));
             Assert.Contains(data.Element("Masters").Element("Categories").Elements("Category"), c => V(c, "Name") == "Accommodation");
+
+            // Opened by Finance (user 1), the line's receipt link still points into Ethan's folder.
+            path = NewFile(".xml");
+            Assert.True(man.GetEmpCreditCardDetails(path, card, 1, "Add", 1, 0, 0), man.ErrorLog);
+            cc = XDocument.Load(path).Root.Element("CreditCardData").Element("CreditCards").Elements("CreditCard").Single();
+            Assert.Equal("http://127.0.0.1/UserFiles/CreditCard/1/4/" + tag + ".jpg", V(cc, "FileURL"));
         }
 
         // ---------------------------------------------------------------- rules
@@ -221,13 +227,31 @@ namespace BeldeRix.Tests
         }
 
         [Fact]
-        public void StatementLineForUnknownEmployeeCodeIsSavedForEmployeeZero()
+        public void StatementLineForUnknownEmployeeCodeRefusesTheFile()
         {
             string unknown = Tag(), blank = Tag();
-            Import("ZZ" + unknown + ",04/05/2026," + unknown + ",5.00", ",04/05/2026," + blank + ",6.00");
-            Assert.Equal("5.00", V(Line(0, 0, unknown), "Amount"));
+            Import(",04/05/2026," + blank + ",6.00");
             // A line without an employee code is skipped.
             Assert.Null(Line(0, 0, blank));
+
+            // An unknown employee code is a bad line: the file is refused, with its line number.
+            string path = NewFile(".csv");
+            File.WriteAllLines(path, new[] { "EmpCode,Date,Description,TransactionAmount", "E003,04/05/2026," + blank + ",6.00", "ZZ" + unknown + ",04/05/2026," + unknown + ",5.00" });
+            Exp_Manager man = new Exp_Manager(1);
+            Assert.False(man.SaveFileData(path, 1));
+            Assert.Contains("Line no =>2", man.ErrorLog);
+            Assert.Null(Line(0, 0, unknown));
+            Assert.Null(Line(3, 0, blank));
+        }
+
+        [Fact]
+        public void ImportReleasesTheFile()
+        {
+            string path = NewFile(".csv");
+            File.WriteAllLines(path, new[] { "EmpCode,Date,Description,TransactionAmount", "E003,04/05/2026," + Tag() + ",6.00" });
+            Exp_Manager man = new Exp_Manager(1);
+            Assert.True(man.SaveFileData(path, 1), man.ErrorLog);
+            File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
         }
 
         [Fact]

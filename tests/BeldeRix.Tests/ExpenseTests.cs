@@ -317,6 +317,20 @@ namespace BeldeRix.Tests
         }
 
         [Fact]
+        public void ExpenseAndFuelGridsGiveTheRecordCount()
+        {
+            SubmitOne(NewDate(), 12m);
+            // Seed employee 9105 has one declined fuel claim.
+            foreach (XmlDocument doc in new[] { Xml((m, f) => m.GetExpenseGrids(f, 1000, 0, 0, Mark, "", "First")),
+                Xml((m, f) => m.GetEmpExpenseGrids(f, Emma, 0, 1000, 0)), Xml((m, f) => m.GetEmpFuelGrids(f, 9105, 2, 1000, 0)) })
+            {
+                int rows = doc.SelectNodes("/*/Expense | /*/Fuel").Count;
+                Assert.True(rows > 0);
+                Assert.Equal(rows.ToString(), doc.SelectSingleNode("/*/TotalRec").InnerText);
+            }
+        }
+
+        [Fact]
         public void E7_ClaimFormAndItemDetails()
         {
             string date = NewDate();
@@ -334,6 +348,85 @@ namespace BeldeRix.Tests
             XmlNode head = Form(id).SelectSingleNode("//ExpDetail");
             Assert.Equal(new[] { "1", "Emma Staff", "claim.pdf" },
                 new[] { head["ReqType"].InnerText, head["EmpName"].InnerText, head["DocName"].InnerText });
+        }
+
+        // Runs the steps on a month-first (en-US) server; claim dates are sent in its format.
+        static void MonthFirst(Action steps)
+        {
+            System.Globalization.CultureInfo old = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+            try { steps(); }
+            finally { Thread.CurrentThread.CurrentCulture = old; }
+        }
+
+        [Fact]
+        public void FinalApprovalOnMonthFirstServerNotifiesClaimDateAfterThe12th()
+        {
+            MonthFirst(() =>
+            {
+                int id = SubmitOne("01/25/2032", 50m);
+                Assert.Equal("1", Approve(Mark, id, "01/25/2032"));
+                Assert.Equal("1", Approve(Alice, id, "01/25/2032"));
+                Assert.Single(Notices("Message = 'Expense Request has been approved for 25/01/2032'"));
+            });
+        }
+
+        [Fact]
+        public void ResubmitCompletingTheChainOnMonthFirstServerNotifiesClaimDateAfterThe12th()
+        {
+            // Mark's role has no expense chain, so his resubmit (flag 2) completes it at once.
+            MonthFirst(() =>
+            {
+                string date = "01/26/2032";
+                int id = MastId(Act(Mark, Mark, Json(0, date, 1, "", Item(date, 0, "Taxi", 9m, 1))));
+                Assert.Equal("1", Act(Mark, Mark, Json(id, date, 2))[0]);
+                Assert.Single(Notices("Message = 'Expense Request has been approved for 26/01/2032'"));
+            });
+        }
+
+        // Exp_Manager.AddExpItemDetails: items added to Emma's claim id.
+        static string AddItems(int id, params string[] items)
+        {
+            return new Exp_Manager(1).AddExpItemDetails("{\"Items\":[" + string.Join(",", items) + "]}", Emma, id);
+        }
+
+        [Fact]
+        public void AddExpItemDetailsStoresTheItemFileName()
+        {
+            string date = NewDate();
+            int id = SubmitOne(date, 10m);
+            Assert.StartsWith("{\"Success\":\"1\"", AddItems(id, Item(date, 0, "Bus", 5m, 1, "bus.pdf")));
+            Assert.Equal("bus.pdf", Form(id).SelectSingleNode("//ExpItem[Descr='Bus']/FileName").InnerText);
+            Assert.Equal("15.00", Mine(0, id)["ExpFuelAmt"].InnerText);
+        }
+
+        [Fact]
+        public void AddExpItemDetailsTakesNoValueOverFromTheItemBefore()
+        {
+            string date = NewDate();
+            int id = SubmitOne(date, 10m);
+            int taxi = int.Parse(Form(id).SelectSingleNode("//ExpItem/ExpItemId").InnerText);
+            Assert.StartsWith("{\"Success\":\"1\"", AddItems(id, Item(date, taxi, "Taxi", 12m, 2), Item(date, 0, "Bus", 5m, 1).Replace("\"ItemId\":\"\",", "")));
+            Assert.Equal(new[] { "Taxi", "Bus" }, Form(id).SelectNodes("//ExpItem/Descr").Cast<XmlNode>().Select(n => n.InnerText));
+            Assert.Equal("17.00", Mine(0, id)["ExpFuelAmt"].InnerText);
+        }
+
+        [Fact]
+        public void AddExpItemDetailsReportsAnItemTheDatabaseRejects()
+        {
+            string date = NewDate();
+            int id = SubmitOne(date, 10m);
+            Assert.StartsWith("{\"Success\":\"0\",\"data\":\"AddExpItemDetails DB_AddExpenseItemDetails", AddItems(id, Item(date, 0, new string('B', 1001), 5m, 1)));
+        }
+
+        [Fact]
+        public void AddExpItemDetailsLeavesADeletedItemOutOfTheTotal()
+        {
+            string date = NewDate();
+            int id = Submit(date, 1, Item(date, 0, "Taxi", 10m, 1), Item(date, 0, "Bus", 5m, 1));
+            int bus = int.Parse(Form(id).SelectSingleNode("//ExpItem[Descr='Bus']/ExpItemId").InnerText);
+            Assert.StartsWith("{\"Success\":\"1\"", AddItems(id, Item(date, bus, "Bus", 5m, 3)));
+            Assert.Equal("10.00", Mine(0, id)["ExpFuelAmt"].InnerText);
         }
     }
 }

@@ -168,6 +168,7 @@ namespace BeldeRix.Tests
             Assert.True(new Exp_Manager(1).GetFuelGrids(f, 100, 0, 0, 2, "Emma", "SFirst"));
             Assert.NotNull(Load(f).SelectSingleNode("/Fuels/Fuel[FuelReqId='" + id + "']"));
             Assert.Equal("Pendding", Load(f).SelectSingleNode("/Fuels/GridStatus").InnerText);
+            Assert.Equal(Load(f).SelectNodes("/Fuels/Fuel").Count.ToString(), Load(f).SelectSingleNode("/Fuels/TotalRec").InnerText);
 
             Assert.Equal("E003", Own(0, id)["EmpCode"].InnerText);
         }
@@ -232,6 +233,21 @@ namespace BeldeRix.Tests
         }
 
         [Fact]
+        public void FinalApprovalOnAMonthFirstServerMailsTheClaimDateAfterThe12th()
+        {
+            System.Globalization.CultureInfo old = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+            try
+            {
+                int id = Submit("05/25/2026", Line(0, Car("RULE US"), "9.99", 1, "05/25/2026"));
+                Assert.Equal(Done(id), Act(2, id, 4, "05/25/2026"));
+                Assert.Equal(Done(id), Act(1, id, 4, "05/25/2026"));
+                Assert.True(Mailed("emp3@example.test", "Approved Fuel request", "Date : <b>25/05/2026</b>"));
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = old; }
+        }
+
+        [Fact]
         public void SecondApproverOfTheSameLevelAnswersProcessed()
         {
             int id = Submit("13/05/2026", Line(0, Car("RULE PEER"), "8.88", 1, "13/05/2026"));
@@ -268,6 +284,31 @@ namespace BeldeRix.Tests
             Assert.Equal(Processed, Act(1, id, 4, "12/05/2026"));
             Assert.Equal(Processed, Act(3, id, 2, "12/05/2026", Line(0, car, "7.77", 1, "12/05/2026")));
             Assert.NotNull(Own(2, id));
+        }
+
+        // Exp_Manager.AddFuelItemsDetails: a new claim of employee 3 with the given lines.
+        static string AddItems(string date, params string[] lines)
+        {
+            return new Exp_Manager(1).AddFuelItemsDetails("{\"FuelId\":\"0\",\"Type\":\"3\",\"Date\":\"" + date
+                + "\",\"Notes\":\"Site visit\",\"Items\":[" + string.Join(",", lines) + "]}", 3, 3);
+        }
+
+        [Fact]
+        public void AddFuelItemsDetailsSavesANewLineSentWithAnEmptyId()
+        {
+            string res = AddItems("14/05/2026", Line(0, Car("F4 ITEMS"), "2.50", 1, "14/05/2026").Replace("\"FuelDetId\":\"0\"", "\"FuelDetId\":\"\""));
+            Match m = Regex.Match(res, "^\\{\"Success\":\"1\",.*FuelMastId\\W+(\\d+)");
+            Assert.True(m.Success, res);
+            int id = int.Parse(m.Groups[1].Value);
+            Assert.Equal(new[] { "2.50" }, Lines(id).Cast<XmlNode>().Select(n => n["Amount"].InnerText));
+            Assert.Equal("2.5", Own(0, id)["FuelAmt"].InnerText);
+        }
+
+        [Fact]
+        public void AddFuelItemsDetailsReportsALineTheDatabaseRejects()
+        {
+            string res = AddItems("15/05/2026", Line(0, Car("F4 LONG"), "2.60", 1, "15/05/2026").Replace("London", new string('L', 201)));
+            Assert.StartsWith("{\"Success\":\"0\",\"data\":\"AddFuelItemsDetails :DB_AddFuelItemDetails", res);
         }
     }
 }

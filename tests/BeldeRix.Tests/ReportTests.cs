@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using BeldeRix;
 using OfficeOpenXml;
 using Xunit;
@@ -78,6 +80,28 @@ namespace BeldeRix.Tests
                 Assert.Equal(9202.0, Convert.ToDouble(rows[0][14]));
                 Assert.Equal(55.0, Convert.ToDouble(rows[0][28]));
                 Assert.Equal(1.0, Convert.ToDouble(rows[0][20]));
+            }
+        }
+
+        [Fact]
+        public void ExportUnderAMonthFirstCultureReadsClaimDatesAfterThe12th()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+            try
+            {
+                ExcelWorksheet sheet;
+                ExcelPackage package;
+                List<object[]> rows = Export(new DateTime(2031, 5, 1), new DateTime(2031, 6, 30), out sheet, out package);
+                using (package)
+                {
+                    Assert.Equal(3, rows.Count);
+                    Assert.Equal("20310615", rows[2][9]);
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
             }
         }
 
