@@ -677,19 +677,14 @@ namespace BeldeRix
                     {
                         XmlElement miscotOffItem = xmldoc.CreateElement("CreditCard");
                         miscotOffItems.AppendChild(miscotOffItem);
-                        // The line's own employee; its EmpId column may come after FileName.
+                        // The line's own employee, read before its columns are walked: EmpId may
+                        // come after FileName. A DBNull or non-numeric EmpId throws here.
                         int vEmpId1 = Convert.ToInt32(dr["EmpId"].ToString());
 
                         foreach (DataColumn dc in dt1.Columns)
                         {
                             XmlElement ColumnName = xmldoc.CreateElement(dc.ToString());
 
-                            if (dc.ToString() == "EmpId")
-                            {
-                                // vEmpId1 is read from each line's EmpId column; a DBNull or
-                                // non-numeric EmpId throws here.
-                                vEmpId1 = Convert.ToInt32(dr[dc].ToString());
-                            }
                             if (dr[dc].ToString() != "")
                             {
                                 ColumnName.InnerText = dr[dc].ToString();

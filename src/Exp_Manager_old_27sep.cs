@@ -366,7 +366,6 @@ namespace BeldeRix
                 Double vGrandTotal = 0;
                 foreach (DataRow dr in dtExpItems.Rows)
                 {
-                    String vInvoiceFileName = "";
                     Json_ItemId = ((dr["ItemId"].ToString() != "")) ? Convert.ToInt32(dr["ItemId"].ToString()) : 0;
                     Json_Descr = ((dr["Descr"].ToString() != null)) ? Convert.ToString(dr["Descr"].ToString()) : "";
                     Json_Amt = ((dr["Amt"].ToString() != "")) ? Convert.ToDouble(dr["Amt"].ToString()) : 0;

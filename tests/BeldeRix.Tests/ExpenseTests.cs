@@ -351,7 +351,7 @@ namespace BeldeRix.Tests
         }
 
         // Runs the steps on a month-first (en-US) server; claim dates are sent in its format.
-        static void MonthFirst(Action steps)
+        internal static void MonthFirst(Action steps)
         {
             System.Globalization.CultureInfo old = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");

@@ -235,16 +235,13 @@ namespace BeldeRix.Tests
         [Fact]
         public void FinalApprovalOnAMonthFirstServerMailsTheClaimDateAfterThe12th()
         {
-            System.Globalization.CultureInfo old = System.Threading.Thread.CurrentThread.CurrentCulture;
-            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
-            try
+            ExpenseTests.MonthFirst(() =>
             {
                 int id = Submit("05/25/2026", Line(0, Car("RULE US"), "9.99", 1, "05/25/2026"));
                 Assert.Equal(Done(id), Act(2, id, 4, "05/25/2026"));
                 Assert.Equal(Done(id), Act(1, id, 4, "05/25/2026"));
                 Assert.True(Mailed("emp3@example.test", "Approved Fuel request", "Date : <b>25/05/2026</b>"));
-            }
-            finally { System.Threading.Thread.CurrentThread.CurrentCulture = old; }
+            });
         }
 
         [Fact]

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
-using System.Threading;
 using BeldeRix;
 using OfficeOpenXml;
 using Xunit;
@@ -86,9 +84,7 @@ namespace BeldeRix.Tests
         [Fact]
         public void ExportUnderAMonthFirstCultureReadsClaimDatesAfterThe12th()
         {
-            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
-            try
+            ExpenseTests.MonthFirst(() =>
             {
                 ExcelWorksheet sheet;
                 ExcelPackage package;
@@ -98,11 +94,7 @@ namespace BeldeRix.Tests
                     Assert.Equal(3, rows.Count);
                     Assert.Equal("20310615", rows[2][9]);
                 }
-            }
-            finally
-            {
-                Thread.CurrentThread.CurrentCulture = culture;
-            }
+            });
         }
 
         [Fact]
