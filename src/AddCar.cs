@@ -84,27 +84,27 @@ namespace BeldeRix
                 JsonObject jsonObj = (JsonObject)JsonConvert.Import(pJson);
                 if (jsonObj.Contains("CarId"))
                 {
-                    CarId = ((object)jsonObj["CarId"]).ToString() == "" ? 0 : Convert.ToInt32(((object)jsonObj["CarId"]).ToString());
+                    CarId = jsonObj["CarId"].ToString() == "" ? 0 : Convert.ToInt32(jsonObj["CarId"].ToString());
                 }
                 if (jsonObj.Contains("CarReg"))
                 {
-                    CarReg = ((object)jsonObj["CarReg"]).ToString() == null ? "" : Convert.ToString(((object)jsonObj["CarReg"]).ToString());
+                    CarReg = jsonObj["CarReg"].ToString() == null ? "" : jsonObj["CarReg"].ToString();
                 }
                 if (jsonObj.Contains("CarModal"))
                 {
-                    MakeModel = ((object)jsonObj["CarModal"]).ToString() == null ? "" : Convert.ToString(((object)jsonObj["CarModal"]).ToString());
+                    MakeModel = jsonObj["CarModal"].ToString() == null ? "" : jsonObj["CarModal"].ToString();
                 }
                 if (jsonObj.Contains("Status"))
                 {
-                    Status = ((object)jsonObj["Status"]).ToString() == "" ? 0 : Convert.ToInt32(((object)jsonObj["Status"]).ToString());
+                    Status = jsonObj["Status"].ToString() == "" ? 0 : Convert.ToInt32(jsonObj["Status"].ToString());
                 }
                 if (jsonObj.Contains("FuelType"))
                 {
-                    FuelType = ((object)jsonObj["FuelType"]).ToString() == "" ? 0 : Convert.ToInt32(((object)jsonObj["FuelType"]).ToString());
+                    FuelType = jsonObj["FuelType"].ToString() == "" ? 0 : Convert.ToInt32(jsonObj["FuelType"].ToString());
                 }
                 if (jsonObj.Contains("EngineSize"))
                 {
-                    eng_size = ((object)jsonObj["EngineSize"]).ToString() == "" ? 0 : Convert.ToInt32(((object)jsonObj["EngineSize"]).ToString());
+                    eng_size = jsonObj["EngineSize"].ToString() == "" ? 0 : Convert.ToInt32(jsonObj["EngineSize"].ToString());
                 }
 
               
@@ -117,8 +117,8 @@ namespace BeldeRix
                 }
                 else
                 {
-                    int vfl = ocCar.AddCarDetails(CarId, CarReg, MakeModel, FuelType, Status,pEmpId, pUserId,eng_size);
-                    if (vfl == -1)
+                    int vCarDetId = ocCar.AddCarDetails(CarId, CarReg, MakeModel, FuelType, Status,pEmpId, pUserId,eng_size);
+                    if (vCarDetId == -1)
                     {
                         if (ocCar.ErrorFlag)
                         {
@@ -173,21 +173,21 @@ namespace BeldeRix
                         vVehType = Convert.ToInt32(dr["VehicalType"]);
                         vFuelCategory = Convert.ToInt32(dr["FuelCategory"]);
 
-                        XmlElement nodenID1 = doc.CreateElement("carReg");
-                        nodenID1.InnerText = Convert.ToString(vCarReg);
-                        node.AppendChild(nodenID1);
-                        XmlElement nodenID2 = doc.CreateElement("MakeModel");
-                        nodenID2.InnerText = Convert.ToString(vMakeModel);
-                        node.AppendChild(nodenID2);
-                        XmlElement nodenID3 = doc.CreateElement("VehName");
-                        nodenID3.InnerText = Convert.ToString(vVehName);
-                        node.AppendChild(nodenID3);
-                        XmlElement nodenID4 = doc.CreateElement("VehType");
-                       nodenID4.InnerText = Convert.ToString(vVehType);
-                        node.AppendChild(nodenID4);
-                        XmlElement nodenID5 = doc.CreateElement("FuelCategory");
-                        nodenID5.InnerText = Convert.ToString(vFuelCategory);
-                        node.AppendChild(nodenID5);
+                        XmlElement nodeCarReg = doc.CreateElement("carReg");
+                        nodeCarReg.InnerText = vCarReg;
+                        node.AppendChild(nodeCarReg);
+                        XmlElement nodeMakeModel = doc.CreateElement("MakeModel");
+                        nodeMakeModel.InnerText = vMakeModel;
+                        node.AppendChild(nodeMakeModel);
+                        XmlElement nodeVehName = doc.CreateElement("VehName");
+                        nodeVehName.InnerText = vVehName;
+                        node.AppendChild(nodeVehName);
+                        XmlElement nodeVehType = doc.CreateElement("VehType");
+                       nodeVehType.InnerText = Convert.ToString(vVehType);
+                        node.AppendChild(nodeVehType);
+                        XmlElement nodeFuelCategory = doc.CreateElement("FuelCategory");
+                        nodeFuelCategory.InnerText = Convert.ToString(vFuelCategory);
+                        node.AppendChild(nodeFuelCategory);
                     }
                 }
                 doc.Save(pFilePath);

@@ -46,8 +46,8 @@ namespace BeldeRix
             try
             {
                 ClearErrors();
-                bool ocFlag = ocExpDBH.DelBPNumberRequest(pExpReqId);
-                if (!ocFlag)
+                bool vDeleted = ocExpDBH.DelBPNumberRequest(pExpReqId);
+                if (!vDeleted)
                 {
                     if (ocExpDBH.ErrorFlag)
                     {
@@ -72,44 +72,44 @@ namespace BeldeRix
                 JsonObject jsonObj = (JsonObject)JsonConvert.Import(pJson);
                
                 int vexpFuReqMastId = 0;
-                int vType = 5;
+                int vType = (int)ExpFuelEnum.ReqType.BpNumber;
                 string vBankName = "";string vAccountNo = "";string vSortCode = ""; 
                 string BPNo = ""; string vEmail = "";string vAccountName = "";
                 if (jsonObj.Contains("ExpFuelReqMastId"))
                 {
-                    vexpFuReqMastId = ((object)jsonObj["ExpFuelReqMastId"]).ToString() == "" ? 0 : Convert.ToInt32(((object)jsonObj["ExpFuelReqMastId"]).ToString());
+                    vexpFuReqMastId = jsonObj["ExpFuelReqMastId"].ToString() == "" ? 0 : Convert.ToInt32(jsonObj["ExpFuelReqMastId"].ToString());
                 }
                 if (jsonObj.Contains("Type"))
                 {
-                    vType = ((object)jsonObj["Type"]).ToString() == "" ? 0 : Convert.ToInt32(((object)jsonObj["Type"]).ToString());
+                    vType = jsonObj["Type"].ToString() == "" ? 0 : Convert.ToInt32(jsonObj["Type"].ToString());
                 }
                 if (jsonObj.Contains("Flag"))
                 {
-                    pflag = ((object)jsonObj["Flag"]).ToString() == null ? 0 : Convert.ToInt32(((object)jsonObj["Flag"]).ToString());
+                    pflag = jsonObj["Flag"].ToString() == null ? 0 : Convert.ToInt32(jsonObj["Flag"].ToString());
                 }
                 if (jsonObj.Contains("BankName"))
                 {
-                    vBankName = ((object)jsonObj["BankName"]).ToString() == null ? "" : Convert.ToString(((object)jsonObj["BankName"]).ToString());
+                    vBankName = jsonObj["BankName"].ToString() == null ? "" : jsonObj["BankName"].ToString();
                 }
                 if (jsonObj.Contains("AccountNo"))
                 {
-                    vAccountNo = ((object)jsonObj["AccountNo"]).ToString() == null ? "" : Convert.ToString(((object)jsonObj["AccountNo"]).ToString());
+                    vAccountNo = jsonObj["AccountNo"].ToString() == null ? "" : jsonObj["AccountNo"].ToString();
                 }
                 if (jsonObj.Contains("SortCode"))
                 {
-                    vSortCode = ((object)jsonObj["SortCode"]).ToString() == null ? "" : Convert.ToString(((object)jsonObj["SortCode"]).ToString());
+                    vSortCode = jsonObj["SortCode"].ToString() == null ? "" : jsonObj["SortCode"].ToString();
                 }
                 if (jsonObj.Contains("BP_Number"))
                 {
-                    BPNo = ((object)jsonObj["BP_Number"]).ToString() == null ? "" : Convert.ToString(((object)jsonObj["BP_Number"]).ToString());
+                    BPNo = jsonObj["BP_Number"].ToString() == null ? "" : jsonObj["BP_Number"].ToString();
                 }
                 if (jsonObj.Contains("Email"))
                 {
-                    vEmail = ((object)jsonObj["Email"]).ToString() == null ? "" : Convert.ToString(((object)jsonObj["Email"]).ToString());
+                    vEmail = jsonObj["Email"].ToString() == null ? "" : jsonObj["Email"].ToString();
                 }
                 if (jsonObj.Contains("AccountName"))
                 {
-                    vAccountName = ((object)jsonObj["AccountName"]).ToString() == null ? "" : Convert.ToString(((object)jsonObj["AccountName"]).ToString());
+                    vAccountName = jsonObj["AccountName"].ToString() == null ? "" : jsonObj["AccountName"].ToString();
                 }
 
 
@@ -129,7 +129,7 @@ namespace BeldeRix
                         vEfStatus = Convert.ToInt32(dr["Status"]);
                     }
                 }    
-                if(vEfStatus==1 || vEfStatus==2 || vEfStatus==4)
+                if(vEfStatus==(int)Status.Approved || vEfStatus==(int)Status.Declined || vEfStatus==(int)Status.Reimbursed)
                 {
                     return -1;
                 }
@@ -154,7 +154,7 @@ namespace BeldeRix
                         }
                     }
 
-                    int vFlag1 = -1;
+                    int vActStatus = -1;
                     int vAprEmpId = 0;
                     int cPriorityID = -1;
                     DataRow[] dr11 = dtApproveEmp.Select("EmployeeID='" + pUserId + "'");
@@ -167,9 +167,9 @@ namespace BeldeRix
                     }
                     foreach (DataRow dr in dtAllStatus.Rows)
                     {
-                        vFlag1 = Convert.ToInt32(dr["Status"]);
+                        vActStatus = Convert.ToInt32(dr["Status"]);
                         vAprEmpId = Convert.ToInt32(dr["EmpId"]);
-                        if (vFlag1 == 3)
+                        if (vActStatus == 3)
                         {
                             int vAprPriorityId = -1;
                             DataRow[] dr1 = dtApproveEmp.Select("EmployeeID='" + vAprEmpId + "'");
@@ -303,10 +303,10 @@ namespace BeldeRix
                                 cEmpName = Convert.ToString(drr["EmpName"]);
                                 cDate = Convert.ToString(drr["Date"]);
                             }
-                            string BPReqDate = Convert.ToDateTime(ocExpDBH.GetExpFuelReqMastDateById(vCxpFuTranId)).ToString("dd/MM/yyyy");
+                            string BPReqDate = ocExpDBH.GetExpFuelReqMastDateById(vCxpFuTranId).ToString("dd/MM/yyyy");
                             string vPriEmail = ocExpDBH.GetEmpEmailById(pEmpId);
                             string vDesc = "Approved BP Number request";
-                            string vBody = ocAddExp.NotiMailBody("BP Number", DateTime.ParseExact(BPReqDate, "dd/MM/yyyy", CultureInfo.CurrentCulture), vType, decimal.Zero, 2);
+                            string vBody = ocAddExp.NotiMailBody("BP Number", DateTime.ParseExact(BPReqDate, "dd/MM/yyyy", CultureInfo.CurrentCulture), vType, decimal.Zero, (int)NotifyTypes.Approved);
                             if (!ocAddExp.AddNotification(vCxpFuTranId, pUserId, pEmpId, cEmpName, BPReqDate, 1, "BP Number", vPriEmail, vDesc, vBody, vAppWebFlag, vCxpFuTranId, vType))
                             {
                                 if (ocAddExp.ErrorFlag)
@@ -377,10 +377,10 @@ namespace BeldeRix
                         vDate = Convert.ToString(dr["Date"]);
                     }
 
-                    string BPReqDate = Convert.ToDateTime(ocExpDBH.GetExpFuelReqMastDateById(vExpFuelReqMastId ) ).ToString("dd/MM/yyyy");
+                    string BPReqDate = ocExpDBH.GetExpFuelReqMastDateById(vExpFuelReqMastId ).ToString("dd/MM/yyyy");
                     string vEmail1 = ocExpDBH.GetEmpEmailById(pEmpId);
                     string vDesc = "Approved BP Number request";
-                    string vBody = ocAddExp.NotiMailBody("BP Number", DateTime.ParseExact(BPReqDate, "dd/MM/yyyy", CultureInfo.CurrentCulture), vType, decimal.Zero, 2);
+                    string vBody = ocAddExp.NotiMailBody("BP Number", DateTime.ParseExact(BPReqDate, "dd/MM/yyyy", CultureInfo.CurrentCulture), vType, decimal.Zero, (int)NotifyTypes.Approved);
                     if (!ocAddExp.AddNotification(vExpFuelReqMastId, pUserId, pEmpId, vEmpName, BPReqDate, 1, "BP Number", vEmail1, vDesc, vBody, vAppWebFlag, vExpFuelReqMastId, vType))
                     {
                         if (ocAddExp.ErrorFlag)
@@ -476,7 +476,7 @@ namespace BeldeRix
         {
             try
             {
-                int vExpFuReqTranId = ocExpDBH.UpdateExpFuelReqStatusType(vExpFuReqMastId, 0, vType, vDate, vUserId, vUserId, "", Convert.ToDecimal(0));
+                int vExpFuReqTranId = ocExpDBH.UpdateExpFuelReqStatusType(vExpFuReqMastId, 0, vType, vDate, vUserId, vUserId, "", decimal.Zero);
                 if (vExpFuReqTranId == 0)
                 {
                     if (ocExpDBH.ErrorFlag)
@@ -484,16 +484,16 @@ namespace BeldeRix
                         throw new Exception(ocExpDBH.ErrorLog);
                     }
                 }
-                bool vajq = ocExpDBH.UpdateBPNumberData(vExpFuReqMastId, vExpFuReqTranId, vBankName, vAccountNo, vSortCode, vDate, vBPNumber, vUserId, vEmpId,vEmail,vAccountName);
-                if (!vajq)
+                bool vBPDataUpdated = ocExpDBH.UpdateBPNumberData(vExpFuReqMastId, vExpFuReqTranId, vBankName, vAccountNo, vSortCode, vDate, vBPNumber, vUserId, vEmpId,vEmail,vAccountName);
+                if (!vBPDataUpdated)
                 {
                     if (ocExpDBH.ErrorFlag)
                     {
                         throw new Exception(ocExpDBH.ErrorLog);
                     }
                 }
-                bool vqj = ocExpDBH.StoreBPNoActionLog(vExpFuReqTranId, vFlag, vUserId, vDate);
-                if (!vqj)
+                bool vLogStored = ocExpDBH.StoreBPNoActionLog(vExpFuReqTranId, vFlag, vUserId, vDate);
+                if (!vLogStored)
                 {
                     if (ocExpDBH.ErrorFlag)
                     {
@@ -582,40 +582,40 @@ namespace BeldeRix
                 }
 
                 string vDes = "";
-                if (vReqType == 1)
+                if (vReqType == (int)ExpFuelEnum.ReqType.Expense)
                 {
                     vDes = "Expense";
                 }
-                else if (vReqType == 3)
+                else if (vReqType == (int)ExpFuelEnum.ReqType.Fuel)
                 {
                     vDes = "Fuel";
                 }
-                else if (vReqType == 2)
+                else if (vReqType == (int)ExpFuelEnum.ReqType.PettyCash)
                 {
                     vDes = "Petty Cash";
                 }
-                else if (vReqType == 5)
+                else if (vReqType == (int)ExpFuelEnum.ReqType.BpNumber)
                 {
                     vDes = "BP Number";
                 }
                 string cEmpName = "";
                 string cDate = "";
-                DataTable dtFuel = ocExpDBH.GetBPNumberData(vEFReqMastId);
-                if (dtFuel == null)
+                DataTable dtBPNum = ocExpDBH.GetBPNumberData(vEFReqMastId);
+                if (dtBPNum == null)
                 {
                     if (ocExpDBH.ErrorFlag)
                     {
                         throw new Exception(ocExpDBH.ErrorLog);
                     }
                 }
-                foreach (DataRow dr in dtFuel.Rows)
+                foreach (DataRow dr in dtBPNum.Rows)
                 {
                     cEmpName = Convert.ToString(dr["EmpName"]);
                     cDate = Convert.ToString(dr["Date"]);
                 }
 
                 string vDesc = "New " + vDes + " request";
-                string vBody = ocAddExp.NotiMailBody(vDes, vDate, vReqType, decimal.Zero, 1);
+                string vBody = ocAddExp.NotiMailBody(vDes, vDate, vReqType, decimal.Zero, (int)NotifyTypes.New_request);
                 // first approver get the Notification..
                 foreach (DataRow drr in dr1)
                 {

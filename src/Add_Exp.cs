@@ -125,7 +125,7 @@ namespace BeldeRix
                 string strdescr = "<table width='800' border='0' cellspacing='0' cellpadding='0'>";
                 strdescr = strdescr + "<tr><td height='20' style='font-family:Verdana, Geneva, sans-serif; font-size:12px; color:#000;'>&nbsp;</td></tr>";
 
-                if (vFlag == 1)
+                if (vFlag == (int)NotifyTypes.New_request)
                 {
                     strdescr = strdescr + "<tr><td height='20' style='font-family:Verdana, Geneva, sans-serif; font-size:12px; color:#000;'>New : <b>" + vstrReqType + "</b> Request generated</td></tr>";
                 }
@@ -136,9 +136,9 @@ namespace BeldeRix
 
                 // The date is fixed to dd/MM/yyyy, whatever the current culture.
                 strdescr = strdescr + "<tr><td height='20' style='font-family:Verdana, Geneva, sans-serif; font-size:12px; color:#000;'>Date : <b>" + vDate.ToString("dd/MM/yyyy") + "</b></td></tr>";
-                if (vReqType != 5)
+                if (vReqType != (int)ExpFuelEnum.ReqType.BpNumber)
                 {
-                    if (vFlag == 1)
+                    if (vFlag == (int)NotifyTypes.New_request)
                     {
                         // The decimal is turned into text with the current culture, so the decimal
                         // separator can differ between servers.
@@ -215,10 +215,10 @@ namespace BeldeRix
             }
 
             string strType = "";
-            if (vReqType == 1) { strType = "Expense"; }
-            else if (vReqType == 3) { strType = "Fuel"; }
-            else if (vReqType == 2) { strType = "Petty Cash"; }
-            else if (vReqType == 5) { strType = "BP Number"; }
+            if (vReqType == (int)ExpFuelEnum.ReqType.Expense) { strType = "Expense"; }
+            else if (vReqType == (int)ExpFuelEnum.ReqType.Fuel) { strType = "Fuel"; }
+            else if (vReqType == (int)ExpFuelEnum.ReqType.PettyCash) { strType = "Petty Cash"; }
+            else if (vReqType == (int)ExpFuelEnum.ReqType.BpNumber) { strType = "BP Number"; }
 
             string pEmpName = "";
             string pExp_Date = "";
@@ -232,7 +232,7 @@ namespace BeldeRix
                 pExp_Date = Convert.ToString(dr1["Exp_Date"]);
             }
             string vSubject = "New " + strType + " request";
-            string vBody = NotiMailBody(strType, vDate, vReqType, vTotalAmount, 1);
+            string vBody = NotiMailBody(strType, vDate, vReqType, vTotalAmount, (int)NotifyTypes.New_request);
 
             foreach (DataRow dr in DrEmp)
             {                
@@ -287,11 +287,11 @@ namespace BeldeRix
                 {
                     case 0:
                         return vstrreqname + " Request for " + EmpName + " for " + date + " is pending";
-                    case 1:
+                    case (int)Status.Approved:
                         return vstrreqname + " Request has been approved for " + date;
-                    case 2:
+                    case (int)Status.Declined:
                         return "";
-                    case 4:
+                    case (int)Status.Reimbursed:
                         return "";
                     default:
                         return "";
@@ -358,9 +358,9 @@ namespace BeldeRix
 
                 // For types 1, 2 and 3 coming from the app (vAppWebFlag 1), the notice and mail go
                 // out only when vExpReqId is non-zero. Every other path always sends.
-                if (vReqType == 3 || vReqType == 1 || vReqType == 2)
+                if (vReqType == (int)ExpFuelEnum.ReqType.Fuel || vReqType == (int)ExpFuelEnum.ReqType.Expense || vReqType == (int)ExpFuelEnum.ReqType.PettyCash)
                 {
-                    if (vAppWebFlag == 1)
+                    if (vAppWebFlag == (int)AppWebFlag.WebApp)
                     {
                         if (vExpReqId != 0)
                         {
@@ -445,9 +445,9 @@ namespace BeldeRix
                 // written. A null id is not equal to "", so it still reaches MailNotification.
                 if (vEmailId != "")
                 {
-                    if (vReqType == 3 || vReqType == 1 || vReqType == 2)
+                    if (vReqType == (int)ExpFuelEnum.ReqType.Fuel || vReqType == (int)ExpFuelEnum.ReqType.Expense || vReqType == (int)ExpFuelEnum.ReqType.PettyCash)
                     {
-                        if (vAppWebFlag == 1)
+                        if (vAppWebFlag == (int)AppWebFlag.WebApp)
                         {
                             if (vExpReqId != 0)
                             {
@@ -537,7 +537,7 @@ namespace BeldeRix
                 if (jobval.Contains("Items"))
                 {
                     int ExpItmFlag = 0;
-                    string serval = Convert.ToString((jobval["Items"]).ToString());
+                    string serval = (jobval["Items"]).ToString();
                     JsonArray jExp = JsonConvert.Import<JsonArray>(serval);
                     foreach (JsonObject job in jExp)
                     {
@@ -557,7 +557,7 @@ namespace BeldeRix
                         }
                         if (job.Contains("Descr"))
                         {
-                            vDescr = (job["Descr"]).ToString() == null ? "" : Convert.ToString((job["Descr"]).ToString());
+                            vDescr = (job["Descr"]).ToString() == null ? "" : (job["Descr"]).ToString();
                         }
                         if (job.Contains("Amt"))
                         {
@@ -577,7 +577,7 @@ namespace BeldeRix
                         }
                         if (job.Contains("upload_file"))
                         {
-                            Doc = (job["upload_file"]).ToString() == null ? "" : Convert.ToString((job["upload_file"]).ToString());
+                            Doc = (job["upload_file"]).ToString() == null ? "" : (job["upload_file"]).ToString();
                         }
                         else
                         { Doc = ""; }
@@ -602,7 +602,7 @@ namespace BeldeRix
                         }
                         if (job.Contains("isDocs"))
                         {
-                            val = Convert.ToString((job["isDocs"]).ToString());
+                            val = (job["isDocs"]).ToString();
                             if (val == "")
                             {
                                 val = "0";
@@ -655,7 +655,7 @@ namespace BeldeRix
 
                         try
                         {
-                            vDescr = (dritms["Descr"]).ToString() == null ? "" : Convert.ToString((dritms["Descr"]).ToString());
+                            vDescr = (dritms["Descr"]).ToString() == null ? "" : (dritms["Descr"]).ToString();
                         }
                         catch (Exception) { vDescr = ""; }
 
@@ -692,7 +692,7 @@ namespace BeldeRix
 
                         try
                         {
-                            Doc = (dritms["Filename"]).ToString() == null ? "" : Convert.ToString((dritms["Filename"]).ToString());
+                            Doc = (dritms["Filename"]).ToString() == null ? "" : (dritms["Filename"]).ToString();
                         }
                         catch (Exception) { Doc = ""; }
 
@@ -703,16 +703,16 @@ namespace BeldeRix
                             // vFilePath is joined with no separator, so it must end with a
                             // backslash. Example: "D:\Docs\" with account 7 and employee 12 gives
                             // "D:\Docs\7\12".
-                            string destinationFilename = vFilePath + cAccountId + "\\" + pEmpId;
-                            if (!System.IO.Directory.Exists(destinationFilename))
+                            string destinationFolder = vFilePath + cAccountId + "\\" + pEmpId;
+                            if (!System.IO.Directory.Exists(destinationFolder))
                             {
-                                System.IO.Directory.CreateDirectory(destinationFilename);
+                                System.IO.Directory.CreateDirectory(destinationFolder);
                             }
 
-                            string fnldest = destinationFilename + @"\" + Doc;
+                            string fnldest = destinationFolder + @"\" + Doc;
                             // Rejects names such as "..\x.pdf" that resolve outside the employee
                             // folder; the same check guards the temp folder below.
-                            if (!IsWithinFolder(destinationFilename, fnldest))
+                            if (!IsWithinFolder(destinationFolder, fnldest))
                             {
                                 throw new Exception("Invalid file name : " + Doc);
                             }
@@ -753,7 +753,7 @@ namespace BeldeRix
                         // For the app path, the item's stored file name is read before the save
                         // and written back afterwards, so an app edit keeps the existing
                         // attachment.
-                        if (vAppWebFlag == 1)
+                        if (vAppWebFlag == (int)AppWebFlag.WebApp)
                         {
                             if (vItemId > 0)
                             {
@@ -774,14 +774,14 @@ namespace BeldeRix
                             if (ocExp.ErrorFlag) { throw new Exception(ocExp.ErrorLog); }
                         }
 
-                        if (vAppWebFlag == 1)
+                        if (vAppWebFlag == (int)AppWebFlag.WebApp)
                         {
                             if (ExpDetId > 0)
                             {
                                 if (vOldFileName != "")
                                 {
-                                    bool Doct = ocExp.UpdateExpIteDetFileName(ExpDetId, vOldFileName);
-                                    if (!Doct)
+                                    bool vFileNameUpdated = ocExp.UpdateExpIteDetFileName(ExpDetId, vOldFileName);
+                                    if (!vFileNameUpdated)
                                     {
                                         if (ocExp.ErrorFlag)
                                         { throw new Exception(ocExp.ErrorLog); }
@@ -820,19 +820,19 @@ namespace BeldeRix
                                 }
 
                                 string strtype = "";
-                                if (vType == 1) { strtype = "Expense"; }
-                                else if (vType == 3) { strtype = "Fuel"; }
-                                else if (vType == 2) { strtype = "Petty Cash"; }
-                                else if (vType == 5) { strtype = "BP Number"; }
+                                if (vType == (int)ExpFuelEnum.ReqType.Expense) { strtype = "Expense"; }
+                                else if (vType == (int)ExpFuelEnum.ReqType.Fuel) { strtype = "Fuel"; }
+                                else if (vType == (int)ExpFuelEnum.ReqType.PettyCash) { strtype = "Petty Cash"; }
+                                else if (vType == (int)ExpFuelEnum.ReqType.BpNumber) { strtype = "BP Number"; }
 
-                                DateTime vExpDate = Convert.ToDateTime(ocExp.GetExpFuelReqMastDateById(vExpFuelReqId));
+                                DateTime vExpDate = ocExp.GetExpFuelReqMastDateById(vExpFuelReqId);
                                 string vDate1 = vExpDate.ToString("dd/MM/yyyy");
 
                                 string EmailID = ocExp.GetEmpEmailById(pEmpId);
 
                                 string vSubject = "Approved " + strtype + " request";
 
-                                string vBody = NotiMailBody(strtype, vExpDate, vType, 0, 2);
+                                string vBody = NotiMailBody(strtype, vExpDate, vType, 0, (int)NotifyTypes.Approved);
 
                                 bool pStatus = AddNotification(vExpFuelReqId, pUserId, pEmpId, pEmpName, vDate1, 1, strtype, EmailID,
                                     vSubject, vBody, vAppWebFlag, vExpFuelReqId, vType);
@@ -877,8 +877,7 @@ namespace BeldeRix
 
         private string giveJson(object convertme)
         {
-            string convertedstring = JsonConvert.ExportToString(convertme);
-            return convertedstring;
+            return JsonConvert.ExportToString(convertme);
         }
 
         /// <summary>
@@ -957,17 +956,17 @@ namespace BeldeRix
                     }
 
                     string strtype = "";
-                    if (vType == 1) { strtype = "Expense"; }
-                    else if (vType == 3) { strtype = "Fuel"; }
-                    else if (vType == 2) { strtype = "Petty Cash"; }
-                    else if (vType == 5) { strtype = "BP Number"; }
-                    string vExp_Date = Convert.ToDateTime(ocExp.GetExpFuelReqMastDateById(vRetMastId)).ToString("dd/MM/yyyy");
+                    if (vType == (int)ExpFuelEnum.ReqType.Expense) { strtype = "Expense"; }
+                    else if (vType == (int)ExpFuelEnum.ReqType.Fuel) { strtype = "Fuel"; }
+                    else if (vType == (int)ExpFuelEnum.ReqType.PettyCash) { strtype = "Petty Cash"; }
+                    else if (vType == (int)ExpFuelEnum.ReqType.BpNumber) { strtype = "BP Number"; }
+                    string vExp_Date = ocExp.GetExpFuelReqMastDateById(vRetMastId).ToString("dd/MM/yyyy");
 
                     string EmailID = ocExp.GetEmpEmailById(pEmpId);
 
                     string vSubject = "Approved " + strtype + " request";
 
-                    string vBody = NotiMailBody(strtype, DateTime.ParseExact(vExp_Date, "dd/MM/yyyy", CultureInfo.CurrentCulture), vType, 0, 2);
+                    string vBody = NotiMailBody(strtype, DateTime.ParseExact(vExp_Date, "dd/MM/yyyy", CultureInfo.CurrentCulture), vType, 0, (int)NotifyTypes.Approved);
 
                     bool pStatus = AddNotification(vRetMastId, pUserId, pEmpId, EmpName, vExp_Date,
                         1, strtype, EmailID, vSubject, vBody, vAppWebFlag, vRetMastId, vType);
@@ -993,7 +992,7 @@ namespace BeldeRix
                     }
 
                     bool pStatus = AddPendingNotification(pEmpId, pUserId, vRetMastId, vType, vDate,
-                        Convert.ToDecimal(dTotAmt), vAppWebFlag, vRetMastId);
+                        dTotAmt, vAppWebFlag, vRetMastId);
                     if (!pStatus)
                     {
                         if (ErrorFlag)
@@ -1051,7 +1050,7 @@ namespace BeldeRix
                 if (jobval.Contains("Items"))
                 {
                     int ExpItmFlag = 0;
-                    string serval = Convert.ToString((jobval["Items"]).ToString());
+                    string serval = (jobval["Items"]).ToString();
                     JsonArray jExp = JsonConvert.Import<JsonArray>(serval);
                     foreach (JsonObject job in jExp)
                     {
@@ -1071,7 +1070,7 @@ namespace BeldeRix
                         }
                         if (job.Contains("Descr"))
                         {
-                            vDescr = (job["Descr"]).ToString() == null ? "" : Convert.ToString((job["Descr"]).ToString());
+                            vDescr = (job["Descr"]).ToString() == null ? "" : (job["Descr"]).ToString();
                         }
                         if (job.Contains("Amt"))
                         {
@@ -1091,7 +1090,7 @@ namespace BeldeRix
                         }
                         if (job.Contains("upload_file"))
                         {
-                            Doc = (job["upload_file"]).ToString() == null ? "" : Convert.ToString((job["upload_file"]).ToString());
+                            Doc = (job["upload_file"]).ToString() == null ? "" : (job["upload_file"]).ToString();
                         }
                         else
                         { Doc = ""; }
@@ -1114,7 +1113,7 @@ namespace BeldeRix
                         }
                         if (job.Contains("isDocs"))
                         {
-                            val = Convert.ToString((job["isDocs"]).ToString());
+                            val = (job["isDocs"]).ToString();
                             if (val == "")
                             {
                                 val = "0";
@@ -1130,14 +1129,14 @@ namespace BeldeRix
 
                 // The current items are logged before the master is reset and the items are
                 // re-added. If this fails, nothing else changes.
-                bool DelExp = ocExp.StoreExpenseDetailsLog(vExpFuelReqId, pUserId);
-                if (!DelExp)
+                bool vLogStored = ocExp.StoreExpenseDetailsLog(vExpFuelReqId, pUserId);
+                if (!vLogStored)
                 { throw new Exception(ocExp.ErrorLog); }
 
                 // The master total is set to 0 here and recalculated further below. A failure in
                 // between leaves a zero total.
                 int vRetMastId = ocExp.UpdateExpFuelReqStatusType
-                    (vExpFuelReqId, 0, vType, vDate, pUserId, pEmpId, ExpNotes, Convert.ToDecimal(0));
+                    (vExpFuelReqId, 0, vType, vDate, pUserId, pEmpId, ExpNotes, decimal.Zero);
                 if (vRetMastId == 0)
                 {
                     if (ocExp.ErrorFlag)
@@ -1159,7 +1158,7 @@ namespace BeldeRix
 
                     try
                     {
-                        vDescr = (dritms["Descr"]).ToString() == null ? "" : Convert.ToString((dritms["Descr"]).ToString());
+                        vDescr = (dritms["Descr"]).ToString() == null ? "" : (dritms["Descr"]).ToString();
                     }
                     catch (Exception) { vDescr = ""; }
 
@@ -1196,7 +1195,7 @@ namespace BeldeRix
 
                     try
                     {
-                        Doc = (dritms["Filename"]).ToString() == null ? "" : Convert.ToString((dritms["Filename"]).ToString());
+                        Doc = (dritms["Filename"]).ToString() == null ? "" : (dritms["Filename"]).ToString();
                     }
                     catch (Exception) { Doc = ""; }
 
@@ -1204,14 +1203,14 @@ namespace BeldeRix
                     {
                         string ext = System.IO.Path.GetExtension(Doc);
 
-                        string destinationFilename = vFilePath + cAccountId + "\\" + pEmpId;
-                        if (!System.IO.Directory.Exists(destinationFilename))
+                        string destinationFolder = vFilePath + cAccountId + "\\" + pEmpId;
+                        if (!System.IO.Directory.Exists(destinationFolder))
                         {
-                            System.IO.Directory.CreateDirectory(destinationFilename);
+                            System.IO.Directory.CreateDirectory(destinationFolder);
                         }
 
-                        string fnldest = destinationFilename + @"\" + Doc;
-                        if (!IsWithinFolder(destinationFilename, fnldest))
+                        string fnldest = destinationFolder + @"\" + Doc;
+                        if (!IsWithinFolder(destinationFolder, fnldest))
                         {
                             throw new Exception("Invalid file name : " + Doc);
                         }
@@ -1255,7 +1254,7 @@ namespace BeldeRix
                     }
 
                     // Unlike Pending, this looks up the old file name even when vItemId is 0.
-                    if (vAppWebFlag == 1)
+                    if (vAppWebFlag == (int)AppWebFlag.WebApp)
                     {
                         string oldFileName = ocExp.GetOldExpItmDetFileName(vItemId);
                         if (oldFileName == "")
@@ -1284,7 +1283,7 @@ namespace BeldeRix
                 }
 
                 // Only flag 5 notifies the approvers again after a correction.
-                if (pFlag == 5)
+                if (pFlag == (int)enumApprovalStatus.Correction)
                 {
                     bool sendPen = AddPendingNotification(pEmpId, pUserId, vRetMastId, vType, vDate, 
                         Convert.ToDecimal(vTotAmt), vAppWebFlag, vExpFuelReqId);
@@ -1364,7 +1363,7 @@ namespace BeldeRix
                 }
                 if (jobval.Contains("Notes"))
                 {
-                    ExpNotes = ((jobval["Notes"]).ToString() == null) ? "" : Convert.ToString((jobval["Notes"]).ToString());
+                    ExpNotes = ((jobval["Notes"]).ToString() == null) ? "" : (jobval["Notes"]).ToString();
                 }
                 if (jobval.Contains("Flag"))
                 {
@@ -1373,7 +1372,7 @@ namespace BeldeRix
 
                 if (jobval.Contains("Doc"))
                 {
-                    Doc = ((jobval["Doc"]).ToString() == null) ? "" : Convert.ToString((jobval["Doc"]).ToString());
+                    Doc = ((jobval["Doc"]).ToString() == null) ? "" : (jobval["Doc"]).ToString();
                 }
                 else
                 {
@@ -1395,7 +1394,7 @@ namespace BeldeRix
                 // check below never blocks the call.
                 foreach (DataRow dr in dt.Rows)
                 {
-                    if (vFlag != 5)
+                    if (vFlag != (int)enumApprovalStatus.Correction)
                     {
                         pExpStatus = Convert.ToInt32(dr["Status"]);
                     }
@@ -1403,12 +1402,12 @@ namespace BeldeRix
 
                 // Returning "-1" is a normal result, not an error: ErrorFlag stays false, so
                 // callers must test for "-1" separately from "".
-                if (pExpStatus == 1 || pExpStatus == 2 || pExpStatus == 4)
+                if (pExpStatus == (int)Status.Approved || pExpStatus == (int)Status.Declined || pExpStatus == (int)Status.Reimbursed)
                 {
                     return "-1";
                 }
 
-                if (vFlag != 5)
+                if (vFlag != (int)enumApprovalStatus.Correction)
                 {
                     DataTable dtApp = ocExp.GetApproverEmpList(pEmpId, vType);
                     if (dtApp == null)
