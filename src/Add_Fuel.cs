@@ -121,9 +121,9 @@ namespace BeldeRix
             {
                 DataView dvSortView = new DataView(dtApproverList);
                 DataTable dtgetpriority = dvSortView.ToTable(true, "Priority");
-                DataView dasd = dtgetpriority.DefaultView;
-                dasd.Sort = "Priority DESC";
-                DataTable sorttab = dasd.ToTable();
+                DataView dvPriority = dtgetpriority.DefaultView;
+                dvPriority.Sort = "Priority DESC";
+                DataTable sorttab = dvPriority.ToTable();
                 foreach (DataRow dr in sorttab.Rows)
                 {
                     vApproverPriority = Convert.ToInt32(dr["Priority"]);
@@ -147,19 +147,19 @@ namespace BeldeRix
                 drApproverList = dtApproverList.Select("Priority='" + vApproverPriority + "'");
             }
             string vRequestType = "";
-            if (vReqType == Convert.ToInt32(ExpnMaster.Fuel))
+            if (vReqType == Convert.ToInt32(ExpFuelEnum.ReqType.Expense))
             {
                 vRequestType = "Expense";
             }
-            else if (vReqType == Convert.ToInt32(ExpnMaster.Train ))
+            else if (vReqType == Convert.ToInt32(ExpFuelEnum.ReqType.Fuel ))
             {
                 vRequestType = "Fuel";
             }
-            else if (vReqType == Convert.ToInt32(ExpnMaster.Travel_Others))
+            else if (vReqType == Convert.ToInt32(ExpFuelEnum.ReqType.PettyCash))
             {
                 vRequestType = "Petty Cash";
             }
-            else if (vReqType == Convert.ToInt32(ExpnMaster.BPNumber ))
+            else if (vReqType == Convert.ToInt32(ExpFuelEnum.ReqType.BpNumber ))
             {
                 vRequestType = "BP Number";
             }
@@ -236,10 +236,10 @@ namespace BeldeRix
 
                 if (jobval.Contains("Items"))
                 {
-                    string strlistout = (jobval["Items"]).ToString() == null ? "" : Convert.ToString((jobval["Items"]).ToString());
-                    JsonArray non = Jayrock.Json.Conversion.JsonConvert.Import<JsonArray>(strlistout);
+                    string strlistout = (jobval["Items"]).ToString() == null ? "" : (jobval["Items"]).ToString();
+                    JsonArray jaItems = Jayrock.Json.Conversion.JsonConvert.Import<JsonArray>(strlistout);
 
-                    foreach (JsonObject item in non)
+                    foreach (JsonObject item in jaItems)
                     {
                         int FuelDetId = 0; int vCategory = 0; string vDoc = ""; double vAmt = 0; int vDistFlag = 0;
                         string vDFrom = "0"; string vDTo = "0"; double vDTotal = 0;
@@ -249,47 +249,47 @@ namespace BeldeRix
 
                         if (item.Contains("FuelDetId"))
                         {
-                            FuelDetId = Convert.ToString((item["FuelDetId"]).ToString()) == null ? 0 : Convert.ToInt32((item["FuelDetId"]).ToString());
+                            FuelDetId = (item["FuelDetId"]).ToString() == null ? 0 : Convert.ToInt32((item["FuelDetId"]).ToString());
                         }
                         if (item.Contains("Category"))
                         {
-                            vCategory = Convert.ToString((item["Category"]).ToString()) == null ? 0 : Convert.ToInt32((item["Category"]).ToString());
+                            vCategory = (item["Category"]).ToString() == null ? 0 : Convert.ToInt32((item["Category"]).ToString());
                         }
                         if (item.Contains("Doc"))
                         {
-                            vDoc = Convert.ToString((item["Doc"]).ToString()) == null ? "" : Convert.ToString((item["Doc"]).ToString());
+                            vDoc = (item["Doc"]).ToString() == null ? "" : (item["Doc"]).ToString();
                         }
                         if (item.Contains("Amt"))
                         {
-                            vAmt = Convert.ToString((item["Amt"]).ToString()) == null ? 0 : Convert.ToDouble((item["Amt"]).ToString());
+                            vAmt = (item["Amt"]).ToString() == null ? 0 : Convert.ToDouble((item["Amt"]).ToString());
                         }
                         if (item.Contains("DistFlag"))
                         {
-                            vDistFlag = Convert.ToString((item["DistFlag"]).ToString()) == null ? 0 : Convert.ToInt32((item["DistFlag"]).ToString());
+                            vDistFlag = (item["DistFlag"]).ToString() == null ? 0 : Convert.ToInt32((item["DistFlag"]).ToString());
                         }
                         if (item.Contains("DFrom"))
                         {
-                            vDFrom = Convert.ToString((item["DFrom"]).ToString()) == null ? "" : Convert.ToString((item["DFrom"]).ToString());
+                            vDFrom = (item["DFrom"]).ToString() == null ? "" : (item["DFrom"]).ToString();
                         }
                         if (item.Contains("DTo"))
                         {
-                            vDTo = Convert.ToString((item["DTo"]).ToString()) == null ? "" : Convert.ToString((item["DTo"]).ToString());
+                            vDTo = (item["DTo"]).ToString() == null ? "" : (item["DTo"]).ToString();
                         }
                         if (item.Contains("DTotal"))
                         {
-                            vDTotal = Convert.ToString((item["DTotal"]).ToString()) == null ? 0 : Convert.ToDouble((item["DTotal"]).ToString());
+                            vDTotal = (item["DTotal"]).ToString() == null ? 0 : Convert.ToDouble((item["DTotal"]).ToString());
                         }
                         if (item.Contains("TravelType"))
                         {
-                            vTravelType = Convert.ToString((item["TravelType"]).ToString()) == null ? 0 : Convert.ToInt32((item["TravelType"]).ToString());
+                            vTravelType = (item["TravelType"]).ToString() == null ? 0 : Convert.ToInt32((item["TravelType"]).ToString());
                         }
                         if (item.Contains("Car_id"))
                         {
-                            vCarId = Convert.ToString((item["Car_id"]).ToString()) == null ? 0 : Convert.ToInt32((item["Car_id"]).ToString());
+                            vCarId = (item["Car_id"]).ToString() == null ? 0 : Convert.ToInt32((item["Car_id"]).ToString());
                         }
                         if (item.Contains("Flag"))
                         {
-                            vItemFlag = Convert.ToString((item["Flag"]).ToString()) == null ? 0 : Convert.ToInt32((item["Flag"]).ToString());
+                            vItemFlag = (item["Flag"]).ToString() == null ? 0 : Convert.ToInt32((item["Flag"]).ToString());
                         }
                         if (item.Contains("Date"))
                         {
@@ -297,7 +297,7 @@ namespace BeldeRix
                         }
                         if (item.Contains("FileStatus"))
                         {
-                            vFileStatus = Convert.ToString((item["FileStatus"]).ToString()) == null ? 0 : Convert.ToInt32((item["FileStatus"]).ToString());
+                            vFileStatus = (item["FileStatus"]).ToString() == null ? 0 : Convert.ToInt32((item["FileStatus"]).ToString());
                         }
 
                         tab.Rows.Add(FuelDetId, vCategory, vDistFlag, vDFrom, vDTo, vDTotal, vAmt, vTravelType, vCarId, vItemFlag, vDoc, vDate, vFileStatus);
@@ -309,7 +309,7 @@ namespace BeldeRix
                 bool Ok = ocFuel.StoreFuelDetailsLog(FuelId, pUserId);
                 if (!Ok) { throw new Exception(ocFuel.ErrorLog); }
 
-                int vExpFuelMastId = ocFuel.UpdateExpFuelReqStatusType(FuelId, vACLAccess, vType, Date, pUserId, pUserId, Notes, Convert.ToDecimal(0));
+                int vExpFuelMastId = ocFuel.UpdateExpFuelReqStatusType(FuelId, vACLAccess, vType, Date, pUserId, pUserId, Notes, decimal.Zero);
                 if (vExpFuelMastId == 0) { if (ocFuel.ErrorFlag) { throw new Exception(ocFuel.ErrorLog); } }
 
                 int vExpFuelDetdId = 0;
@@ -321,11 +321,11 @@ namespace BeldeRix
                         string vCurrFileName = "";
                         int FuelDetId = Convert.ToInt32(dr["FuelDetId"].ToString());
                         int vCategory = Convert.ToInt32(dr["Category"].ToString());
-                        string vDoc = Convert.ToString(dr["FileName"].ToString());
+                        string vDoc = dr["FileName"].ToString();
                         double vAmt = Convert.ToDouble(dr["Amt"].ToString());
                         int vDistFlag = Convert.ToInt32(dr["DistFlag"].ToString());
-                        string vDFrom = Convert.ToString(dr["DFrom"].ToString());
-                        string vDTo = Convert.ToString(dr["DTo"].ToString());
+                        string vDFrom = dr["DFrom"].ToString();
+                        string vDTo = dr["DTo"].ToString();
                         double vDTotal = Convert.ToDouble(dr["DTotal"].ToString());
                         int vCarId = Convert.ToInt32(dr["Car_id"].ToString());
                         int vTravelType = Convert.ToInt32(dr["TravelType"].ToString());
@@ -520,24 +520,24 @@ namespace BeldeRix
 
 
                     string vRequestType = "";
-                    if (vType == Convert.ToInt32(ExpnMaster.Fuel ))
+                    if (vType == Convert.ToInt32(ExpFuelEnum.ReqType.Expense ))
                     {
                         vRequestType = "Expense";
                     }
-                    else if (vType == Convert.ToInt32(ExpnMaster.Train))
+                    else if (vType == Convert.ToInt32(ExpFuelEnum.ReqType.Fuel))
                     {
                         vRequestType = "Fuel";
                     }
-                    else if (vType == Convert.ToInt32(ExpnMaster.Travel_Others))
+                    else if (vType == Convert.ToInt32(ExpFuelEnum.ReqType.PettyCash))
                     {
                         vRequestType = "Petty Cash";
                     }
-                    else if (vType == Convert.ToInt32(ExpnMaster.BPNumber ))
+                    else if (vType == Convert.ToInt32(ExpFuelEnum.ReqType.BpNumber ))
                     {
                         vRequestType = "BP Number";
                     }
 
-                    string vReqDt = Convert.ToDateTime(ocFuel.GetExpFuelReqMastDateById(vFuelMastId)).ToString("dd/MM/yyyy");
+                    string vReqDt = ocFuel.GetExpFuelReqMastDateById(vFuelMastId).ToString("dd/MM/yyyy");
                     string vEmail = ocFuel.GetEmpEmailById(pEmpId);
 
                     string vNotiHead = "Approved " + vRequestType + " request";
@@ -557,7 +557,7 @@ namespace BeldeRix
                         if (ocFuel.ErrorFlag) { throw new Exception(ocFuel.ErrorLog); }
                     }
 
-                    bool vRes = AddPendingNotification(pEmpId, pUserId, vFuelMastId, vType, Date, Convert.ToDecimal(vReqAmt), vAppWebFlag,vFuelMastId);// notification 
+                    bool vRes = AddPendingNotification(pEmpId, pUserId, vFuelMastId, vType, Date, vReqAmt, vAppWebFlag,vFuelMastId);// notification 
                     if (!vRes)
                     {
                         if (ErrorFlag) { throw new Exception(ErrorLog); }
@@ -623,11 +623,11 @@ namespace BeldeRix
 
                 if (jobval.Contains("Items"))
                 {
-                    string strlistout = (jobval["Items"]).ToString() == null ? "" : Convert.ToString((jobval["Items"]).ToString());
-                    JsonArray non = Jayrock.Json.Conversion.JsonConvert.Import<JsonArray>(strlistout);
+                    string strlistout = (jobval["Items"]).ToString() == null ? "" : (jobval["Items"]).ToString();
+                    JsonArray jaItems = Jayrock.Json.Conversion.JsonConvert.Import<JsonArray>(strlistout);
 
 
-                    foreach (JsonObject item in non)
+                    foreach (JsonObject item in jaItems)
                     {
 
                         int FuelDetId = 0; int vCategory = 0; string vDoc = ""; double vAmt = 0; int vDistFlag = 0;
@@ -638,47 +638,47 @@ namespace BeldeRix
 
                         if (item.Contains("FuelDetId"))
                         {
-                            FuelDetId = Convert.ToString((item["FuelDetId"]).ToString()) == null ? 0 : Convert.ToInt32((item["FuelDetId"]).ToString());
+                            FuelDetId = (item["FuelDetId"]).ToString() == null ? 0 : Convert.ToInt32((item["FuelDetId"]).ToString());
                         }
                         if (item.Contains("Category"))
                         {
-                            vCategory = Convert.ToString((item["Category"]).ToString()) == null ? 0 : Convert.ToInt32((item["Category"]).ToString());
+                            vCategory = (item["Category"]).ToString() == null ? 0 : Convert.ToInt32((item["Category"]).ToString());
                         }
                         if (item.Contains("Doc"))
                         {
-                            vDoc = Convert.ToString((item["Doc"]).ToString()) == null ? "" : Convert.ToString((item["Doc"]).ToString());
+                            vDoc = (item["Doc"]).ToString() == null ? "" : (item["Doc"]).ToString();
                         }
                         if (item.Contains("Amt"))
                         {
-                            vAmt = Convert.ToString((item["Amt"]).ToString()) == null ? 0 : Convert.ToDouble((item["Amt"]).ToString());
+                            vAmt = (item["Amt"]).ToString() == null ? 0 : Convert.ToDouble((item["Amt"]).ToString());
                         }
                         if (item.Contains("DistFlag"))
                         {
-                            vDistFlag = Convert.ToString((item["DistFlag"]).ToString()) == null ? 0 : Convert.ToInt32((item["DistFlag"]).ToString());
+                            vDistFlag = (item["DistFlag"]).ToString() == null ? 0 : Convert.ToInt32((item["DistFlag"]).ToString());
                         }
                         if (item.Contains("DFrom"))
                         {
-                            vDFrom = Convert.ToString((item["DFrom"]).ToString()) == null ? "" : Convert.ToString((item["DFrom"]).ToString());
+                            vDFrom = (item["DFrom"]).ToString() == null ? "" : (item["DFrom"]).ToString();
                         }
                         if (item.Contains("DTo"))
                         {
-                            vDTo = Convert.ToString((item["DTo"]).ToString()) == null ? "" : Convert.ToString((item["DTo"]).ToString());
+                            vDTo = (item["DTo"]).ToString() == null ? "" : (item["DTo"]).ToString();
                         }
                         if (item.Contains("DTotal"))
                         {
-                            vDTotal = Convert.ToString((item["DTotal"]).ToString()) == null ? 0 : Convert.ToDouble((item["DTotal"]).ToString());
+                            vDTotal = (item["DTotal"]).ToString() == null ? 0 : Convert.ToDouble((item["DTotal"]).ToString());
                         }
                         if (item.Contains("TravelType"))
                         {
-                            vTravelType = Convert.ToString((item["TravelType"]).ToString()) == null ? 0 : Convert.ToInt32((item["TravelType"]).ToString());
+                            vTravelType = (item["TravelType"]).ToString() == null ? 0 : Convert.ToInt32((item["TravelType"]).ToString());
                         }
                         if (item.Contains("Car_id"))
                         {
-                            vCarId = Convert.ToString((item["Car_id"]).ToString()) == null ? 0 : Convert.ToInt32((item["Car_id"]).ToString());
+                            vCarId = (item["Car_id"]).ToString() == null ? 0 : Convert.ToInt32((item["Car_id"]).ToString());
                         }
                         if (item.Contains("Flag"))
                         {
-                            vItemFlag = Convert.ToString((item["Flag"]).ToString()) == null ? 0 : Convert.ToInt32((item["Flag"]).ToString());
+                            vItemFlag = (item["Flag"]).ToString() == null ? 0 : Convert.ToInt32((item["Flag"]).ToString());
                         }
                         if (item.Contains("Date"))
                         {
@@ -713,11 +713,11 @@ namespace BeldeRix
                         string vCurrFileName = "";
                         int FuelDetId = Convert.ToInt32(dr["FuelDetId"].ToString());
                         int vCategory = Convert.ToInt32(dr["Category"].ToString());
-                        string vDoc = Convert.ToString(dr["FileName"].ToString());
+                        string vDoc = dr["FileName"].ToString();
                         double vAmt = Convert.ToDouble(dr["Amt"].ToString());
                         int vDistFlag = Convert.ToInt32(dr["DistFlag"].ToString());
-                        string vDFrom = Convert.ToString(dr["DFrom"].ToString());
-                        string vDTo = Convert.ToString(dr["DTo"].ToString());
+                        string vDFrom = dr["DFrom"].ToString();
+                        string vDTo = dr["DTo"].ToString();
                         double vDTotal = Convert.ToDouble(dr["DTotal"].ToString());
                         int vCarId = Convert.ToInt32(dr["Car_id"].ToString());
                         int vTravelType = Convert.ToInt32(dr["TravelType"].ToString());
@@ -835,23 +835,23 @@ namespace BeldeRix
                                 }
 
                                 string vRequestType = "";
-                                if (vtype == Convert.ToInt32(ExpnMaster.Fuel))
+                                if (vtype == Convert.ToInt32(ExpFuelEnum.ReqType.Expense))
                                 {
                                     vRequestType = "Expense";
                                 }
-                                else if (vtype == Convert.ToInt32(ExpnMaster.Train))
+                                else if (vtype == Convert.ToInt32(ExpFuelEnum.ReqType.Fuel))
                                 {
                                     vRequestType = "Fuel";
                                 }
-                                else if (vtype == Convert.ToInt32(ExpnMaster.Travel_Others))
+                                else if (vtype == Convert.ToInt32(ExpFuelEnum.ReqType.PettyCash))
                                 {
                                     vRequestType = "Petty Cash";
                                 }
-                                else if (vtype == Convert.ToInt32(ExpnMaster.BPNumber))
+                                else if (vtype == Convert.ToInt32(ExpFuelEnum.ReqType.BpNumber))
                                 {
                                     vRequestType = "BP Number";
                                 }
-                                DateTime TmpDate=Convert.ToDateTime(ocFuel.GetExpFuelReqMastDateById(vExpFuelReqMastId));
+                                DateTime TmpDate=ocFuel.GetExpFuelReqMastDateById(vExpFuelReqMastId);
                                 string vReqDt = TmpDate.ToString("dd/MM/yyyy");
                                 string vEmail = ocFuel.GetEmpEmailById(pEmpId);
 
@@ -901,8 +901,7 @@ namespace BeldeRix
 
         private string giveJson(object convertme)
         {
-            string json = JsonConvert.ExportToString(convertme);
-            return json;
+            return JsonConvert.ExportToString(convertme);
         }
 
         public string AddFuel(string pJson, int pUserId, int pEmpId, string vTempPath, string vFilePath, int vAppWebFlag)
@@ -941,7 +940,7 @@ namespace BeldeRix
                 int Flag = 0;
                 JsonObject jobval = Jayrock.Json.Conversion.JsonConvert.Import<JsonObject>(pJson);
                 int vExpFuelReqMastId = 0;
-                int vType = Convert.ToInt32(ExpnMaster.Train );
+                int vType = Convert.ToInt32(ExpFuelEnum.ReqType.Fuel );
                 string vResult = "";
                 if (jobval.Contains("FuelId"))
                 {
@@ -959,11 +958,11 @@ namespace BeldeRix
                 }
                 if (jobval.Contains("Notes"))
                 {
-                    Notes = Convert.ToString((jobval["Notes"]).ToString()) == null ? "" : Convert.ToString((jobval["Notes"]).ToString());
+                    Notes = (jobval["Notes"]).ToString() == null ? "" : (jobval["Notes"]).ToString();
                 }
                 if (jobval.Contains("Flag"))
                 {
-                    Flag = (Convert.ToString((jobval["Flag"]).ToString())) == null ? 0 : Convert.ToInt32((jobval["Flag"]).ToString());
+                    Flag = ((jobval["Flag"]).ToString()) == null ? 0 : Convert.ToInt32((jobval["Flag"]).ToString());
                 }
 
                 int vFetchedStatus = 0;
@@ -1208,23 +1207,23 @@ namespace BeldeRix
                         childnode.AppendChild(cateid);
 
                         XmlNode catename = doc.CreateElement("CateName");
-                        catename.InnerText = System.Convert.ToString(CateName);
+                        catename.InnerText = CateName;
                         childnode.AppendChild(catename);
 
                         XmlNode createdby = doc.CreateElement("CreatedBy");
-                        createdby.InnerText = System.Convert.ToString(CreatedBy);
+                        createdby.InnerText = CreatedBy;
                         childnode.AppendChild(createdby);
 
                         XmlNode createdon = doc.CreateElement("CreatedOn");
-                        createdon.InnerText = Convert.ToDateTime(CreatedOn).ToString("dd-MM-yyyy HH:mm");
+                        createdon.InnerText = CreatedOn.ToString("dd-MM-yyyy HH:mm");
                         childnode.AppendChild(createdon);
 
                         XmlNode updatedby = doc.CreateElement("UpdatedBy");
-                        updatedby.InnerText = System.Convert.ToString(UpdatedBy);
+                        updatedby.InnerText = UpdatedBy;
                         childnode.AppendChild(updatedby);
 
                         XmlNode updatedon = doc.CreateElement("UpdatedOn");
-                        updatedon.InnerText = Convert.ToDateTime(UpdatedOn).ToString("dd-MM-yyyy HH:mm");
+                        updatedon.InnerText = UpdatedOn.ToString("dd-MM-yyyy HH:mm");
                         childnode.AppendChild(updatedon);
                     }
                 }

@@ -48,9 +48,7 @@ namespace BeldeRix
         {
             get
             {
-                Boolean varFlag;
-                varFlag = this.vErrorFlag;
-                return varFlag;
+                return this.vErrorFlag;
             }
             set { this.vErrorFlag = value; }
         }
@@ -208,11 +206,7 @@ namespace BeldeRix
                 parameters[2] = new SqlParameter("@CuDate", SqlDbType.VarChar, 10);
                 parameters[2].Value = vCuDate.ToString("yyyy-MM-dd");
 
-                int intresult;
-                intresult =
-                        Convert.ToInt32(objSql.ExecuteScalar(objSql.connString(), CommandType.Text, spName, parameters));
-
-                return intresult;
+                return Convert.ToInt32(objSql.ExecuteScalar(objSql.connString(), CommandType.Text, spName, parameters));
             }
             catch (Exception e)
             {
@@ -287,11 +281,7 @@ namespace BeldeRix
                 parameters[0] = new SqlParameter("@BranchId", SqlDbType.Int);
                 parameters[0].Value = vBrachId;
 
-                int intresult;
-                intresult =
-                        Convert.ToInt32(objSql.ExecuteScalar(objSql.connString(), CommandType.Text, spName, parameters));
-
-                return intresult;
+                return Convert.ToInt32(objSql.ExecuteScalar(objSql.connString(), CommandType.Text, spName, parameters));
             }
             catch (Exception e)
             {
@@ -312,11 +302,7 @@ namespace BeldeRix
                 this.ClearErrors();
                 string spName = "spGetMBreakFlag";
 
-                int intresult;
-                intresult =
-                        Convert.ToInt32(objSql.ExecuteScalar(objSql.connString(), CommandType.StoredProcedure, spName, null));
-
-                return intresult;
+                return Convert.ToInt32(objSql.ExecuteScalar(objSql.connString(), CommandType.StoredProcedure, spName, null));
             }
             catch (Exception e)
             {
@@ -336,11 +322,7 @@ namespace BeldeRix
                 this.ClearErrors();
                 string spName = "EXEC spGetHolidayShowFlag";
 
-                int intresult;
-                intresult =
-                        Convert.ToInt32(objSql.ExecuteScalar(objSql.connString(), CommandType.Text, spName, null));
-
-                return intresult;
+                return Convert.ToInt32(objSql.ExecuteScalar(objSql.connString(), CommandType.Text, spName, null));
             }
             catch (Exception e)
             {
@@ -364,26 +346,25 @@ namespace BeldeRix
             {
                 this.ClearErrors();
 
-                DataTable table = dt;
-                table.Columns.Add("TRId");
-                table.Columns.Add("EmpId");
-                table.Columns.Add("AttRegId");
-                table.Columns.Add("TRDate").DataType = System.Type.GetType("System.DateTime");
-                table.Columns.Add("InTime").DataType = System.Type.GetType("System.DateTime");
-                table.Columns.Add("OutTime").DataType = System.Type.GetType("System.DateTime");
-                table.Columns.Add("Defaulter");
-                table.Columns.Add("Approved");
-                table.Columns.Add("Valid_Entry");
-                table.Columns.Add("ChangeStatus_Id");
-                table.Columns.Add("ShiftId");
-                table.Columns.Add("SInTime");
-                table.Columns.Add("SOutTime");
-                table.Columns.Add("PlusDay");
-                table.Columns.Add("BranchId");
-                table.Columns.Add("Remark");
-                table.Columns.Add("RInTime").DataType = System.Type.GetType("System.DateTime");
-                table.Columns.Add("ROutTime").DataType = System.Type.GetType("System.DateTime");
-                table.Columns.Add("ShiftName");
+                dt.Columns.Add("TRId");
+                dt.Columns.Add("EmpId");
+                dt.Columns.Add("AttRegId");
+                dt.Columns.Add("TRDate").DataType = System.Type.GetType("System.DateTime");
+                dt.Columns.Add("InTime").DataType = System.Type.GetType("System.DateTime");
+                dt.Columns.Add("OutTime").DataType = System.Type.GetType("System.DateTime");
+                dt.Columns.Add("Defaulter");
+                dt.Columns.Add("Approved");
+                dt.Columns.Add("Valid_Entry");
+                dt.Columns.Add("ChangeStatus_Id");
+                dt.Columns.Add("ShiftId");
+                dt.Columns.Add("SInTime");
+                dt.Columns.Add("SOutTime");
+                dt.Columns.Add("PlusDay");
+                dt.Columns.Add("BranchId");
+                dt.Columns.Add("Remark");
+                dt.Columns.Add("RInTime").DataType = System.Type.GetType("System.DateTime");
+                dt.Columns.Add("ROutTime").DataType = System.Type.GetType("System.DateTime");
+                dt.Columns.Add("ShiftName");
 
                 string spName = "spGetEmpShiftTimeRecordData";
 
@@ -486,13 +467,12 @@ namespace BeldeRix
             {
                 this.ClearErrors();
 
-                DataTable table = dt;
-                table.Columns.Add("EmpId").DataType = System.Type.GetType("System.Int32");
-                table.Columns.Add("AttRegId");
-                table.Columns.Add("Attendance_Date").DataType = System.Type.GetType("System.DateTime");
-                table.Columns.Add("AttStatus");
-                table.Columns.Add("Branch_Id");
-                table.Columns.Add("Late_Early_Status");
+                dt.Columns.Add("EmpId").DataType = System.Type.GetType("System.Int32");
+                dt.Columns.Add("AttRegId");
+                dt.Columns.Add("Attendance_Date").DataType = System.Type.GetType("System.DateTime");
+                dt.Columns.Add("AttStatus");
+                dt.Columns.Add("Branch_Id");
+                dt.Columns.Add("Late_Early_Status");
 
             
                     string spName = "spRptAttendanceRegDataEmpXML";

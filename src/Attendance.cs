@@ -40,9 +40,7 @@ namespace BeldeRix
         {
             get
             {
-                bool varFlag;
-                varFlag = this.vErrorFlag;
-                return varFlag;
+                return this.vErrorFlag;
             }
             set
             {
@@ -195,12 +193,12 @@ namespace BeldeRix
                             // For example, 7305 days / 365.25 = 20.0, but 7304 days / 365.25 =
                             // 19.997 floors to 19.
                             if (vNewFromDate.ToString("dd-MM") ==
-                                Convert.ToDateTime(vEmpDob).ToString("dd-MM"))
+                                vEmpDob.ToString("dd-MM"))
                             {
                                 vAge =
                                     Convert.ToInt32(
                                         Math.Floor(
-                                            ((vNewFromDate.Subtract(Convert.ToDateTime(vEmpDob)).TotalDays)
+                                            ((vNewFromDate.Subtract(vEmpDob).TotalDays)
                                              + 1) /
                                             365.25));
                             }
@@ -208,7 +206,7 @@ namespace BeldeRix
                             {
                                 vAge =
                                     Convert.ToInt32(
-                                        Math.Floor(vNewFromDate.Subtract(Convert.ToDateTime(vEmpDob)).TotalDays /
+                                        Math.Floor(vNewFromDate.Subtract(vEmpDob).TotalDays /
                                                    365.25));
                             }
                         }
@@ -291,19 +289,19 @@ namespace BeldeRix
                                         }
                                     }
                                 }
-                                int vTotBr = 0;
+                                int vWorkedMin = 0;
                                 // Worked minutes are counted only when both rounded times exist.
-                                // Otherwise vTotBr stays 0, and only rules covering 0 hours can
+                                // Otherwise vWorkedMin stays 0, and only rules covering 0 hours can
                                 // match.
                                 if (vInTime.ToString("yyyy/MM/dd HH:mm:ss") != "1900/01/01 00:00:00" & vOutTime.ToString("yyyy/MM/dd HH:mm:ss") != "1900/01/01 00:00:00")
                                 {
-                                    vTotBr = CalculateInOutTime(vInTime, vOutTime);
+                                    vWorkedMin = CalculateInOutTime(vInTime, vOutTime);
                                 }
 
                                 // The rule is chosen by age and by worked minutes compared with
                                 // FromEmpHours/ToEmpHours. If several rules match, the last one
                                 // wins. With no match, the unpaid value is 0.
-                                string vFilterExpression = string.Format("FromAge <= {0} and ToAge >={0} and FromEmpHours <={1} and ToEmpHours >={1}", vAge, vTotBr);
+                                string vFilterExpression = string.Format("FromAge <= {0} and ToAge >={0} and FromEmpHours <={1} and ToEmpHours >={1}", vAge, vWorkedMin);
                                 DataRow[] drBreackRules = dtBreackRules.Select(vFilterExpression);
 
                                 int vUnPaid = 0;
@@ -360,16 +358,16 @@ namespace BeldeRix
                                     {
                                         if (vCurBrTime < vUnPaid)
                                         {
-                                            if (vTotBr != 0) { vTotBr = vTotBr - vUnPaid; }
+                                            if (vWorkedMin != 0) { vWorkedMin = vWorkedMin - vUnPaid; }
                                         }
                                         else
                                         {
-                                            if (vTotBr != 0) { vTotBr = vTotBr - vCurBrTime; }
+                                            if (vWorkedMin != 0) { vWorkedMin = vWorkedMin - vCurBrTime; }
                                         }
                                     }
                                     else
                                     {
-                                            if (vTotBr != 0) { vTotBr = vTotBr - vCurBrTime; }
+                                            if (vWorkedMin != 0) { vWorkedMin = vWorkedMin - vCurBrTime; }
                                     }
                                 }
                                 else
@@ -384,23 +382,23 @@ namespace BeldeRix
                                             {
                                                 if (vCurBrTime < vUnPaid)
                                                 {
-                                                    if (vTotBr != 0) { vTotBr = vTotBr - vUnPaid; }
+                                                    if (vWorkedMin != 0) { vWorkedMin = vWorkedMin - vUnPaid; }
                                                 }
                                                 else
                                                 {
-                                                    if (vTotBr != 0) { vTotBr = vTotBr - vCurBrTime; }
+                                                    if (vWorkedMin != 0) { vWorkedMin = vWorkedMin - vCurBrTime; }
                                                 }
                                             }
                                             else
                                             {
-                                                if (vTotBr != 0) { vTotBr = vTotBr - vCurBrTime; }
+                                                if (vWorkedMin != 0) { vWorkedMin = vWorkedMin - vCurBrTime; }
                                             }
                                             break;
                                         }
                                }
                                  // vTotHours holds the worked minutes after the break deduction.
                                  // It does not affect the value returned.
-                                 vTotHours = vTotHours + vTotBr;
+                                 vTotHours = vTotHours + vWorkedMin;
                                 // The charged amount is the larger of the recorded breaks and the
                                 // unpaid minimum. For example, 20 minutes taken with a 30-minute
                                 // minimum charges 30.
@@ -493,9 +491,7 @@ namespace BeldeRix
         /// </summary>
         private int CalculateInOutTime(DateTime vInTime, DateTime vOutTime)
         {
-            int vHrsInMIn;
-            vHrsInMIn = Convert.ToInt32(vOutTime.Subtract(vInTime).TotalMinutes);
-            return vHrsInMIn;
+            return Convert.ToInt32(vOutTime.Subtract(vInTime).TotalMinutes);
         }
 
     }

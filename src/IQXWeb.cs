@@ -47,9 +47,7 @@ namespace BeldeRix
 
         private String giveJson(Object convertme)
         {
-            String cls;
-            cls = Jayrock.Json.Conversion.JsonConvert.ExportToString(convertme);
-            return cls;
+            return Jayrock.Json.Conversion.JsonConvert.ExportToString(convertme);
         }
 
         /// <summary>
@@ -93,14 +91,12 @@ namespace BeldeRix
                 // Must run before GetShiftJson, which clears and fills tblIqxEmpShift. Without it
                 // the table is null and the JSON build fails.
                 CreateTable();
-                // This local hides the responseStr field, so the field is not changed here.
-                string responseStr = GetShiftJson(vBranch, vFromDate, vToDate);
-                // Response Str ==  Json 
-                if (responseStr == "")
+                string vShiftJson = GetShiftJson(vBranch, vFromDate, vToDate);
+                if (vShiftJson == "")
                 {
                     if (ErrorFlag == true) { throw new System.Exception(ErrorLog); }
                 }
-                int length = GetLengthOfArr(responseStr);
+                int length = GetLengthOfArr(vShiftJson);
 
                 if (length == 0)
                 {
@@ -110,7 +106,7 @@ namespace BeldeRix
                 if (length > 0)
                 {
                    // Type 3 logs the outgoing JSON before the call; type 4 below logs the reply.
-                   bool StorelogRes = StoreIQXWebLog(3, responseStr, System.DateTime.Now);
+                   bool StorelogRes = StoreIQXWebLog(3, vShiftJson, System.DateTime.Now);
                     if (StorelogRes == false)
                     {
                         if (ErrorFlag == true) { throw new System.Exception(ErrorLog); }
@@ -119,7 +115,7 @@ namespace BeldeRix
                     string vUrl = System.Configuration.ConfigurationManager.AppSettings["IQXWebURL"];
                     // Returns null on failure and sets the error flag, which is rethrown before
                     // StoreIQXWebLog clears it, so no row is marked for a failed upload.
-                    string UploadShiftsRes =  UploadShifts(vUrl, responseStr);
+                    string UploadShiftsRes =  UploadShifts(vUrl, vShiftJson);
                     if (UploadShiftsRes == null)
                     {
                         if (ErrorFlag == true) { throw new System.Exception(ErrorLog); }
@@ -182,7 +178,7 @@ namespace BeldeRix
 
                 Params[1] = new SqlParameter("@Date", SqlDbType.DateTime);
                 // Sent as a yyyy-MM-dd string, so only the date part reaches the procedure.
-                Params[1].Value = Convert.ToDateTime(vCurrDate).ToString("yyyy-MM-dd");
+                Params[1].Value = vCurrDate.ToString("yyyy-MM-dd");
 
                 objSQL.ExecuteNonQuery(objSQL.connString(), CommandType.StoredProcedure, SPName, Params);
                 return true;
@@ -214,7 +210,7 @@ namespace BeldeRix
 
                 Params[2] = new SqlParameter("@CreatedOn", SqlDbType.DateTime);
                 // Seconds precision; fractions of a second are dropped by the format.
-                Params[2].Value = Convert.ToDateTime(vCurrDate).ToString("yyyy-MM-dd HH:mm:ss");
+                Params[2].Value = vCurrDate.ToString("yyyy-MM-dd HH:mm:ss");
 
 
                 objSQL.ExecuteNonQuery(objSQL.connString(), CommandType.StoredProcedure, SPName, Params);
@@ -278,7 +274,7 @@ namespace BeldeRix
                 {
                     Stream resStream = hwResp.GetResponseStream();
                     responseStr = new StreamReader(resStream).ReadToEnd();
-                    resjson = responseStr.ToString();
+                    resjson = responseStr;
                     
                 }
                 // Closing the response also closes its stream and frees the connection.
@@ -359,7 +355,7 @@ namespace BeldeRix
                                 tblIqxEmpShift.Rows.Add(vEmpId, vIQXShiftId, vCurDate);
 
                                 dataDic = new Dictionary<string, Object>();
-                                dataDic.Add("shiftNumber", Convert.ToInt32(vIQXShiftId));
+                                dataDic.Add("shiftNumber", vIQXShiftId);
                                 dataDic.Add("startTime", vInTime);
                                 dataDic.Add("endTime", vOutTime);
                                 // Break length in minutes, as returned for the employee, date and
@@ -375,8 +371,7 @@ namespace BeldeRix
                 maindataDic.Add("shifts", myShift);
                 // Result shape: {"shifts":[{"shiftNumber":n,"startTime":"yyyy-MM-dd
                 // HH:mm","endTime":"...","break":m}]}. With no rows it is {"shifts":[]}.
-                string results = giveJson(maindataDic);
-                return results;
+                return giveJson(maindataDic);
             }
             catch (System.Exception Ex)
             {
@@ -476,11 +471,10 @@ namespace BeldeRix
                 Params[0].Value = vEmpId;
 
                 Params[1] = new SqlParameter("@ShiftDate", SqlDbType.DateTime);
-                Params[1].Value = Convert.ToDateTime(vShiftDate).ToString("yyyy-MM-dd");
+                Params[1].Value = vShiftDate.ToString("yyyy-MM-dd");
 
                 // A null scalar converts to 0, the same value used for failure.
-                int vIQXShiftId = Convert.ToInt32(objSQL.ExecuteScalar(objSQL.connString(), CommandType.StoredProcedure, SPName, Params));
-                return vIQXShiftId;
+                return Convert.ToInt32(objSQL.ExecuteScalar(objSQL.connString(), CommandType.StoredProcedure, SPName, Params));
             }
             catch (System.Exception Ex)
             {
@@ -494,18 +488,18 @@ namespace BeldeRix
         /// Re-parses the built JSON to count its shifts. A missing "shifts" key, or a parse error,
         /// gives 0.
         /// </summary>
-        private int GetLengthOfArr(String invoMemDic)
+        private int GetLengthOfArr(String vJson)
         {
             try
             {
 
                 ClearErrors();
                 int jsonlength = 0;
-                JsonObject jObject = Jayrock.Json.Conversion.JsonConvert.Import<JsonObject>(invoMemDic);
+                JsonObject jObject = Jayrock.Json.Conversion.JsonConvert.Import<JsonObject>(vJson);
                 if (jObject.Contains("shifts"))
                 {
-                    JsonArray Emparr = Jayrock.Json.Conversion.JsonConvert.Import<JsonArray>(Convert.ToString(jObject["shifts"]));
-                    jsonlength = Emparr.Length;
+                    JsonArray jaShifts = Jayrock.Json.Conversion.JsonConvert.Import<JsonArray>(Convert.ToString(jObject["shifts"]));
+                    jsonlength = jaShifts.Length;
                 }
                 return jsonlength;
             }
