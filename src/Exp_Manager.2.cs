@@ -70,17 +70,17 @@ namespace BeldeRix
                System.Xml.XmlElement root1 = xd1.CreateElement("ExpenseFuels");
                xd1.AppendChild(root1);
 
-               System.Xml.XmlElement root3 = xd1.CreateElement("TotalRec");
-               root3.InnerText = Convert.ToString(_totalRec);
-               root1.AppendChild(root3);
+               System.Xml.XmlElement nodeTotalRec = xd1.CreateElement("TotalRec");
+               nodeTotalRec.InnerText = Convert.ToString(_totalRec);
+               root1.AppendChild(nodeTotalRec);
 
-               XmlElement root2 = xd1.CreateElement("AccountId");
-               root2.InnerText =cAccountId.ToString();
-               root1.AppendChild(root2);
+               XmlElement nodeAccountId = xd1.CreateElement("AccountId");
+               nodeAccountId.InnerText =cAccountId.ToString();
+               root1.AppendChild(nodeAccountId);
 
-               XmlElement vRootGr = xd1.CreateElement("GridMode");
-               vRootGr.InnerText = vGridMode;
-               root1.AppendChild(vRootGr);
+               XmlElement nodeGridMode = xd1.CreateElement("GridMode");
+               nodeGridMode.InnerText = vGridMode;
+               root1.AppendChild(nodeGridMode);
 
                // GridStatus is written only for 0, 1, 2 and 4. For any other status the element is
                // absent, and the stylesheet has to cope with that.
@@ -119,9 +119,9 @@ namespace BeldeRix
                    foreach (DataRow dr in ocExpRows)
                    {
 
-                       System.Xml.XmlNode MasterName = xd1.CreateElement("ExpenseFuel");
+                       System.Xml.XmlNode nodeExpenseFuel = xd1.CreateElement("ExpenseFuel");
 
-                       root1.AppendChild(MasterName);
+                       root1.AppendChild(nodeExpenseFuel);
                        // Convert.ToInt32 throws on a DBNull column. One null id therefore fails
                        // the whole listing and makes the method return false.
                        int _ExpFuelReqId = Convert.ToInt32(dr["ExpFuelReqId"]);
@@ -137,67 +137,67 @@ namespace BeldeRix
                        int _JobRoleId = Convert.ToInt32(dr["JobRoleId"]);
                        string _JobRoleName = Convert.ToString(dr["JobRoleName"]);
 
-                       XmlNode Id1 = xd1.CreateElement("EmpId");
-                       Id1.InnerText = System.Convert.ToString(_EmpId);
-                       MasterName.AppendChild(Id1);
+                       XmlNode nodeEmpId = xd1.CreateElement("EmpId");
+                       nodeEmpId.InnerText = System.Convert.ToString(_EmpId);
+                       nodeExpenseFuel.AppendChild(nodeEmpId);
 
-                       XmlNode Id2 = xd1.CreateElement("EmpCode");
-                       Id2.InnerText = System.Convert.ToString(_EmpCode);
-                       MasterName.AppendChild(Id2);
-
-
-                       XmlNode Id3 = xd1.CreateElement("FirstName");
-                       Id3.InnerText = System.Convert.ToString(_FirstName);
-                       MasterName.AppendChild(Id3);
-
-                       XmlNode Id4 = xd1.CreateElement("LastName");
-                       Id4.InnerText = System.Convert.ToString(_LastName);
-                       MasterName.AppendChild(Id4);
-
-                       XmlNode Id5 = xd1.CreateElement("ExPId");
-                       Id5.InnerText = System.Convert.ToString(_ExpFuelId);
-                       MasterName.AppendChild(Id5);
+                       XmlNode nodeEmpCode = xd1.CreateElement("EmpCode");
+                       nodeEmpCode.InnerText = _EmpCode;
+                       nodeExpenseFuel.AppendChild(nodeEmpCode);
 
 
-                       XmlNode Id6 = xd1.CreateElement("ExpReqId");
-                       Id6.InnerText = System.Convert.ToString(_ExpFuelReqId);
-                       MasterName.AppendChild(Id6);
-                       XmlNode Id7 = xd1.CreateElement("ExpDate");
+                       XmlNode nodeFirstName = xd1.CreateElement("FirstName");
+                       nodeFirstName.InnerText = _FirstName;
+                       nodeExpenseFuel.AppendChild(nodeFirstName);
+
+                       XmlNode nodeLastName = xd1.CreateElement("LastName");
+                       nodeLastName.InnerText = _LastName;
+                       nodeExpenseFuel.AppendChild(nodeLastName);
+
+                       XmlNode nodeExPId = xd1.CreateElement("ExPId");
+                       nodeExPId.InnerText = System.Convert.ToString(_ExpFuelId);
+                       nodeExpenseFuel.AppendChild(nodeExPId);
+
+
+                       XmlNode nodeExpReqId = xd1.CreateElement("ExpReqId");
+                       nodeExpReqId.InnerText = System.Convert.ToString(_ExpFuelReqId);
+                       nodeExpenseFuel.AppendChild(nodeExpReqId);
+                       XmlNode nodeExpDate = xd1.CreateElement("ExpDate");
                        // Dates are written day-first, as "05-03-2024", whatever the server
                        // culture.
-                       Id7.InnerText = System.Convert.ToDateTime(_ExpFuelDate).ToString("dd-MM-yyyy");
-                       MasterName.AppendChild(Id7);
-                       XmlNode Id8 = xd1.CreateElement("Status");
-                       Id8.InnerText = _Status.ToString();
-                       MasterName.AppendChild(Id8);
+                       nodeExpDate.InnerText = _ExpFuelDate.ToString("dd-MM-yyyy");
+                       nodeExpenseFuel.AppendChild(nodeExpDate);
+                       XmlNode nodeStatus = xd1.CreateElement("Status");
+                       nodeStatus.InnerText = _Status.ToString();
+                       nodeExpenseFuel.AppendChild(nodeStatus);
 
-                       string _ReqTypeAdvFlag = "";
+                       string _ReqTypeName = "";
 
                        // Only request type 5 gets a label. Every other type produces an empty
                        // ReqType element.
-                       if (_ReqType == 5)
+                       if (_ReqType == (int)ExpFuelEnum.ReqType.BpNumber)
                        {
-                           _ReqTypeAdvFlag = "BP Number";
+                           _ReqTypeName = "BP Number";
                        }
 
-                       XmlNode Id9 = xd1.CreateElement("ReqType");
-                       Id9.InnerText = System.Convert.ToString(_ReqTypeAdvFlag);
-                       MasterName.AppendChild(Id9);
-                       XmlNode Id10 = xd1.CreateElement("ExpFuelAmt");
+                       XmlNode nodeReqType = xd1.CreateElement("ReqType");
+                       nodeReqType.InnerText = _ReqTypeName;
+                       nodeExpenseFuel.AppendChild(nodeReqType);
+                       XmlNode nodeExpFuelAmt = xd1.CreateElement("ExpFuelAmt");
 
 
                        // Amounts always carry two decimals, so 12.5 is written as "12.50".
-                       Id10.InnerText = _ExpFuelAmt.ToString("0.00");
-                       MasterName.AppendChild(Id10);
+                       nodeExpFuelAmt.InnerText = _ExpFuelAmt.ToString("0.00");
+                       nodeExpenseFuel.AppendChild(nodeExpFuelAmt);
 
 
-                       XmlNode Id11 = xd1.CreateElement("JobRoleId");
-                       Id11.InnerText = System.Convert.ToString(_JobRoleId);
-                       MasterName.AppendChild(Id11);
+                       XmlNode nodeJobRoleId = xd1.CreateElement("JobRoleId");
+                       nodeJobRoleId.InnerText = System.Convert.ToString(_JobRoleId);
+                       nodeExpenseFuel.AppendChild(nodeJobRoleId);
 
-                       XmlNode Id12 = xd1.CreateElement("JobRoleName");
-                       Id12.InnerText = System.Convert.ToString(_JobRoleName);
-                       MasterName.AppendChild(Id12);
+                       XmlNode nodeJobRoleName = xd1.CreateElement("JobRoleName");
+                       nodeJobRoleName.InnerText = _JobRoleName;
+                       nodeExpenseFuel.AppendChild(nodeJobRoleName);
                    }
                }
                xd1.Save(pFilePath);
@@ -611,10 +611,10 @@ namespace BeldeRix
                        // fewer than four fields throws, and the whole read fails.
                        string[] ccom = sLine.Split(',');
 
-                       string EmpCode = Convert.ToString(ccom[0]);
-                       string LDate = Convert.ToString(ccom[1]);
-                       string Remarks = Convert.ToString(ccom[2]);
-                       string LAmount = Convert.ToString(ccom[3]);
+                       string EmpCode = ccom[0];
+                       string LDate = ccom[1];
+                       string Remarks = ccom[2];
+                       string LAmount = ccom[3];
                        // Lines with an empty employee code are skipped without error but still
                        // count toward tot, so reported line numbers stay aligned with the file.
                        if (EmpCode != "")
@@ -690,14 +690,14 @@ namespace BeldeRix
                xd1.AppendChild(root1);
 
                // Mode echoes the requested status so the display can choose its layout.
-               System.Xml.XmlElement root7 = xd1.CreateElement("Mode");
-               root7.InnerText = Convert.ToString(vStatus);
-               root1.AppendChild(root7);
+               System.Xml.XmlElement nodeMode = xd1.CreateElement("Mode");
+               nodeMode.InnerText = Convert.ToString(vStatus);
+               root1.AppendChild(nodeMode);
 
                foreach (DataRow dr in ocTable.Rows)
                {
-                   System.Xml.XmlElement root2 = xd1.CreateElement("Data");
-                   root1.AppendChild(root2);
+                   System.Xml.XmlElement nodeData = xd1.CreateElement("Data");
+                   root1.AppendChild(nodeData);
 
                    int _Id = Convert.ToInt32(dr["Id"]);
                    string _Date = Convert.ToString(dr["Date"]);
@@ -708,40 +708,40 @@ namespace BeldeRix
 
 
 
-                   System.Xml.XmlElement root3 = xd1.CreateElement("Id");
-                   root3.InnerText = Convert.ToString(_Id);
-                   root2.AppendChild(root3);
+                   System.Xml.XmlElement nodeId = xd1.CreateElement("Id");
+                   nodeId.InnerText = Convert.ToString(_Id);
+                   nodeData.AppendChild(nodeId);
 
-                   System.Xml.XmlElement root9 = xd1.CreateElement("ExpFueId");
-                   root9.InnerText = Convert.ToString(_ExpFueId);
-                   root2.AppendChild(root9);
+                   System.Xml.XmlElement nodeExpFueId = xd1.CreateElement("ExpFueId");
+                   nodeExpFueId.InnerText = Convert.ToString(_ExpFueId);
+                   nodeData.AppendChild(nodeExpFueId);
 
-                   System.Xml.XmlElement root4 = xd1.CreateElement("Date");
+                   System.Xml.XmlElement nodeDate = xd1.CreateElement("Date");
                    // The stored date is parsed in the current culture and rewritten as
                    // day-month-year.
-                   root4.InnerText = Convert.ToDateTime(_Date).ToString("dd-MM-yyyy");
-                   root2.AppendChild(root4);
+                   nodeDate.InnerText = Convert.ToDateTime(_Date).ToString("dd-MM-yyyy");
+                   nodeData.AppendChild(nodeDate);
 
-                   System.Xml.XmlElement root5 = xd1.CreateElement("Description");
-                   root5.InnerText = Convert.ToString(_Description);
-                   root2.AppendChild(root5);
+                   System.Xml.XmlElement nodeDescription = xd1.CreateElement("Description");
+                   nodeDescription.InnerText = _Description;
+                   nodeData.AppendChild(nodeDescription);
 
-                   System.Xml.XmlElement root6 = xd1.CreateElement("Amount");
+                   System.Xml.XmlElement nodeAmount = xd1.CreateElement("Amount");
                    // Convert.ToString on a decimal uses the current culture, so the decimal
                    // separator depends on the server settings.
-                   root6.InnerText = Convert.ToString(_Amount);
-                   root2.AppendChild(root6);
+                   nodeAmount.InnerText = Convert.ToString(_Amount);
+                   nodeData.AppendChild(nodeAmount);
                    // IsUpload is 1 exactly when a file name is stored. FileName and FileNamePath
                    // are present only in that case.
                    if (_FileName != "")
                    {
-                       System.Xml.XmlElement root8 = xd1.CreateElement("IsUpload");
-                       root8.InnerText = Convert.ToString(1);
-                       root2.AppendChild(root8);
+                       System.Xml.XmlElement nodeIsUpload = xd1.CreateElement("IsUpload");
+                       nodeIsUpload.InnerText = "1";
+                       nodeData.AppendChild(nodeIsUpload);
 
-                       System.Xml.XmlElement root10 = xd1.CreateElement("FileName");
-                       root10.InnerText = Convert.ToString(_FileName);
-                       root2.AppendChild(root10);
+                       System.Xml.XmlElement nodeFileName = xd1.CreateElement("FileName");
+                       nodeFileName.InnerText = _FileName;
+                       nodeData.AppendChild(nodeFileName);
 
                        string vPath = ocCommon.GetFilePath("CreditCard/");
 
@@ -749,16 +749,16 @@ namespace BeldeRix
                        // written by UpdateFileName. For account 3 and employee 42 it gives
                        // CreditCard/3/42/receipt.pdf after the base path.
                        vPath = vPath + cAccountId.ToString() + "/" + vEmpId.ToString() + "/" + _FileName;
-                       System.Xml.XmlElement root11 = xd1.CreateElement("FileNamePath");
-                       root11.InnerText = Convert.ToString(vPath);
-                       root2.AppendChild(root11);
+                       System.Xml.XmlElement nodeFileNamePath = xd1.CreateElement("FileNamePath");
+                       nodeFileNamePath.InnerText = vPath;
+                       nodeData.AppendChild(nodeFileNamePath);
 
                    }
                    else
                    {
-                       System.Xml.XmlElement root8 = xd1.CreateElement("IsUpload");
-                       root8.InnerText = Convert.ToString(0);
-                       root2.AppendChild(root8);
+                       System.Xml.XmlElement nodeIsUpload = xd1.CreateElement("IsUpload");
+                       nodeIsUpload.InnerText = "0";
+                       nodeData.AppendChild(nodeIsUpload);
                    }
                }
                xd1.Save(pFilePath);
@@ -892,60 +892,60 @@ namespace BeldeRix
                System.Xml.XmlElement root1 = xd1.CreateElement("FuelData");
                xd1.AppendChild(root1);
 
-               System.Xml.XmlElement root4 = xd1.CreateElement("AccountId");
-               root4.InnerText = cAccountId.ToString();
-               root1.AppendChild(root4);
+               System.Xml.XmlElement nodeAccountId = xd1.CreateElement("AccountId");
+               nodeAccountId.InnerText = cAccountId.ToString();
+               root1.AppendChild(nodeAccountId);
 
                // The Fuels and FuelItemData wrappers are omitted entirely when their tables are
                // empty, not written empty.
                if (ocTable.Rows.Count > 0)
                {
 
-                   System.Xml.XmlElement root2 = xd1.CreateElement("Fuels");
-                   root1.AppendChild(root2);
+                   System.Xml.XmlElement nodeFuels = xd1.CreateElement("Fuels");
+                   root1.AppendChild(nodeFuels);
 
                    foreach (DataRow dr in ocTable.Rows)
                    {
 
 
-                       System.Xml.XmlElement root5 = xd1.CreateElement("Fuel");
-                       root2.AppendChild(root5);
+                       System.Xml.XmlElement nodeFuel = xd1.CreateElement("Fuel");
+                       nodeFuels.AppendChild(nodeFuel);
 
 
                        foreach (DataColumn dc in ocTable.Columns)
                        {
                            // Element names come straight from the column names, so every column
                            // must be a valid XML name or CreateElement throws.
-                           System.Xml.XmlElement file2 = xd1.CreateElement(dc.ToString());
+                           System.Xml.XmlElement ColumnName = xd1.CreateElement(dc.ToString());
                            // Null and empty values both produce an empty element, so the same set
                            // of child elements appears on every row.
                            if (dr[dc].ToString() != "")
                            {
-                               file2.InnerText = dr[dc].ToString();
+                               ColumnName.InnerText = dr[dc].ToString();
                            }
-                           root5.AppendChild(file2);
+                           nodeFuel.AppendChild(ColumnName);
                        }
                    }
                }
                if (ocTable1.Rows.Count > 0)
                {
-                   System.Xml.XmlElement root3 = xd1.CreateElement("FuelItemData");
-                   root1.AppendChild(root3);
+                   System.Xml.XmlElement nodeFuelItemData = xd1.CreateElement("FuelItemData");
+                   root1.AppendChild(nodeFuelItemData);
 
                    foreach (DataRow dr in ocTable1.Rows)
                    {
-                       System.Xml.XmlElement root6 = xd1.CreateElement("FuelDetails");
-                       root3.AppendChild(root6);
+                       System.Xml.XmlElement nodeFuelDetails = xd1.CreateElement("FuelDetails");
+                       nodeFuelItemData.AppendChild(nodeFuelDetails);
 
                        int vCarId = Convert.ToInt32(dr["CarId"]);
                        foreach (DataColumn dc in ocTable1.Columns)
                        {
-                           System.Xml.XmlElement file2 = xd1.CreateElement(dc.ToString());
+                           System.Xml.XmlElement ColumnName = xd1.CreateElement(dc.ToString());
                            if (dr[dc].ToString() != "")
                            {
-                               file2.InnerText = dr[dc].ToString();
+                               ColumnName.InnerText = dr[dc].ToString();
                            }
-                           root6.AppendChild(file2);
+                           nodeFuelDetails.AppendChild(ColumnName);
                        }
 
                        // The car lookup runs once per item row. Several car rows append repeated
@@ -953,30 +953,30 @@ namespace BeldeRix
                        DataTable ocCarData = ocExpDB.GetCarDetailByCarId(vCarId);
                        foreach (DataRow vCarIdRow in ocCarData.Rows)
                        {
-                           System.Xml.XmlElement root7 = xd1.CreateElement("CarReg");
-                           root7.InnerText = Convert.ToString(vCarIdRow["CarReg"]);
-                           root6.AppendChild(root7);
+                           System.Xml.XmlElement nodeCarReg = xd1.CreateElement("CarReg");
+                           nodeCarReg.InnerText = Convert.ToString(vCarIdRow["CarReg"]);
+                           nodeFuelDetails.AppendChild(nodeCarReg);
 
-                           System.Xml.XmlElement root8 = xd1.CreateElement("MakeModel");
-                           root8.InnerText = Convert.ToString(vCarIdRow["MakeModel"]);
-                           root6.AppendChild(root8);
+                           System.Xml.XmlElement nodeMakeModel = xd1.CreateElement("MakeModel");
+                           nodeMakeModel.InnerText = Convert.ToString(vCarIdRow["MakeModel"]);
+                           nodeFuelDetails.AppendChild(nodeMakeModel);
 
-                           System.Xml.XmlElement root9 = xd1.CreateElement("FuelTypeId");
+                           System.Xml.XmlElement nodeFuelTypeId = xd1.CreateElement("FuelTypeId");
                            // The car's FuelId column is published under the name FuelTypeId.
-                           root9.InnerText = Convert.ToString(vCarIdRow["FuelId"]);
-                           root6.AppendChild(root9);
+                           nodeFuelTypeId.InnerText = Convert.ToString(vCarIdRow["FuelId"]);
+                           nodeFuelDetails.AppendChild(nodeFuelTypeId);
 
-                           System.Xml.XmlElement root10 = xd1.CreateElement("FuelType");
-                           root10.InnerText = Convert.ToString(vCarIdRow["FuelType"]);
-                           root6.AppendChild(root10);
+                           System.Xml.XmlElement nodeFuelType = xd1.CreateElement("FuelType");
+                           nodeFuelType.InnerText = Convert.ToString(vCarIdRow["FuelType"]);
+                           nodeFuelDetails.AppendChild(nodeFuelType);
 
-                           System.Xml.XmlElement root11 = xd1.CreateElement("EngId");
-                           root11.InnerText = Convert.ToString(vCarIdRow["EngId"]);
-                           root6.AppendChild(root11);
+                           System.Xml.XmlElement nodeEngId = xd1.CreateElement("EngId");
+                           nodeEngId.InnerText = Convert.ToString(vCarIdRow["EngId"]);
+                           nodeFuelDetails.AppendChild(nodeEngId);
 
-                           System.Xml.XmlElement root12 = xd1.CreateElement("EngineSize");
-                           root12.InnerText = Convert.ToString(vCarIdRow["EngineSize"]);
-                           root6.AppendChild(root12);
+                           System.Xml.XmlElement nodeEngineSize = xd1.CreateElement("EngineSize");
+                           nodeEngineSize.InnerText = Convert.ToString(vCarIdRow["EngineSize"]);
+                           nodeFuelDetails.AppendChild(nodeEngineSize);
 
                        }
                    }

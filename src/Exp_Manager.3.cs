@@ -58,11 +58,11 @@ namespace BeldeRix
                     Employee.AppendChild(selEmpId);
 
                     XmlNode selEmpCode = vDomDoc.CreateElement("EmpCode");
-                    selEmpCode.InnerText = Convert.ToString(sEmpCode);
+                    selEmpCode.InnerText = sEmpCode;
                     Employee.AppendChild(selEmpCode);
 
                     XmlNode selEmpName = vDomDoc.CreateElement("EmpName");
-                    selEmpName.InnerText = Convert.ToString(sEmpName);
+                    selEmpName.InnerText = sEmpName;
                     Employee.AppendChild(selEmpName);
 
                     XmlNode selBranchId = vDomDoc.CreateElement("BranchId");
@@ -70,11 +70,11 @@ namespace BeldeRix
                     Employee.AppendChild(selBranchId);
 
                     XmlNode selBranchCode = vDomDoc.CreateElement("BranchCode");
-                    selBranchCode.InnerText = Convert.ToString(sBranchCode);
+                    selBranchCode.InnerText = sBranchCode;
                     Employee.AppendChild(selBranchCode);
 
                     XmlNode selBranchName = vDomDoc.CreateElement("BranchName");
-                    selBranchName.InnerText = Convert.ToString(sBranchName);
+                    selBranchName.InnerText = sBranchName;
                     Employee.AppendChild(selBranchName);
 
                     XmlNode selJobRoleId = vDomDoc.CreateElement("JobRoleId");
@@ -82,7 +82,7 @@ namespace BeldeRix
                     Employee.AppendChild(selJobRoleId);
 
                     XmlNode selJobRoleName = vDomDoc.CreateElement("JobRoleName");
-                    selJobRoleName.InnerText = Convert.ToString(sJobRoleName);
+                    selJobRoleName.InnerText = sJobRoleName;
                     Employee.AppendChild(selJobRoleName);
 
                 }
@@ -358,11 +358,11 @@ namespace BeldeRix
                     Employee.AppendChild(selEGmpId);
 
                     XmlNode selEmpCode = vDomDoc.CreateElement("EmpCode");
-                    selEmpCode.InnerText = Convert.ToString(sEmpCode);
+                    selEmpCode.InnerText = sEmpCode;
                     Employee.AppendChild(selEmpCode);
 
                     XmlNode selEmpName = vDomDoc.CreateElement("EmpName");
-                    selEmpName.InnerText = Convert.ToString(sEmpName);
+                    selEmpName.InnerText = sEmpName;
                     Employee.AppendChild(selEmpName);
 
                     XmlNode selBranchId = vDomDoc.CreateElement("BranchId");
@@ -370,11 +370,11 @@ namespace BeldeRix
                     Employee.AppendChild(selBranchId);
 
                     XmlNode selBranchCode = vDomDoc.CreateElement("BranchCode");
-                    selBranchCode.InnerText = Convert.ToString(sBranchCode);
+                    selBranchCode.InnerText = sBranchCode;
                     Employee.AppendChild(selBranchCode);
 
                     XmlNode selBranchName = vDomDoc.CreateElement("BranchName");
-                    selBranchName.InnerText = Convert.ToString(sBranchName);
+                    selBranchName.InnerText = sBranchName;
                     Employee.AppendChild(selBranchName);
 
                     XmlNode selJobRoleId = vDomDoc.CreateElement("JobRoleId");
@@ -382,7 +382,7 @@ namespace BeldeRix
                     Employee.AppendChild(selJobRoleId);
 
                     XmlNode selJobRoleName = vDomDoc.CreateElement("JobRoleName");
-                    selJobRoleName.InnerText = Convert.ToString(sJobRoleName);
+                    selJobRoleName.InnerText = sJobRoleName;
                     Employee.AppendChild(selJobRoleName);
 
                 }
@@ -479,11 +479,11 @@ namespace BeldeRix
                         aCarDetail.AppendChild(selCarId);
 
                         XmlNode selCarReg = vDomDoc.CreateElement("CarReg");
-                        selCarReg.InnerText = Convert.ToString(sCarReg);
+                        selCarReg.InnerText = sCarReg;
                         aCarDetail.AppendChild(selCarReg);
 
                         XmlNode selMakeModel = vDomDoc.CreateElement("MakeModel");
-                        selMakeModel.InnerText = Convert.ToString(sMakeModel);
+                        selMakeModel.InnerText = sMakeModel;
                         aCarDetail.AppendChild(selMakeModel);
 
                         // In this list the ids are named Fuel_Id and Engine_Id. The per-line
@@ -494,7 +494,7 @@ namespace BeldeRix
                         aCarDetail.AppendChild(selFuelId);
 
                         XmlNode selFuelType = vDomDoc.CreateElement("FuelType");
-                        selFuelType.InnerText = Convert.ToString(sFuelType);
+                        selFuelType.InnerText = sFuelType;
                         aCarDetail.AppendChild(selFuelType);
 
                         XmlElement selengId = vDomDoc.CreateElement("Engine_Id");
@@ -502,17 +502,17 @@ namespace BeldeRix
                         aCarDetail.AppendChild(selengId);
 
                         XmlNode selEngineSize = vDomDoc.CreateElement("EngineSize");
-                        selEngineSize.InnerText = Convert.ToString(sEngineSize);
+                        selEngineSize.InnerText = sEngineSize;
                         aCarDetail.AppendChild(selEngineSize);
 
                         /*------------ Created date of the car detail ----------------------*/
 
-                        XmlNode LastModifiedOn = vDomDoc.CreateElement("CreatedOn");
+                        XmlNode CreatedOn = vDomDoc.CreateElement("CreatedOn");
                         // CreatedOn is formatted dd/MM/yyyy, so 5 March 2024 becomes "05/03/2024".
                         // A DBNull CreatedOn makes Convert.ToDateTime throw and fails the whole
                         // build.
-                        LastModifiedOn.InnerText = Convert.ToDateTime(dr["CreatedOn"]).ToString("dd/MM/yyyy");
-                        aCarDetail.AppendChild(LastModifiedOn);
+                        CreatedOn.InnerText = Convert.ToDateTime(dr["CreatedOn"]).ToString("dd/MM/yyyy");
+                        aCarDetail.AppendChild(CreatedOn);
 
                     }
                 }
@@ -567,15 +567,15 @@ namespace BeldeRix
                                 /*-------------- File Name detail -------------------*/
                                 if (dc.ToString() == "DocName")
                                 {
-                                    XmlElement vfilename = vDomDoc.CreateElement("FileURL");
+                                    XmlElement vFileUrl = vDomDoc.CreateElement("FileURL");
                                     if (dr[dc].ToString() != "")
                                     {
                                         String folderpath = ocCommon.GetFilePath("Fuel/");
                                         folderpath = folderpath + cAccountId.ToString() +
                                         "/" + pEmpId.ToString() + "/" + dr[dc].ToString();
-                                        vfilename.InnerText = folderpath;
+                                        vFileUrl.InnerText = folderpath;
                                     }
-                                    Details.AppendChild(vfilename);
+                                    Details.AppendChild(vFileUrl);
                                 }
 
                             }
@@ -779,24 +779,24 @@ namespace BeldeRix
                 }
 
                 int iTotalRecords = 0;
-                DataRow[] dr = null;
+                DataRow[] drFuelReqs = null;
 
                 // All three branches apply the same filter. Rows whose Status differs from pstatus
                 // are dropped, and the filter expression is built from the integer, for example
                 // "Status = 2".
                 if (pstatus == 1) // Approved
                 {
-                    dr = dtFuelReqs.Select("Status = " + pstatus);
+                    drFuelReqs = dtFuelReqs.Select("Status = " + pstatus);
                 }
                 else if (pstatus == 0)  // Pending
                 {
-                    dr = dtFuelReqs.Select("Status = " + pstatus);
+                    drFuelReqs = dtFuelReqs.Select("Status = " + pstatus);
                 }
                 else
                 {
-                    dr = dtFuelReqs.Select("Status = " + pstatus);
+                    drFuelReqs = dtFuelReqs.Select("Status = " + pstatus);
                 }
-                iTotalRecords = dr.Length;
+                iTotalRecords = drFuelReqs.Length;
 
                 // The old file is deleted before the new document is built. If a later step
                 // throws, no file is left at pFilePath.
@@ -821,15 +821,15 @@ namespace BeldeRix
                 System.Xml.XmlElement ResultE = vDomDoc.CreateElement("Fuels");
                 vDomDoc.AppendChild(ResultE);
 
-                System.Xml.XmlElement oAEle = vDomDoc.CreateElement("TotalRec");
+                System.Xml.XmlElement TotalRecE = vDomDoc.CreateElement("TotalRec");
 
                 // TotalRec carries iTotalRecords, the number of Fuel rows written below.
-                oAEle.InnerText = System.Convert.ToString(iTotalRecords);
-                ResultE.AppendChild(oAEle);
+                TotalRecE.InnerText = System.Convert.ToString(iTotalRecords);
+                ResultE.AppendChild(TotalRecE);
 
-                System.Xml.XmlElement sEle = vDomDoc.CreateElement("AccountId");
-                sEle.InnerText = cAccountId.ToString();
-                ResultE.AppendChild(sEle);
+                System.Xml.XmlElement AccountIdE = vDomDoc.CreateElement("AccountId");
+                AccountIdE.InnerText = cAccountId.ToString();
+                ResultE.AppendChild(AccountIdE);
 
                 // Only statuses 0, 1 and 2 produce a GridStatus. Any other value leaves it out,
                 // and the text "Pendding" is written exactly as spelled here.
@@ -855,9 +855,9 @@ namespace BeldeRix
 
                 // When no rows match, Fuels holds only TotalRec, AccountId and possibly
                 // GridStatus.
-                if (dr.Length != 0)
+                if (drFuelReqs.Length != 0)
                 {
-                    foreach (DataRow sRow in dr)
+                    foreach (DataRow sRow in drFuelReqs)
                     {
                         System.Xml.XmlNode FuelE = vDomDoc.CreateElement("Fuel");
                         ResultE.AppendChild(FuelE);
@@ -895,15 +895,15 @@ namespace BeldeRix
                         EmpIdE.InnerText = Convert.ToString(nEmpId);
                         FuelE.AppendChild(EmpIdE);
                         System.Xml.XmlNode EmpCodeE = vDomDoc.CreateElement("EmpCode");
-                        EmpCodeE.InnerText = Convert.ToString(sEmpCode);
+                        EmpCodeE.InnerText = sEmpCode;
                         FuelE.AppendChild(EmpCodeE);
 
                         System.Xml.XmlNode FirstNameE = vDomDoc.CreateElement("FirstName");
-                        FirstNameE.InnerText = Convert.ToString(sFirstName);
+                        FirstNameE.InnerText = sFirstName;
                         FuelE.AppendChild(FirstNameE);
 
                         System.Xml.XmlNode LastNameE = vDomDoc.CreateElement("LastName");
-                        LastNameE.InnerText = Convert.ToString(sLastName);
+                        LastNameE.InnerText = sLastName;
                         FuelE.AppendChild(LastNameE);
 
                         System.Xml.XmlNode FuelIdE = vDomDoc.CreateElement("FuelId");
@@ -913,24 +913,24 @@ namespace BeldeRix
                         System.Xml.XmlNode FuelDateE = vDomDoc.CreateElement("FuelDate");
                         // The grid uses dd-MM-yyyy, unlike the dd/MM/yyyy on the car list, so 5
                         // March 2024 becomes "05-03-2024".
-                        FuelDateE.InnerText = Convert.ToDateTime(dtFuelDate).ToString("dd-MM-yyyy");
+                        FuelDateE.InnerText = dtFuelDate.ToString("dd-MM-yyyy");
                         FuelE.AppendChild(FuelDateE);
 
 
-                        System.Xml.XmlNode symE = vDomDoc.CreateElement("Status");
-                        symE.InnerText = nStatus.ToString();
-                        FuelE.AppendChild(symE);
+                        System.Xml.XmlNode StatusE = vDomDoc.CreateElement("Status");
+                        StatusE.InnerText = nStatus.ToString();
+                        FuelE.AppendChild(StatusE);
 
                         System.Xml.XmlNode FuelCategoryIdE = vDomDoc.CreateElement("FuelCategoryId");
                         FuelCategoryIdE.InnerText = Convert.ToString(nFuelCategoryId);
                         FuelE.AppendChild(FuelCategoryIdE);
 
                         System.Xml.XmlNode FuelCategoryNameE = vDomDoc.CreateElement("FuelCategoryName");
-                        FuelCategoryNameE.InnerText = Convert.ToString(sFuelCategoryName);
+                        FuelCategoryNameE.InnerText = sFuelCategoryName;
                         FuelE.AppendChild(FuelCategoryNameE);
 
                         System.Xml.XmlNode VehNameE = vDomDoc.CreateElement("VehName");
-                        VehNameE.InnerText = Convert.ToString(sVehName);
+                        VehNameE.InnerText = sVehName;
                         FuelE.AppendChild(VehNameE);
 
                         System.Xml.XmlNode VehTypeIdE = vDomDoc.CreateElement("VehTypeId");
@@ -938,7 +938,7 @@ namespace BeldeRix
                         FuelE.AppendChild(VehTypeIdE);
 
                         System.Xml.XmlNode VehTypeNameE = vDomDoc.CreateElement("VehTypeName");
-                        VehTypeNameE.InnerText = Convert.ToString(sVehTypeName);
+                        VehTypeNameE.InnerText = sVehTypeName;
                         FuelE.AppendChild(VehTypeNameE);
 
                         System.Xml.XmlNode DistFlagE = vDomDoc.CreateElement("DistFlag");
@@ -953,11 +953,11 @@ namespace BeldeRix
                         FuelE.AppendChild(TotalDistE);
 
                         System.Xml.XmlNode DistFromE = vDomDoc.CreateElement("DistFrom");
-                        DistFromE.InnerText = Convert.ToString(sDistFrom);
+                        DistFromE.InnerText = sDistFrom;
                         FuelE.AppendChild(DistFromE);
 
                         System.Xml.XmlNode DistToE = vDomDoc.CreateElement("DistTo");
-                        DistToE.InnerText = Convert.ToString(sDistTo);
+                        DistToE.InnerText = sDistTo;
                         FuelE.AppendChild(DistToE);
 
                         System.Xml.XmlNode PayMethodE = vDomDoc.CreateElement("PayMethod");
@@ -965,11 +965,11 @@ namespace BeldeRix
                         FuelE.AppendChild(PayMethodE);
 
                         System.Xml.XmlNode PayMethodNameE = vDomDoc.CreateElement("PayMethodName");
-                        PayMethodNameE.InnerText = Convert.ToString(sPayMethodName);
+                        PayMethodNameE.InnerText = sPayMethodName;
                         FuelE.AppendChild(PayMethodNameE);
 
                         System.Xml.XmlNode NotesE = vDomDoc.CreateElement("Notes");
-                        NotesE.InnerText = Convert.ToString(sNotes);
+                        NotesE.InnerText = sNotes;
                         FuelE.AppendChild(NotesE);
 
                         System.Xml.XmlNode isBillableE = vDomDoc.CreateElement("isBillable");

@@ -188,7 +188,7 @@ namespace BeldeRix
                  // The current time is formatted to whole seconds and parsed back, so the stored
                  // timestamp drops its fractional seconds; for example 14:05:09.734 becomes
                  // 14:05:09.
-                 string vUpddate = Convert.ToDateTime(DateTime.Now).ToString("yyyy-MM-dd HH:mm:ss");
+                 string vUpddate = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 
                 // The helper takes the user id before the area and region codes, which is a
                 // different order from this method's own parameters.
@@ -269,17 +269,17 @@ namespace BeldeRix
 
                     XmlElement BranchName = xmldoc.CreateElement("BranchName");
                
-                    BranchName.InnerText = Convert.ToString(vBrName);
+                    BranchName.InnerText = vBrName;
                     Data.AppendChild(BranchName); 
                     
                     XmlElement Eac = xmldoc.CreateElement("AreaCode");
      
-                    Eac.InnerText = Convert.ToString(vAreaCode);
+                    Eac.InnerText = vAreaCode;
                     Data.AppendChild(Eac);
 
                     XmlElement Erc = xmldoc.CreateElement("RegionCode");
            
-                    Erc.InnerText = Convert.ToString(vRegionCode);
+                    Erc.InnerText = vRegionCode;
                     Data.AppendChild(Erc);
                }
 
@@ -356,20 +356,20 @@ namespace BeldeRix
                     Details.AppendChild(Id);
 
                     XmlElement CtDate = xmldoc.CreateElement("Date");
-                    CtDate.InnerText = Convert.ToString(vDate);
+                    CtDate.InnerText = vDate;
                     Details.AppendChild(CtDate);
 
                     XmlElement Description = xmldoc.CreateElement("Description");
-                    Description.InnerText = Convert.ToString(vDesc);
+                    Description.InnerText = vDesc;
                     Details.AppendChild(Description);
 
                     XmlElement Amount = xmldoc.CreateElement("Amount");
                     Amount.InnerText = Convert.ToString(vAmount);
                     Details.AppendChild(Amount);
 
-                    XmlElement Document_Path = xmldoc.CreateElement("FileName");
-                    Document_Path.InnerText = Convert.ToString(vFileName);
-                    Details.AppendChild(Document_Path);
+                    XmlElement FileName = xmldoc.CreateElement("FileName");
+                    FileName.InnerText = vFileName;
+                    Details.AppendChild(FileName);
 
 
                     XmlElement Vat = xmldoc.CreateElement("Vat");
@@ -389,11 +389,11 @@ namespace BeldeRix
                     Details.AppendChild(CategoryId);
 
                     XmlElement Category = xmldoc.CreateElement("Category");
-                    Category.InnerText = Convert.ToString(vCatName);
+                    Category.InnerText = vCatName;
                     Details.AppendChild(Category);
 
                     XmlElement BranchName = xmldoc.CreateElement("BranchName");
-                    BranchName.InnerText = Convert.ToString(vBranch);
+                    BranchName.InnerText = vBranch;
                     Details.AppendChild(BranchName);
 
                     XmlElement ReCharge_To = xmldoc.CreateElement("ReCharge_To");
@@ -413,7 +413,7 @@ namespace BeldeRix
                     Details.AppendChild(EmpId);
 
                     XmlElement EmpName = xmldoc.CreateElement("EmpName");
-                    EmpName.InnerText = Convert.ToString(vEmpName);
+                    EmpName.InnerText = vEmpName;
                     Details.AppendChild(EmpName);
                  }
                 xmldoc.Save(vFilePath);
@@ -523,8 +523,8 @@ namespace BeldeRix
                     throw new Exception(ocExpDB.ErrorLog);
                 }
 
-                XmlElement EmployeeExpense = xmldoc.CreateElement("Employees");
-                xmldoc.AppendChild(EmployeeExpense);
+                XmlElement Employees = xmldoc.CreateElement("Employees");
+                xmldoc.AppendChild(Employees);
 
                 foreach (DataRow dr in dt.Rows)
                 {
@@ -538,7 +538,7 @@ namespace BeldeRix
                     String vJobRoleName = Convert.ToString(dr["JobRoleName"]);
 
                     XmlNode Node = xmldoc.CreateElement("Employee");
-                    EmployeeExpense.AppendChild(Node);
+                    Employees.AppendChild(Node);
 
                     XmlNode EmpId = xmldoc.CreateElement("EmpId");
                     // The EmpId element takes the vEmpId parameter rather than the row's own EmpId
@@ -547,11 +547,11 @@ namespace BeldeRix
                     Node.AppendChild(EmpId);
 
                     XmlNode EmpCode = xmldoc.CreateElement("EmpCode");
-                    EmpCode.InnerText = Convert.ToString(vEmpCode);
+                    EmpCode.InnerText = vEmpCode;
                     Node.AppendChild(EmpCode);
 
                     XmlNode EmpName = xmldoc.CreateElement("EmpName");
-                    EmpName.InnerText = Convert.ToString(vEmpName);
+                    EmpName.InnerText = vEmpName;
                     Node.AppendChild(EmpName);
 
                     XmlNode BranchId = xmldoc.CreateElement("BranchId");
@@ -559,11 +559,11 @@ namespace BeldeRix
                     Node.AppendChild(BranchId);
 
                     XmlNode BranchCode = xmldoc.CreateElement("BranchCode");
-                    BranchCode.InnerText = Convert.ToString(vBranchCode);
+                    BranchCode.InnerText = vBranchCode;
                     Node.AppendChild(BranchCode);
 
                     XmlNode BranchName = xmldoc.CreateElement("BranchName");
-                    BranchName.InnerText = Convert.ToString(vBranchName);
+                    BranchName.InnerText = vBranchName;
                     Node.AppendChild(BranchName);
 
                     XmlNode JobRoleId = xmldoc.CreateElement("JobRoleId");
@@ -571,7 +571,7 @@ namespace BeldeRix
                     Node.AppendChild(JobRoleId);
 
                     XmlNode JobRoleName = xmldoc.CreateElement("JobRoleName");
-                    JobRoleName.InnerText = Convert.ToString(vJobRoleName);
+                    JobRoleName.InnerText = vJobRoleName;
                     Node.AppendChild(JobRoleName);
 
                 }
@@ -579,7 +579,7 @@ namespace BeldeRix
                 // CreditCardData is appended after the Employee elements, so it always follows
                 // them inside the Employees root.
                 XmlElement CreditCardData = xmldoc.CreateElement("CreditCardData");
-                EmployeeExpense.AppendChild(CreditCardData);
+                Employees.AppendChild(CreditCardData);
 
                 XmlElement Mode = xmldoc.CreateElement("Mode");
                 Mode.InnerText = pMode;
@@ -670,13 +670,13 @@ namespace BeldeRix
                 // empty one.
                 if (dt1.Rows.Count > 0)
                 {
-                    XmlElement miscotOffItems = xmldoc.CreateElement("CreditCards");
-                    CreditCardData.AppendChild(miscotOffItems);
+                    XmlElement nodeCreditCards = xmldoc.CreateElement("CreditCards");
+                    CreditCardData.AppendChild(nodeCreditCards);
 
                     foreach (DataRow dr in dt1.Rows)
                     {
-                        XmlElement miscotOffItem = xmldoc.CreateElement("CreditCard");
-                        miscotOffItems.AppendChild(miscotOffItem);
+                        XmlElement nodeCreditCard = xmldoc.CreateElement("CreditCard");
+                        nodeCreditCards.AppendChild(nodeCreditCard);
                         // The line's own employee, read before its columns are walked: EmpId may
                         // come after FileName. A DBNull or non-numeric EmpId throws here.
                         int vEmpId1 = Convert.ToInt32(dr["EmpId"].ToString());
@@ -689,7 +689,7 @@ namespace BeldeRix
                             {
                                 ColumnName.InnerText = dr[dc].ToString();
                             }
-                            miscotOffItem.AppendChild(ColumnName);
+                            nodeCreditCard.AppendChild(ColumnName);
 
                             // Each FileName column is followed by a FileURL element built from the
                             // CreditCard base path, the account id, the employee id and the file
@@ -706,7 +706,7 @@ namespace BeldeRix
 
                                     ColumnNameFileUrl.InnerText = vFilePath;
                                 }
-                                miscotOffItem.AppendChild(ColumnNameFileUrl);
+                                nodeCreditCard.AppendChild(ColumnNameFileUrl);
                             }
                         }
                     }
@@ -840,7 +840,7 @@ namespace BeldeRix
                     Id.InnerText = Convert.ToString(vId);
                     Request.AppendChild(Id);
                     XmlElement Name = xmldoc.CreateElement("Name");
-                    Name.InnerText = Convert.ToString(vName);
+                    Name.InnerText = vName;
                     Request.AppendChild(Name);
 
                 }
@@ -934,30 +934,30 @@ namespace BeldeRix
                 // GridStatus element.
                 if (pstatus == 0)
                 {
-                    XmlElement AppliedBystatus = xmldoc.CreateElement("GridStatus");
+                    XmlElement GridStatus = xmldoc.CreateElement("GridStatus");
                     // "Pendding" is written with this exact spelling, and readers of the file may
                     // match on it, so changing it can break them.
-                    AppliedBystatus.InnerText = "Pendding";
-                    Node.AppendChild(AppliedBystatus);
+                    GridStatus.InnerText = "Pendding";
+                    Node.AppendChild(GridStatus);
 
                 }
                 else if (pstatus == 1)
                 {
-                    XmlElement AppliedBystatus = xmldoc.CreateElement("GridStatus");
-                    AppliedBystatus.InnerText = "Approved";
-                    Node.AppendChild(AppliedBystatus);
+                    XmlElement GridStatus = xmldoc.CreateElement("GridStatus");
+                    GridStatus.InnerText = "Approved";
+                    Node.AppendChild(GridStatus);
                 }
                 else if (pstatus == 2)
                 {
-                    XmlElement AppliedBystatus = xmldoc.CreateElement("GridStatus");
-                    AppliedBystatus.InnerText = "Declined";
-                    Node.AppendChild(AppliedBystatus);
+                    XmlElement GridStatus = xmldoc.CreateElement("GridStatus");
+                    GridStatus.InnerText = "Declined";
+                    Node.AppendChild(GridStatus);
                 }
                 else if (pstatus == 4)
                 {
-                    XmlElement AppliedBystatus = xmldoc.CreateElement("GridStatus");
-                    AppliedBystatus.InnerText = "Corrections";
-                    Node.AppendChild(AppliedBystatus);
+                    XmlElement GridStatus = xmldoc.CreateElement("GridStatus");
+                    GridStatus.InnerText = "Corrections";
+                    Node.AppendChild(GridStatus);
                 }
 
 
@@ -1002,11 +1002,11 @@ namespace BeldeRix
                         // value as 1, including -2 when no error flag was set.
                         if (approvalFlag == 3)
                         {
-                            Flag.InnerText = Convert.ToString(0);
+                            Flag.InnerText = "0";
                         }
                         else
                         {
-                            Flag.InnerText = Convert.ToString(1);
+                            Flag.InnerText = "1";
                         }
                         NodeExpenseFuel.AppendChild(Flag);
 
@@ -1015,15 +1015,15 @@ namespace BeldeRix
                         NodeExpenseFuel.AppendChild(EmpId);
 
                         XmlNode EmpCode = xmldoc.CreateElement("EmpCode");
-                        EmpCode.InnerText = Convert.ToString(vEmpCode);
+                        EmpCode.InnerText = vEmpCode;
                         NodeExpenseFuel.AppendChild(EmpCode);
 
                         XmlNode FirstName = xmldoc.CreateElement("FirstName");
-                        FirstName.InnerText = Convert.ToString(vFirstName);
+                        FirstName.InnerText = vFirstName;
                         NodeExpenseFuel.AppendChild(FirstName);
 
                         XmlNode LastName = xmldoc.CreateElement("LastName");
-                        LastName.InnerText = Convert.ToString(vLastName);
+                        LastName.InnerText = vLastName;
                         NodeExpenseFuel.AppendChild(LastName);
 
                         XmlNode ExPId = xmldoc.CreateElement("ExPId");
@@ -1032,7 +1032,7 @@ namespace BeldeRix
 
                         XmlNode ExpDate = xmldoc.CreateElement("ExpDate");
                         // Dates are written as dd-MM-yyyy, matching the credit card output.
-                        ExpDate.InnerText = Convert.ToDateTime(vDate).ToString("dd-MM-yyyy");
+                        ExpDate.InnerText = vDate.ToString("dd-MM-yyyy");
                         NodeExpenseFuel.AppendChild(ExpDate);
 
                         XmlNode Status = xmldoc.CreateElement("Status");
@@ -1044,35 +1044,35 @@ namespace BeldeRix
                         // Request type codes map to labels: 1 Expense, 2 Petty Cash, 3 Fuel, 4 Car
                         // Details, 5 BP Number and 6 Credit Card; any other code writes an empty
                         // ReqType.
-                        if (vReqType == 1)
+                        if (vReqType == (int)ExpFuelEnum.ReqType.Expense)
                         {
                             ReqType = "Expense";
                         }
-                        else if (vReqType == 3)
+                        else if (vReqType == (int)ExpFuelEnum.ReqType.Fuel)
                         {
                             ReqType = "Fuel";
                         }
-                        else if (vReqType == 2)
+                        else if (vReqType == (int)ExpFuelEnum.ReqType.PettyCash)
                         {
                             ReqType = "Petty Cash";
                         }
-                        else if (vReqType == 4)
+                        else if (vReqType == (int)ExpFuelEnum.ReqType.CarDetails)
                         {
                             ReqType = "Car Details";
                         }
-                        else if (vReqType == 5)
+                        else if (vReqType == (int)ExpFuelEnum.ReqType.BpNumber)
                         {
                             ReqType = "BP Number";
                         }
-                        else if (vReqType == 6)
+                        else if (vReqType == (int)ExpFuelEnum.ReqType.CreditCard)
                         {
                             ReqType = "Credit Card";
 
 
                         }
-                        XmlNode xmlNode1 = xmldoc.CreateElement("ReqType");
-                        xmlNode1.InnerText = Convert.ToString(ReqType);
-                        NodeExpenseFuel.AppendChild(xmlNode1);
+                        XmlNode nodeReqType = xmldoc.CreateElement("ReqType");
+                        nodeReqType.InnerText = ReqType;
+                        NodeExpenseFuel.AppendChild(nodeReqType);
 
                         XmlNode totAmt = xmldoc.CreateElement("ExpFuelAmt");
                         // The amount is fixed to two decimals, for example 12.5 becomes "12.50",
@@ -1085,7 +1085,7 @@ namespace BeldeRix
                         NodeExpenseFuel.AppendChild(jobRoleId);
 
                         XmlNode jobRoleName = xmldoc.CreateElement("JobRoleName");
-                        jobRoleName.InnerText = Convert.ToString(vJobRoleName);
+                        jobRoleName.InnerText = vJobRoleName;
                         NodeExpenseFuel.AppendChild(jobRoleName);
 
 
