@@ -135,15 +135,15 @@ namespace BeldeRix
                         nodetransaction.AppendChild(nodeEmpId);
 
                         XmlNode nodeEmpCode = xmlDoc.CreateElement("EmpCode");
-                        nodeEmpCode.InnerText = Convert.ToString(vEmpCode);
+                        nodeEmpCode.InnerText = vEmpCode;
                         nodetransaction.AppendChild(nodeEmpCode);
 
                         XmlNode nodeFname = xmlDoc.CreateElement("FirstName");
-                        nodeFname.InnerText = Convert.ToString(vFirstName);
+                        nodeFname.InnerText = vFirstName;
                         nodetransaction.AppendChild(nodeFname);
 
                         XmlNode nodeLName = xmlDoc.CreateElement("LastName");
-                        nodeLName.InnerText = Convert.ToString(vLastName);
+                        nodeLName.InnerText = vLastName;
                         nodetransaction.AppendChild(nodeLName);
 
                         XmlNode nodeExpenseId = xmlDoc.CreateElement("ExPId");
@@ -153,7 +153,7 @@ namespace BeldeRix
                         XmlNode nodeExpDate = xmlDoc.CreateElement("ExpDate");
                         // Dates are written as day-month-year, for example 05-03-2024, and the
                         // time part is dropped.
-                        nodeExpDate.InnerText = Convert.ToDateTime(vExpDate).ToString("dd-MM-yyyy");
+                        nodeExpDate.InnerText = vExpDate.ToString("dd-MM-yyyy");
                         nodetransaction.AppendChild(nodeExpDate);
 
                         XmlNode nodeStatus = xmlDoc.CreateElement("Status");
@@ -161,7 +161,7 @@ namespace BeldeRix
                         nodetransaction.AppendChild(nodeStatus);
                         
                         XmlNode nodeExpMerchant = xmlDoc.CreateElement("ExpMerchant");
-                        nodeExpMerchant.InnerText = Convert.ToString(vExpMerchant);
+                        nodeExpMerchant.InnerText = vExpMerchant;
                         nodetransaction.AppendChild(nodeExpMerchant);
 
                         XmlNode nodeExpCategoryId = xmlDoc.CreateElement("ExpCategoryId");
@@ -169,7 +169,7 @@ namespace BeldeRix
                         nodetransaction.AppendChild(nodeExpCategoryId);
 
                         XmlNode nodeExpCategoryName = xmlDoc.CreateElement("ExpCategoryName");
-                        nodeExpCategoryName.InnerText = Convert.ToString(vExpCategoryName);
+                        nodeExpCategoryName.InnerText = vExpCategoryName;
                         nodetransaction.AppendChild(nodeExpCategoryName);
 
                         XmlNode nodePayMethod = xmlDoc.CreateElement("PayMethod");
@@ -177,11 +177,11 @@ namespace BeldeRix
                         nodetransaction.AppendChild(nodePayMethod);
 
                         XmlNode nodePayMethodName = xmlDoc.CreateElement("PayMethodName");
-                        nodePayMethodName.InnerText = Convert.ToString(vPayMethodName);
+                        nodePayMethodName.InnerText = vPayMethodName;
                         nodetransaction.AppendChild(nodePayMethodName);
 
                         XmlNode nodeNotes = xmlDoc.CreateElement("Notes");
-                        nodeNotes.InnerText = Convert.ToString(vNotes);
+                        nodeNotes.InnerText = vNotes;
                         nodetransaction.AppendChild(nodeNotes);
 
                         XmlNode nodeisBillable = xmlDoc.CreateElement("isBillable");
@@ -317,15 +317,15 @@ namespace BeldeRix
                         nodetransaction.AppendChild(nodeEmpId);
 
                         XmlNode nodeEmpCode = xmlDoc.CreateElement("EmpCode");
-                        nodeEmpCode.InnerText = Convert.ToString(vEmpCode);
+                        nodeEmpCode.InnerText = vEmpCode;
                         nodetransaction.AppendChild(nodeEmpCode);
 
                         XmlNode nodeFname = xmlDoc.CreateElement("FirstName");
-                        nodeFname.InnerText = Convert.ToString(vFirstName);
+                        nodeFname.InnerText = vFirstName;
                         nodetransaction.AppendChild(nodeFname);
 
                         XmlNode nodeLName = xmlDoc.CreateElement("LastName");
-                        nodeLName.InnerText = Convert.ToString(vLastName);
+                        nodeLName.InnerText = vLastName;
                         nodetransaction.AppendChild(nodeLName);
 
                         XmlNode nodeExpenseId = xmlDoc.CreateElement("ExPId");
@@ -333,7 +333,7 @@ namespace BeldeRix
                         nodetransaction.AppendChild(nodeExpenseId);
 
                         XmlNode nodeExpDate = xmlDoc.CreateElement("ExpDate");
-                        nodeExpDate.InnerText = Convert.ToDateTime(vExpDate).ToString("dd-MM-yyyy");
+                        nodeExpDate.InnerText = vExpDate.ToString("dd-MM-yyyy");
                         nodetransaction.AppendChild(nodeExpDate);
 
                         XmlNode nodeStatus = xmlDoc.CreateElement("Status");
@@ -345,7 +345,7 @@ namespace BeldeRix
                         
 
                         XmlNode nodeExpMerchant = xmlDoc.CreateElement("ExpMerchant");
-                        nodeExpMerchant.InnerText = Convert.ToString(vExpMerchant);
+                        nodeExpMerchant.InnerText = vExpMerchant;
                         nodetransaction.AppendChild(nodeExpMerchant);
 
                         XmlNode nodeExpCategoryId = xmlDoc.CreateElement("ExpCategoryId");
@@ -353,7 +353,7 @@ namespace BeldeRix
                         nodetransaction.AppendChild(nodeExpCategoryId);
 
                         XmlNode nodeExpCategoryName = xmlDoc.CreateElement("ExpCategoryName");
-                        nodeExpCategoryName.InnerText = Convert.ToString(vExpCategoryName);
+                        nodeExpCategoryName.InnerText = vExpCategoryName;
                         nodetransaction.AppendChild(nodeExpCategoryName);
 
                         XmlNode nodePayMethod = xmlDoc.CreateElement("PayMethod");
@@ -361,11 +361,11 @@ namespace BeldeRix
                         nodetransaction.AppendChild(nodePayMethod);
 
                         XmlNode nodePayMethodName = xmlDoc.CreateElement("PayMethodName");
-                        nodePayMethodName.InnerText = Convert.ToString(vPayMethodName);
+                        nodePayMethodName.InnerText = vPayMethodName;
                         nodetransaction.AppendChild(nodePayMethodName);
 
                         XmlNode nodeNotes = xmlDoc.CreateElement("Notes");
-                        nodeNotes.InnerText = Convert.ToString(vNotes);
+                        nodeNotes.InnerText = vNotes;
                         nodetransaction.AppendChild(nodeNotes);
 
                         XmlNode nodeisBillable = xmlDoc.CreateElement("isBillable");
@@ -510,15 +510,15 @@ namespace BeldeRix
                         nodetransaction.AppendChild(nodeEmpId);
 
                         XmlNode nodeEmpCode = xmlDoc.CreateElement("EmpCode");
-                        nodeEmpCode.InnerText = Convert.ToString(vEmpCode);
+                        nodeEmpCode.InnerText = vEmpCode;
                         nodetransaction.AppendChild(nodeEmpCode);
 
                         XmlNode nodeFname = xmlDoc.CreateElement("FirstName");
-                        nodeFname.InnerText = Convert.ToString(vFirstName);
+                        nodeFname.InnerText = vFirstName;
                         nodetransaction.AppendChild(nodeFname);
 
                         XmlNode nodeLName = xmlDoc.CreateElement("LastName");
-                        nodeLName.InnerText = Convert.ToString(vLastName);
+                        nodeLName.InnerText = vLastName;
                         nodetransaction.AppendChild(nodeLName);
 
                         XmlNode nodeFuelId = xmlDoc.CreateElement("FuelId");
@@ -527,7 +527,7 @@ namespace BeldeRix
 
                         XmlNode nodeFuelDate = xmlDoc.CreateElement("FuelDate");
                         // Fuel dates use the same day-month-year format as expense dates.
-                        nodeFuelDate.InnerText = Convert.ToDateTime(vFuelDate).ToString("dd-MM-yyyy");
+                        nodeFuelDate.InnerText = vFuelDate.ToString("dd-MM-yyyy");
                         nodetransaction.AppendChild(nodeFuelDate);
 
                         XmlNode nodeStatus = xmlDoc.CreateElement("Status");
@@ -539,11 +539,11 @@ namespace BeldeRix
                         nodetransaction.AppendChild(nodeFuelCategoryId);
 
                         XmlNode nodeFuelCategoryName = xmlDoc.CreateElement("FuelCategoryName");
-                        nodeFuelCategoryName.InnerText = Convert.ToString(vFuelCategoryName);
+                        nodeFuelCategoryName.InnerText = vFuelCategoryName;
                         nodetransaction.AppendChild(nodeFuelCategoryName);
 
                         XmlNode nodeVehName = xmlDoc.CreateElement("VehName");
-                        nodeVehName.InnerText = Convert.ToString(vVehName);
+                        nodeVehName.InnerText = vVehName;
                         nodetransaction.AppendChild(nodeVehName);
 
                         XmlNode nodeVehTypeId = xmlDoc.CreateElement("VehTypeId");
@@ -551,7 +551,7 @@ namespace BeldeRix
                         nodetransaction.AppendChild(nodeVehTypeId);
 
                         XmlNode nodeVehTypeName = xmlDoc.CreateElement("VehTypeName");
-                        nodeVehTypeName.InnerText = Convert.ToString(vVehTypeName);
+                        nodeVehTypeName.InnerText = vVehTypeName;
                         nodetransaction.AppendChild(nodeVehTypeName);
 
                         XmlNode nodeDistFlag = xmlDoc.CreateElement("DistFlag");
@@ -563,11 +563,11 @@ namespace BeldeRix
                         nodetransaction.AppendChild(nodeTotalDist);
 
                         XmlNode nodeDistFrom = xmlDoc.CreateElement("DistFrom");
-                        nodeDistFrom.InnerText = Convert.ToString(vDistFrom);
+                        nodeDistFrom.InnerText = vDistFrom;
                         nodetransaction.AppendChild(nodeDistFrom);
 
                         XmlNode nodeDistTo = xmlDoc.CreateElement("DistTo");
-                        nodeDistTo.InnerText = Convert.ToString(vDistTo);
+                        nodeDistTo.InnerText = vDistTo;
                         nodetransaction.AppendChild(nodeDistTo);
 
                         XmlNode nodePayMethod = xmlDoc.CreateElement("PayMethod");
@@ -575,11 +575,11 @@ namespace BeldeRix
                         nodetransaction.AppendChild(nodePayMethod);
 
                         XmlNode nodePayMethodName = xmlDoc.CreateElement("PayMethodName");
-                        nodePayMethodName.InnerText = Convert.ToString(vPayMethodName);
+                        nodePayMethodName.InnerText = vPayMethodName;
                         nodetransaction.AppendChild(nodePayMethodName);
 
                         XmlNode nodeNotes = xmlDoc.CreateElement("Notes");
-                        nodeNotes.InnerText = Convert.ToString(vNotes);
+                        nodeNotes.InnerText = vNotes;
                         nodetransaction.AppendChild(nodeNotes);
 
                         XmlNode nodeisBillable = xmlDoc.CreateElement("isBillable");
@@ -615,7 +615,7 @@ namespace BeldeRix
             {
                 ClearErrors();
 
-                List<Dictionary<string, string>> vEmpLevel = new List<Dictionary<string, string>>();
+                List<Dictionary<string, string>> vEmpCategories = new List<Dictionary<string, string>>();
                 Dictionary<string, string> tMapEmpCat;
 
                 DataTable dt = ocExpDB.GetEmpExpDetails(vEmpId);
@@ -643,7 +643,7 @@ namespace BeldeRix
                         tMapEmpCat = new Dictionary<string, string>();
                         tMapEmpCat.Add("ExpId", Convert.ToString(row["Id"]));
                         tMapEmpCat.Add("ExpName", Convert.ToString(row["Name"]));
-                        vEmpLevel.Add(tMapEmpCat);
+                        vEmpCategories.Add(tMapEmpCat);
                     }
 
                 }
@@ -654,14 +654,14 @@ namespace BeldeRix
                         tMapEmpCat = new Dictionary<string, string>();
                         tMapEmpCat.Add("ExpId", Convert.ToString(row["Id"]));
                         tMapEmpCat.Add("ExpName", Convert.ToString(row["Name"]));
-                        vEmpLevel.Add(tMapEmpCat);
+                        vEmpCategories.Add(tMapEmpCat);
                     }
                 }
 
                 // The JSON has the shape {"Expenses":[{"ExpId":"..","ExpName":".."}]}, and both
                 // values are strings because each is converted before being added.
                 Dictionary<string, object> mapReturn = new Dictionary<string, object>();
-                mapReturn.Add("Expenses", vEmpLevel);
+                mapReturn.Add("Expenses", vEmpCategories);
                 return giveJson(mapReturn);
             }
             catch (Exception ex)
@@ -680,8 +680,7 @@ namespace BeldeRix
         private string giveJson(object convertme)
         {
             // The result is the serialised text only; no file is written for categories.
-            string Result = JsonConvert.ExportToString(convertme);
-            return Result;
+            return JsonConvert.ExportToString(convertme);
         }
 
 
@@ -784,24 +783,24 @@ namespace BeldeRix
                         nodetransaction.AppendChild(nodeVehTypeID);
 
                         XmlNode nodeVehType = xmlDoc.CreateElement("VehType");
-                        nodeVehType.InnerText = Convert.ToString(vVehType);
+                        nodeVehType.InnerText = vVehType;
                         nodetransaction.AppendChild(nodeVehType);
 
                         XmlNode nodeCreatedBy = xmlDoc.CreateElement("CreatedBy");
-                        nodeCreatedBy.InnerText = Convert.ToString(vCreatedBy);
+                        nodeCreatedBy.InnerText = vCreatedBy;
                         nodetransaction.AppendChild(nodeCreatedBy);
 
                         XmlNode nodeCreatedOn = xmlDoc.CreateElement("CreatedOn");
                         // Audit times keep hours and minutes, for example 05-03-2024 14:30.
-                        nodeCreatedOn.InnerText = Convert.ToDateTime(vCreatedOn).ToString("dd-MM-yyyy HH:mm");
+                        nodeCreatedOn.InnerText = vCreatedOn.ToString("dd-MM-yyyy HH:mm");
                         nodetransaction.AppendChild(nodeCreatedOn);
 
                         XmlNode nodeUpdatedBy = xmlDoc.CreateElement("UpdatedBy");
-                        nodeUpdatedBy.InnerText = Convert.ToString(vUpdatedBy);
+                        nodeUpdatedBy.InnerText = vUpdatedBy;
                         nodetransaction.AppendChild(nodeUpdatedBy);
 
                         XmlNode nodeUpdatedOn = xmlDoc.CreateElement("UpdatedOn");
-                        nodeUpdatedOn.InnerText = Convert.ToDateTime(vUpdatedOn).ToString("dd-MM-yyyy HH:mm");
+                        nodeUpdatedOn.InnerText = vUpdatedOn.ToString("dd-MM-yyyy HH:mm");
                         nodetransaction.AppendChild(nodeUpdatedOn);
 
                     }
@@ -842,17 +841,17 @@ namespace BeldeRix
 
                 // The accounting year starts at the FromDate of the expense settings; when several
                 // rows come back the last one read wins, and 1900-01-01 marks that none was found.
-                DateTime vCreatedOn = new DateTime(1900, 01, 01);
+                DateTime vFromDate = new DateTime(1900, 01, 01);
                 DataTable dtExpSettings = ocExpDB.GetExpSettings();
                 if (dtExpSettings == null)
                 { throw new Exception(ocExpDB.ErrorLog); }
                 foreach (DataRow row in dtExpSettings.Rows)
                 {
-                    vCreatedOn = Convert.ToDateTime(row["FromDate"]);
+                    vFromDate = Convert.ToDateTime(row["FromDate"]);
                 }
                 // The 1900-01-01 date is only treated as an error when the data layer also raised
                 // its error flag; otherwise the totals are taken from 1900 onward.
-                if (vCreatedOn.ToString("yyyy-MM-dd") == "1900-01-01")
+                if (vFromDate.ToString("yyyy-MM-dd") == "1900-01-01")
                 {
                     if (ocExpDB.ErrorFlag)
                     { throw new Exception(ocExpDB.ErrorLog); }
@@ -860,17 +859,17 @@ namespace BeldeRix
                 // The window closes one day short of a full year after the start, so FromDate
                 // 01-04-2023 gives a closing date of 31-03-2024, and both dates are passed without
                 // a time part.
-                DateTime vToDateExpense = vCreatedOn.AddDays(-1);
+                DateTime vToDateExpense = vFromDate.AddDays(-1);
                 vToDateExpense = vToDateExpense.AddYears(1);
                 //Expense
-                DataTable dtEmployeeExpen = ocExpDB.GetEmployeeExpen(vCreatedOn.Date, vToDateExpense.Date);
+                DataTable dtEmployeeExpen = ocExpDB.GetEmployeeExpen(vFromDate.Date, vToDateExpense.Date);
                 if (dtEmployeeExpen == null)
                 {
                     if (ocExpDB.ErrorFlag)
                     { throw new Exception(ocExpDB.ErrorLog); }
                 }
                 //Fuel
-                DataTable dtEmployeeFuel = ocExpDB.GetEmployeeFuel(vCreatedOn.Date, vToDateExpense.Date);
+                DataTable dtEmployeeFuel = ocExpDB.GetEmployeeFuel(vFromDate.Date, vToDateExpense.Date);
                 if (dtEmployeeFuel == null)
                 { throw new Exception(ocExpDB.ErrorLog); }
 
@@ -940,11 +939,11 @@ namespace BeldeRix
                     nodetransaction.AppendChild(nodeEmpId);
 
                     XmlNode nodeEmpCode = xmlDoc.CreateElement("EmpCode");
-                    nodeEmpCode.InnerText = Convert.ToString(vEmpCode);
+                    nodeEmpCode.InnerText = vEmpCode;
                     nodetransaction.AppendChild(nodeEmpCode);
 
                     XmlNode nodeEmpName = xmlDoc.CreateElement("EmpName");
-                    nodeEmpName.InnerText = Convert.ToString(vEmpName);
+                    nodeEmpName.InnerText = vEmpName;
                     nodetransaction.AppendChild(nodeEmpName);
 
                     XmlNode nodeBranchId = xmlDoc.CreateElement("BranchId");
@@ -952,11 +951,11 @@ namespace BeldeRix
                     nodetransaction.AppendChild(nodeBranchId);
 
                     XmlNode nodeBranchCode = xmlDoc.CreateElement("BranchCode");
-                    nodeBranchCode.InnerText = Convert.ToString(vBranchCode);
+                    nodeBranchCode.InnerText = vBranchCode;
                     nodetransaction.AppendChild(nodeBranchCode);
 
                     XmlNode nodeBranchName = xmlDoc.CreateElement("BranchName");
-                    nodeBranchName.InnerText = Convert.ToString(vBranchName);
+                    nodeBranchName.InnerText = vBranchName;
                     nodetransaction.AppendChild(nodeBranchName);
 
                     XmlNode nodeJobRoleId = xmlDoc.CreateElement("JobRoleId");
@@ -964,7 +963,7 @@ namespace BeldeRix
                     nodetransaction.AppendChild(nodeJobRoleId);
 
                     XmlNode nodeJobRoleName = xmlDoc.CreateElement("JobRoleName");
-                    nodeJobRoleName.InnerText = Convert.ToString(vJobRoleName);
+                    nodeJobRoleName.InnerText = vJobRoleName;
                     nodetransaction.AppendChild(nodeJobRoleName);
 
                     XmlNode nodeExp = xmlDoc.CreateElement("TotalExp");

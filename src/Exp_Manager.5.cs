@@ -34,19 +34,19 @@ public partial class Exp_Manager
                 // selection.
                 if (pstatus == 1)
                 {
-                    result = dt.Select("STATUS = " + pstatus + "");
+                    result = dt.Select("STATUS = " + pstatus);
                 }
                 else if (pstatus == 0) // Get Pendding Request
                 {
-                    result = dt.Select("STATUS = " + pstatus + "");
+                    result = dt.Select("STATUS = " + pstatus);
                 }
                 else if (pstatus == 2)
                 {
-                    result = dt.Select("STATUS = " + pstatus + "");
+                    result = dt.Select("STATUS = " + pstatus);
                 }
                 else
                 {
-                    result = dt.Select("STATUS = " + pstatus + "");
+                    result = dt.Select("STATUS = " + pstatus);
                 }
 
                 // The old file is deleted before the new document is built. On a later failure the
@@ -115,20 +115,20 @@ public partial class Exp_Manager
                 {
                     foreach (DataRow dr in result)
                     {
-                        bool is_approved = false;
-                        int vExpId = Convert.ToInt32(dr["ExpFuelReqId"]);
+                        bool isNextApprover = false;
+                        int vExpFuelReqId = Convert.ToInt32(dr["ExpFuelReqId"]);
                         int vEmpId = Convert.ToInt32(dr["EmpId"]);
                         string vEmpCode = Convert.ToString(dr["EmpCode"]);
                         string FirstName = Convert.ToString(dr["FirstName"]);
                         string LastName = Convert.ToString(dr["LastName"]);
-                        int vEXPId = Convert.ToInt32(dr["ExpFuelId"]);
+                        int vExpFuelId = Convert.ToInt32(dr["ExpFuelId"]);
                         DateTime vExpDate = Convert.ToDateTime(dr["ExpFuelDate"]);
                         int vExpStatus = Convert.ToInt32(dr["STATUS"]);
                         int vReqType = Convert.ToInt32(dr["ReqType"]);
                         double vExpFuelAmt = Convert.ToDouble(dr["ExpFuelAmt"]);
                         int vJobroleId = Convert.ToInt32(dr["JobRoleId"]);
                         string vJobroleName = Convert.ToString(dr["JobRoleName"]);
-                        int vActionStatus = ocExpDB.GetActionStatus(vUserId, vExpId, vReqType);
+                        int vActionStatus = ocExpDB.GetActionStatus(vUserId, vExpFuelReqId, vReqType);
                         // -2 is treated as a failure only if the DB layer also raised its error
                         // flag. Otherwise the row carries on with -2 as its action status.
                         if (vActionStatus == -2)
@@ -149,11 +149,11 @@ public partial class Exp_Manager
                             }
                         }
 
-                        // minPriority stays 0 when vUserId is not in the approval list for this
+                        // userPriority stays 0 when vUserId is not in the approval list for this
                         // claimant and request type. Since priorities in the list are compared
                         // directly, a user who is not listed can only match when a priority of 0
                         // appears there.
-                        int minPriority = 0;
+                        int userPriority = 0;
                         // If the same user appears more than once in the list, the last matching
                         // row's Priority wins.
                         DataRow[] approvalUser = dtList.Select("EmpId='" + vUserId + "'");
@@ -161,14 +161,14 @@ public partial class Exp_Manager
                         {
                             foreach (DataRow dr1 in approvalUser)
                             {
-                                minPriority = Convert.ToInt32(dr1["Priority"]);
+                                userPriority = Convert.ToInt32(dr1["Priority"]);
                             }
                         }
                         DataTable loglist = null;
                         // Only the last row of the action log is used. If the log is empty or
                         // null, lastActionBy stays 0, which sends the request down the "no one has
                         // acted yet" branch below.
-                        loglist = ocExpDB.GetLastActionLog(vEmpId, vExpId, vReqType);
+                        loglist = ocExpDB.GetLastActionLog(vEmpId, vExpFuelReqId, vReqType);
                         if (loglist == null)
                         {
                             if (ocExpDB.ErrorFlag)
@@ -191,7 +191,7 @@ public partial class Exp_Manager
                         if (lastActionBy != 0)
                         {
                             // A last actor who is not in the current approval list leaves
-                            // lastActionByPriority at 0, so neither branch below sets is_approved
+                            // lastActionByPriority at 0, so neither branch below sets isNextApprover
                             // and the request is left out of the grid.
                             DataRow[] approvalUser2 = dtList.Select("EmpId='" + lastActionBy + "'");
                             if (approvalUser2.Length != 0)
@@ -222,9 +222,9 @@ public partial class Exp_Manager
                                 highestPriority = Convert.ToInt32(dr1["Priority"]);
                                 break;
                             }
-                            if (highestPriority == minPriority)
+                            if (highestPriority == userPriority)
                             {
-                                is_approved = true;
+                                isNextApprover = true;
                             }
                         }
                         if (lastActionByPriority != 0)
@@ -233,20 +233,20 @@ public partial class Exp_Manager
                             // is exactly one below the last actor's. For example, after priority 3
                             // acts, only priority 2 sees the request. A gap in the numbering means
                             // no one qualifies.
-                            if (minPriority == lastActionByPriority - 1)
+                            if (userPriority == lastActionByPriority - 1)
                             {
-                                is_approved = true;
+                                isNextApprover = true;
                             }
                         }
                         // Requests that fail the turn check above produce no ExpenseFuel element
                         // at all. TotalRec is not adjusted either way.
-                        if (is_approved == true)
+                        if (isNextApprover == true)
                         {
                             XmlNode oExpense = oXmlDoc.CreateElement("ExpenseFuel");
                             oRoot.AppendChild(oExpense);
 
                             XmlNode oExpReqId = oXmlDoc.CreateElement("ExpReqId");
-                            oExpReqId.InnerText = Convert.ToString(vExpId);
+                            oExpReqId.InnerText = Convert.ToString(vExpFuelReqId);
                             oExpense.AppendChild(oExpReqId);
 
                             XmlNode oApprovalFlag = oXmlDoc.CreateElement("approval_flag");
@@ -255,11 +255,11 @@ public partial class Exp_Manager
                             // ErrorFlag is false, writes 1.
                             if (vActionStatus == 3)
                             {
-                                oApprovalFlag.InnerText = Convert.ToString(0);
+                                oApprovalFlag.InnerText = "0";
                             }
                             else
                             {
-                                oApprovalFlag.InnerText = Convert.ToString(1);
+                                oApprovalFlag.InnerText = "1";
                             }
                             oExpense.AppendChild(oApprovalFlag);
 
@@ -268,61 +268,61 @@ public partial class Exp_Manager
                             oExpense.AppendChild(oEmpId);
 
                             XmlNode oEmpCode = oXmlDoc.CreateElement("EmpCode");
-                            oEmpCode.InnerText = Convert.ToString(vEmpCode);
+                            oEmpCode.InnerText = vEmpCode;
                             oExpense.AppendChild(oEmpCode);
 
                             XmlNode oFirstName = oXmlDoc.CreateElement("FirstName");
-                            oFirstName.InnerText = Convert.ToString(FirstName);
+                            oFirstName.InnerText = FirstName;
                             oExpense.AppendChild(oFirstName);
 
                             XmlNode oLastName = oXmlDoc.CreateElement("LastName");
-                            oLastName.InnerText = Convert.ToString(LastName);
+                            oLastName.InnerText = LastName;
                             oExpense.AppendChild(oLastName);
 
                             XmlNode oExpId = oXmlDoc.CreateElement("ExPId");
-                            oExpId.InnerText = Convert.ToString(vEXPId);
+                            oExpId.InnerText = Convert.ToString(vExpFuelId);
                             oExpense.AppendChild(oExpId);
 
                             XmlNode oExpDate = oXmlDoc.CreateElement("ExpDate");
                             // Dates are written as day-month-year, for example 05-03-2024, and not
                             // in a sortable form.
-                            oExpDate.InnerText = Convert.ToDateTime(vExpDate).ToString("dd-MM-yyyy");
+                            oExpDate.InnerText = vExpDate.ToString("dd-MM-yyyy");
                             oExpense.AppendChild(oExpDate);
 
                             XmlNode oExpStatus = oXmlDoc.CreateElement("Status");
                             oExpStatus.InnerText = vExpStatus.ToString();
                             oExpense.AppendChild(oExpStatus);
 
-                            string vReqTypeStatus = "";
+                            string vReqTypeName = "";
                             // A request type outside these six leaves ReqType empty while
                             // ReqTypeId still carries the number.
                             if (vReqType == (int)ExpFuelEnum.ReqType.Expense)
                             {
-                                vReqTypeStatus = "Expense";
+                                vReqTypeName = "Expense";
                             }
                             else if (vReqType == (int)ExpFuelEnum.ReqType.Fuel)
                             {
-                                vReqTypeStatus = "Fuel";
+                                vReqTypeName = "Fuel";
                             }
                             else if (vReqType == (int)ExpFuelEnum.ReqType.PettyCash)
                             {
-                                vReqTypeStatus = "Petty Cash";
+                                vReqTypeName = "Petty Cash";
                             }
                             else if (vReqType == (int)ExpFuelEnum.ReqType.CarDetails)
                             {
-                                vReqTypeStatus = "Car Details";
+                                vReqTypeName = "Car Details";
                             }
                             else if (vReqType == (int)ExpFuelEnum.ReqType.BpNumber)
                             {
-                                vReqTypeStatus = "BP Number";
+                                vReqTypeName = "BP Number";
                             }
                             else if (vReqType == (int)ExpFuelEnum.ReqType.CreditCard)
                             {
-                                vReqTypeStatus = "Credit Card";
+                                vReqTypeName = "Credit Card";
                             }
 
                             XmlNode oReqType = oXmlDoc.CreateElement("ReqType");
-                            oReqType.InnerText = Convert.ToString(vReqTypeStatus);
+                            oReqType.InnerText = vReqTypeName;
                             oExpense.AppendChild(oReqType);
 
                             XmlNode oReqTypeId = oXmlDoc.CreateElement("ReqTypeId");
@@ -340,7 +340,7 @@ public partial class Exp_Manager
                             oExpense.AppendChild(oJobRoleId);
 
                             XmlNode oJobRoleName = oXmlDoc.CreateElement("JobRoleName");
-                            oJobRoleName.InnerText = Convert.ToString(vJobroleName);
+                            oJobRoleName.InnerText = vJobroleName;
                             oExpense.AppendChild(oJobRoleName);
                         }
                     }
@@ -380,19 +380,19 @@ public partial class Exp_Manager
 
                     if (pstatus == 1)
                     {
-                        result = dt.Select("STATUS = " + pstatus + "");
+                        result = dt.Select("STATUS = " + pstatus);
                     }
                     else if (pstatus == 0) // Get Pendding Request
                     {
-                        result = dt.Select("STATUS = " + pstatus + "");
+                        result = dt.Select("STATUS = " + pstatus);
                     }
                     else if (pstatus == 2)
                     {
-                        result = dt.Select("STATUS = " + pstatus + "");
+                        result = dt.Select("STATUS = " + pstatus);
                     }
                     else
                     {
-                        result = dt.Select("STATUS = " + pstatus + "");
+                        result = dt.Select("STATUS = " + pstatus);
                     }
 
                     if (File.Exists(pFilePath))
@@ -461,19 +461,19 @@ public partial class Exp_Manager
                             XmlNode oExpense = oXmlDoc.CreateElement("ExpenseFuel");
                             oRoot.AppendChild(oExpense);
 
-                            int vExpId = Convert.ToInt32(dr["ExpFuelReqId"]);
+                            int vExpFuelReqId = Convert.ToInt32(dr["ExpFuelReqId"]);
                             int vEmpId = Convert.ToInt32(dr["EmpId"]);
                             string vEmpCode = Convert.ToString(dr["EmpCode"]);
                             string FirstName = Convert.ToString(dr["FirstName"]);
                             string LastName = Convert.ToString(dr["LastName"]);
-                            int vEXPId = Convert.ToInt32(dr["ExpFuelId"]);
+                            int vExpFuelId = Convert.ToInt32(dr["ExpFuelId"]);
                             DateTime vExpDate = Convert.ToDateTime(dr["ExpFuelDate"]);
                             int vExpStatus = Convert.ToInt32(dr["STATUS"]);
                             int vReqType = Convert.ToInt32(dr["ReqType"]);
                             double vExpFuelAmt = Convert.ToDouble(dr["ExpFuelAmt"]);
                             int vJobroleId = Convert.ToInt32(dr["JobRoleId"]);
                             string vJobroleName = Convert.ToString(dr["JobRoleName"]);
-                            int vActionStatus = ocExpDB.GetActionStatus(vUserId, vExpId, vReqType);
+                            int vActionStatus = ocExpDB.GetActionStatus(vUserId, vExpFuelReqId, vReqType);
                             if (vActionStatus == -2)
                             {
                                 if (ocExpDB.ErrorFlag)
@@ -483,17 +483,17 @@ public partial class Exp_Manager
                             }
 
                             XmlNode oExpReqId = oXmlDoc.CreateElement("ExpReqId");
-                            oExpReqId.InnerText = Convert.ToString(vExpId);
+                            oExpReqId.InnerText = Convert.ToString(vExpFuelReqId);
                             oExpense.AppendChild(oExpReqId);
 
                             XmlNode oApprovalFlag = oXmlDoc.CreateElement("approval_flag");
                             if (vActionStatus == 3)
                             {
-                                oApprovalFlag.InnerText = Convert.ToString(0);
+                                oApprovalFlag.InnerText = "0";
                             }
                             else
                             {
-                                oApprovalFlag.InnerText = Convert.ToString(1);
+                                oApprovalFlag.InnerText = "1";
                             }
                             oExpense.AppendChild(oApprovalFlag);
 
@@ -502,57 +502,57 @@ public partial class Exp_Manager
                             oExpense.AppendChild(oEmpId);
 
                             XmlNode oEmpCode = oXmlDoc.CreateElement("EmpCode");
-                            oEmpCode.InnerText = Convert.ToString(vEmpCode);
+                            oEmpCode.InnerText = vEmpCode;
                             oExpense.AppendChild(oEmpCode);
 
                             XmlNode oFirstName = oXmlDoc.CreateElement("FirstName");
-                            oFirstName.InnerText = Convert.ToString(FirstName);
+                            oFirstName.InnerText = FirstName;
                             oExpense.AppendChild(oFirstName);
 
                             XmlNode oLastName = oXmlDoc.CreateElement("LastName");
-                            oLastName.InnerText = Convert.ToString(LastName);
+                            oLastName.InnerText = LastName;
                             oExpense.AppendChild(oLastName);
 
                             XmlNode oExpId = oXmlDoc.CreateElement("ExPId");
-                            oExpId.InnerText = Convert.ToString(vEXPId);
+                            oExpId.InnerText = Convert.ToString(vExpFuelId);
                             oExpense.AppendChild(oExpId);
 
                             XmlNode oExpDate = oXmlDoc.CreateElement("ExpDate");
-                            oExpDate.InnerText = Convert.ToDateTime(vExpDate).ToString("dd-MM-yyyy");
+                            oExpDate.InnerText = vExpDate.ToString("dd-MM-yyyy");
                             oExpense.AppendChild(oExpDate);
 
                             XmlNode oExpStatus = oXmlDoc.CreateElement("Status");
                             oExpStatus.InnerText = vExpStatus.ToString();
                             oExpense.AppendChild(oExpStatus);
 
-                            string vReqTypeStatus = "";
+                            string vReqTypeName = "";
                             if (vReqType == (int)ExpFuelEnum.ReqType.Expense)
                             {
-                                vReqTypeStatus = "Expense";
+                                vReqTypeName = "Expense";
                             }
                             else if (vReqType == (int)ExpFuelEnum.ReqType.Fuel)
                             {
-                                vReqTypeStatus = "Fuel";
+                                vReqTypeName = "Fuel";
                             }
                             else if (vReqType == (int)ExpFuelEnum.ReqType.PettyCash)
                             {
-                                vReqTypeStatus = "Petty Cash";
+                                vReqTypeName = "Petty Cash";
                             }
                             else if (vReqType == (int)ExpFuelEnum.ReqType.CarDetails)
                             {
-                                vReqTypeStatus = "Car Details";
+                                vReqTypeName = "Car Details";
                             }
                             else if (vReqType == (int)ExpFuelEnum.ReqType.BpNumber)
                             {
-                                vReqTypeStatus = "BP Number";
+                                vReqTypeName = "BP Number";
                             }
                             else if (vReqType == (int)ExpFuelEnum.ReqType.CreditCard)
                             {
-                                vReqTypeStatus = "Credit Card";
+                                vReqTypeName = "Credit Card";
                             }
 
                             XmlNode oReqType = oXmlDoc.CreateElement("ReqType");
-                            oReqType.InnerText = Convert.ToString(vReqTypeStatus);
+                            oReqType.InnerText = vReqTypeName;
                             oExpense.AppendChild(oReqType);
 
                             XmlNode oReqTypeId = oXmlDoc.CreateElement("ReqTypeId");
@@ -568,7 +568,7 @@ public partial class Exp_Manager
                             oExpense.AppendChild(oJobRoleId);
 
                             XmlNode oJobRoleName = oXmlDoc.CreateElement("JobRoleName");
-                            oJobRoleName.InnerText = Convert.ToString(vJobroleName);
+                            oJobRoleName.InnerText = vJobroleName;
                             oExpense.AppendChild(oJobRoleName);
                         }
                     }
@@ -830,7 +830,7 @@ public partial class Exp_Manager
                         oCorrection.AppendChild(oExpFuelReqId);
 
                         XmlNode OCorrectionNote = oXmlDoc.CreateElement("CorrectionNote");
-                        OCorrectionNote.InnerText = Convert.ToString(vCorrectionNote);
+                        OCorrectionNote.InnerText = vCorrectionNote;
                         oCorrection.AppendChild(OCorrectionNote);
 
                         XmlNode OEmpId = oXmlDoc.CreateElement("EmpId");
@@ -838,11 +838,11 @@ public partial class Exp_Manager
                         oCorrection.AppendChild(OEmpId);
 
                         XmlNode oEmpCode = oXmlDoc.CreateElement("EmpCode");
-                        oEmpCode.InnerText = Convert.ToString(vEmpCode);
+                        oEmpCode.InnerText = vEmpCode;
                         oCorrection.AppendChild(oEmpCode);
 
                         XmlNode oEmpName = oXmlDoc.CreateElement("EmpName");
-                        oEmpName.InnerText = Convert.ToString(vEmpName);
+                        oEmpName.InnerText = vEmpName;
                         oCorrection.AppendChild(oEmpName);
 
                         XmlNode oCreatedOn = oXmlDoc.CreateElement("CreatedOn");
@@ -884,19 +884,19 @@ public partial class Exp_Manager
 
                     if (pStatus == 1)
                     {
-                        result = dt.Select("STATUS = " + pStatus + "");
+                        result = dt.Select("STATUS = " + pStatus);
                     }
                     else if (pStatus == 0) // Get Pendding Request
                     {
-                        result = dt.Select("STATUS = " + pStatus + "");
+                        result = dt.Select("STATUS = " + pStatus);
                     }
                     else if (pStatus == 2)
                     {
-                        result = dt.Select("STATUS = " + pStatus + "");
+                        result = dt.Select("STATUS = " + pStatus);
                     }
                     else
                     {
-                        result = dt.Select("STATUS = " + pStatus + "");
+                        result = dt.Select("STATUS = " + pStatus);
                     }
 
                     if (File.Exists(pFilePath))
@@ -965,20 +965,20 @@ public partial class Exp_Manager
                             XmlNode oExpense = oXmlDoc.CreateElement("ExpenseFuel");
                             oRoot.AppendChild(oExpense);
 
-                            int vExpId = Convert.ToInt32(dr["ExpFuelReqId"]);
+                            int vExpFuelReqId = Convert.ToInt32(dr["ExpFuelReqId"]);
                             string vEmpCode = Convert.ToString(dr["EmpCode"]);
                             string FirstName = Convert.ToString(dr["FirstName"]);
                             string LastName = Convert.ToString(dr["LastName"]);
-                            int vEXPId = Convert.ToInt32(dr["ExpFuelId"]);
+                            int vExpFuelId = Convert.ToInt32(dr["ExpFuelId"]);
                             DateTime vExpDate = Convert.ToDateTime(dr["ExpFuelDate"]);
                             int vExpStatus = Convert.ToInt32(dr["STATUS"]);
                             int vReqType = Convert.ToInt32(dr["ReqType"]);
                             double vExpFuelAmt = Convert.ToDouble(dr["ExpFuelAmt"]);
                             int vJobroleId = Convert.ToInt32(dr["JobRoleId"]);
-                            string vJobroleStatus = Convert.ToString(dr["JobRoleName"]);
+                            string vJobroleName = Convert.ToString(dr["JobRoleName"]);
 
                             XmlNode oExpReqId = oXmlDoc.CreateElement("ExpReqId");
-                            oExpReqId.InnerText = Convert.ToString(vExpId);
+                            oExpReqId.InnerText = Convert.ToString(vExpFuelReqId);
                             oExpense.AppendChild(oExpReqId);
 
                             XmlNode oEmpId = oXmlDoc.CreateElement("EmpId");
@@ -988,57 +988,57 @@ public partial class Exp_Manager
                             oExpense.AppendChild(oEmpId);
 
                             XmlNode oEmpCode = oXmlDoc.CreateElement("EmpCode");
-                            oEmpCode.InnerText = Convert.ToString(vEmpCode);
+                            oEmpCode.InnerText = vEmpCode;
                             oExpense.AppendChild(oEmpCode);
 
                             XmlNode oFirstName = oXmlDoc.CreateElement("FirstName");
-                            oFirstName.InnerText = Convert.ToString(FirstName);
+                            oFirstName.InnerText = FirstName;
                             oExpense.AppendChild(oFirstName);
 
                             XmlNode oLastName = oXmlDoc.CreateElement("LastName");
-                            oLastName.InnerText = Convert.ToString(LastName);
+                            oLastName.InnerText = LastName;
                             oExpense.AppendChild(oLastName);
 
                             XmlNode oExpId = oXmlDoc.CreateElement("ExPId");
-                            oExpId.InnerText = Convert.ToString(vEXPId);
+                            oExpId.InnerText = Convert.ToString(vExpFuelId);
                             oExpense.AppendChild(oExpId);
 
                             XmlNode oExpDate = oXmlDoc.CreateElement("ExpDate");
-                            oExpDate.InnerText = Convert.ToDateTime(vExpDate).ToString("dd-MM-yyyy");
+                            oExpDate.InnerText = vExpDate.ToString("dd-MM-yyyy");
                             oExpense.AppendChild(oExpDate);
 
                             XmlNode oExpStatus = oXmlDoc.CreateElement("Status");
                             oExpStatus.InnerText = vExpStatus.ToString();
                             oExpense.AppendChild(oExpStatus);
 
-                            string vReqTypeStatus = "";
+                            string vReqTypeName = "";
                             if (vReqType == (int)ExpFuelEnum.ReqType.Expense)
                             {
-                                vReqTypeStatus = "Expense";
+                                vReqTypeName = "Expense";
                             }
                             else if (vReqType == (int)ExpFuelEnum.ReqType.Fuel)
                             {
-                                vReqTypeStatus = "Fuel";
+                                vReqTypeName = "Fuel";
                             }
                             else if (vReqType == (int)ExpFuelEnum.ReqType.PettyCash)
                             {
-                                vReqTypeStatus = "Petty Cash";
+                                vReqTypeName = "Petty Cash";
                             }
                             else if (vReqType == (int)ExpFuelEnum.ReqType.CarDetails)
                             {
-                                vReqTypeStatus = "Car Details";
+                                vReqTypeName = "Car Details";
                             }
                             else if (vReqType == (int)ExpFuelEnum.ReqType.BpNumber)
                             {
-                                vReqTypeStatus = "BP Number";
+                                vReqTypeName = "BP Number";
                             }
                             else if (vReqType == (int)ExpFuelEnum.ReqType.CreditCard)
                             {
-                                vReqTypeStatus = "Credit Card";
+                                vReqTypeName = "Credit Card";
                             }
 
                             XmlNode oReqType = oXmlDoc.CreateElement("ReqType");
-                            oReqType.InnerText = Convert.ToString(vReqTypeStatus);
+                            oReqType.InnerText = vReqTypeName;
                             oExpense.AppendChild(oReqType);
 
                             XmlNode oReqTypeId = oXmlDoc.CreateElement("ReqTypeId");
@@ -1054,7 +1054,7 @@ public partial class Exp_Manager
                             oExpense.AppendChild(oJobRoleId);
 
                             XmlNode oJobRoleName = oXmlDoc.CreateElement("JobRoleName");
-                            oJobRoleName.InnerText = Convert.ToString(vJobroleStatus);
+                            oJobRoleName.InnerText = vJobroleName;
                             oExpense.AppendChild(oJobRoleName);
                         }
                     }

@@ -242,7 +242,7 @@ namespace BeldeRix
                     // The value is converted to an integer before it is joined into the SQL text,
                     // so a non-numeric id throws rather than reaching the statement.
                     int pId = Convert.ToInt32(dr["product_id"]);
-                    string SelectQueryStr = "select * from product_images where product_id =" + Convert.ToInt32(pId) + ";";
+                    string SelectQueryStr = "select * from product_images where product_id =" + pId + ";";
                     objWEL.GetErrorMessage(SelectQueryStr, "SelectQuery2");
                 }
                 return true;
@@ -351,9 +351,8 @@ namespace BeldeRix
                             }
                         }
 
-                        string filePath = vFilepath;
                         // The bytes are written directly rather than saved through the package.
-                        File.WriteAllBytes(filePath, package.GetAsByteArray());
+                        File.WriteAllBytes(vFilepath, package.GetAsByteArray());
                         Console.WriteLine("Excel file created successfully!");
                     }
 
@@ -451,7 +450,7 @@ namespace BeldeRix
                     {
                         BPNum = Convert.ToString(dr1["Number"]);
                     }
-                    if (req_Type == 1)
+                    if (req_Type == (int)ExpFuelEnum.ReqType.Expense)
                     {
                         // ExpReportData returns the last row it wrote, or 0 on failure. The
                         // increment after the check then moves to the next free row.
@@ -521,7 +520,7 @@ namespace BeldeRix
 
                     if (cell.Value != null)
                     {
-                        double cellWidth = cell.Text.Length * Convert.ToDouble(1.2); // Approximate width per character
+                        double cellWidth = cell.Text.Length * 1.2; // Approximate width per character
 
                         if (cellWidth > maxWidth)
                         {
@@ -607,7 +606,7 @@ namespace BeldeRix
                         VATSTATUS = "GB001";
                     }
                     string DimensionDetail = "" ;
-                    if (reqType == 1)
+                    if (reqType == (int)ExpFuelEnum.ReqType.Expense)
                     {
                          DimensionDetail = "Expense";
                     }
@@ -637,7 +636,7 @@ namespace BeldeRix
                     worksheet.Cells[i, 14].Value = expFuelReqId;
                     // The batch-upload column holds the date the report was run, not the claim
                     // date.
-                    worksheet.Cells[i, 15].Value = Convert.ToDateTime(DateTime.Now).ToString("yyyyMMdd");
+                    worksheet.Cells[i, 15].Value = DateTime.Now.ToString("yyyyMMdd");
                     worksheet.Cells[i, 16].Value = "";
                     worksheet.Cells[i, 17].Value = "";
                     worksheet.Cells[i, 18].Value = "CCT";

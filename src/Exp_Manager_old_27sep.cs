@@ -57,13 +57,13 @@ namespace BeldeRix
                 }
                 if (FuelMast.Contains("Notes"))
                 {
-                    Json_Notes = FuelMast["Notes"].ToString() != null ? System.Convert.ToString(FuelMast["Notes"].ToString()) : "";
+                    Json_Notes = FuelMast["Notes"].ToString() != null ? FuelMast["Notes"].ToString() : "";
                 }
                 //----------
                 if (FuelMast.Contains("Items"))
                 {
                     //---------
-                    String Json_Items = FuelMast["Items"].ToString() != null ? System.Convert.ToString(FuelMast["Items"].ToString()) : "";
+                    String Json_Items = FuelMast["Items"].ToString() != null ? FuelMast["Items"].ToString() : "";
                     //---------
                     JsonArray InvoiceItems = JsonConvert.Import<JsonArray>(Json_Items);
 
@@ -84,7 +84,7 @@ namespace BeldeRix
                         Int32 Json_Car_id = 0;
                         Int32 Json_ItemFlag = 0;
                         DateTime Json_Item_Date = new DateTime(1900, 1, 1);
-                        DateTime NpginDate = new DateTime(1900, 1, 1);
+                        DateTime DefaultItemDate = new DateTime(1900, 1, 1);
                         //---------
                         if (InvItem.Contains("FuelDetId"))
                         {
@@ -96,7 +96,7 @@ namespace BeldeRix
                         }
                         if (InvItem.Contains("Doc"))
                         {
-                            Json_Doc = ((InvItem["Doc"].ToString() != null)) ? Convert.ToString(InvItem["Doc"].ToString()) : "";
+                            Json_Doc = ((InvItem["Doc"].ToString() != null)) ? InvItem["Doc"].ToString() : "";
                         }
                         if (InvItem.Contains("Amt"))
                         {
@@ -108,11 +108,11 @@ namespace BeldeRix
                         }
                         if (InvItem.Contains("DFrom"))
                         {
-                            Json_DFrom = ((InvItem["DFrom"].ToString() != null)) ? Convert.ToString(InvItem["DFrom"].ToString()) : "";
+                            Json_DFrom = ((InvItem["DFrom"].ToString() != null)) ? InvItem["DFrom"].ToString() : "";
                         }
                         if (InvItem.Contains("DTo"))
                         {
-                            Json_DTo = ((InvItem["DTo"].ToString() != null)) ? Convert.ToString(InvItem["DTo"].ToString()) : "";
+                            Json_DTo = ((InvItem["DTo"].ToString() != null)) ? InvItem["DTo"].ToString() : "";
                         }
                         if (InvItem.Contains("DTotal"))
                         {
@@ -132,7 +132,7 @@ namespace BeldeRix
                         }
                         if (InvItem.Contains("Date"))
                         {
-                            Json_Item_Date = InvItem["Date"].ToString() != "" ? Convert.ToDateTime(InvItem["Date"].ToString()) : NpginDate;
+                            Json_Item_Date = InvItem["Date"].ToString() != "" ? Convert.ToDateTime(InvItem["Date"].ToString()) : DefaultItemDate;
                         }
 
                         dtExpItems.Rows.Add(Json_FuelDetId, Json_Category, Json_DistFlag, Json_DFrom, Json_DTo, Json_DTotal, Json_Amt, Json_TravelType, Json_Car_id, Json_ItemFlag, Json_Doc, Json_Item_Date);
@@ -167,11 +167,11 @@ namespace BeldeRix
                     {
                         Int32 Fuel_DetId = Convert.ToInt32(dr["FuelDetId"].ToString());
                         Int32 Json_Category = Convert.ToInt32(dr["Category"].ToString());
-                        String Json_Doc = Convert.ToString(dr["FileName"].ToString());
+                        String Json_Doc = dr["FileName"].ToString();
                         Double Json_Amt = Convert.ToDouble(dr["Amt"].ToString());
                         Int32 Json_DistFlag = Convert.ToInt32(dr["DistFlag"].ToString());
-                        String Json_DFrom = Convert.ToString(dr["DFrom"].ToString());
-                        String Json_DTo = Convert.ToString(dr["DTo"].ToString());
+                        String Json_DFrom = dr["DFrom"].ToString();
+                        String Json_DTo = dr["DTo"].ToString();
                         //----------
                         Double Json_DTotal = Convert.ToDouble(dr["DTotal"].ToString());
                         Int32 Json_Car_id = Convert.ToInt32(dr["Car_id"].ToString());
@@ -179,7 +179,7 @@ namespace BeldeRix
                         Int32 Json_ItemFlag = Convert.ToInt32(dr["Flag"].ToString());
                         DateTime Json_Item_Date = Convert.ToDateTime(dr["FuelDate"].ToString());
                        
-                        if (Json_ItemFlag != 3)
+                        if (Json_ItemFlag != (int)EFlag.Delete)
                         {
                             vTotalAmt = vTotalAmt + Json_Amt;
                         }
@@ -225,11 +225,10 @@ namespace BeldeRix
                 Dictionary<string, object> dictionary = new Dictionary<string, object>();
                 dictionary.Add("Success", "1");
                 dictionary.Add("data", Output);
-                String FinalResult = giveJson(dictionary);
 
                 //****************************************
                 //-------finally return result
-                return FinalResult;
+                return giveJson(dictionary);
             }
             catch (Exception ex)
             {
@@ -284,7 +283,7 @@ namespace BeldeRix
                 Double vTotalAmt = 0;
                 if (ExpMast.Contains("Items"))
                 {
-                    String Json_Items = ExpMast["Items"].ToString() != null ? System.Convert.ToString(ExpMast["Items"].ToString()) : "";
+                    String Json_Items = ExpMast["Items"].ToString() != null ? ExpMast["Items"].ToString() : "";
                     JsonArray InvoiceItems = JsonConvert.Import<JsonArray>(Json_Items);
 
                     //add all records in one table for one invoice .
@@ -308,7 +307,7 @@ namespace BeldeRix
                         }
                         if (InvItem.Contains("Descr"))
                         {
-                            Json_Descr = ((InvItem["Descr"].ToString() != null)) ? Convert.ToString(InvItem["Descr"].ToString()) : "";
+                            Json_Descr = ((InvItem["Descr"].ToString() != null)) ? InvItem["Descr"].ToString() : "";
                         }
                         if (InvItem.Contains("Amt"))
                         {
@@ -328,7 +327,7 @@ namespace BeldeRix
                         }
                         if (InvItem.Contains("upload_file"))
                         {
-                            Json_upload_file = ((InvItem["upload_file"].ToString() != null)) ? Convert.ToString(InvItem["upload_file"].ToString()) : "";
+                            Json_upload_file = ((InvItem["upload_file"].ToString() != null)) ? InvItem["upload_file"].ToString() : "";
                         }
                         if (InvItem.Contains("RechargeTo"))
                         {
@@ -349,7 +348,7 @@ namespace BeldeRix
                         if (InvItem.Contains("isDocs"))
                         {
                             //final it will be String.
-                            Json_isDocs = System.Convert.ToString(InvItem["isDocs"].ToString());
+                            Json_isDocs = InvItem["isDocs"].ToString();
                             if (Json_isDocs == "")
                             {
                                 Json_isDocs = "0";
@@ -367,7 +366,7 @@ namespace BeldeRix
                 foreach (DataRow dr in dtExpItems.Rows)
                 {
                     Json_ItemId = ((dr["ItemId"].ToString() != "")) ? Convert.ToInt32(dr["ItemId"].ToString()) : 0;
-                    Json_Descr = ((dr["Descr"].ToString() != null)) ? Convert.ToString(dr["Descr"].ToString()) : "";
+                    Json_Descr = ((dr["Descr"].ToString() != null)) ? dr["Descr"].ToString() : "";
                     Json_Amt = ((dr["Amt"].ToString() != "")) ? Convert.ToDouble(dr["Amt"].ToString()) : 0;
                     
                     //----------
@@ -378,7 +377,7 @@ namespace BeldeRix
                     }
                     Json_VatAmt = ((dr["VatAmt"].ToString() != "")) ? Convert.ToDouble(dr["VatAmt"].ToString()) : 0;
                     Json_GrossAmt = ((dr["GrossAmt"].ToString() != "")) ? Convert.ToDouble(dr["GrossAmt"].ToString()) : 0;
-                    Json_upload_file = ((dr["Filename"].ToString() != null)) ? Convert.ToString(dr["Filename"].ToString()) : "";
+                    Json_upload_file = ((dr["Filename"].ToString() != null)) ? dr["Filename"].ToString() : "";
                     Json_Nil = ((dr["VatNil"].ToString() != "")) ? Convert.ToInt32(dr["VatNil"].ToString()) : 0;
                     Int32 vCategory = Convert.ToInt32(dr["ExpCateId"]);
                     Int32 vPayMtd = Convert.ToInt32(dr["PayMtd"]);
@@ -428,9 +427,8 @@ namespace BeldeRix
                 Dictionary<string, object> dictionary = new Dictionary<string, object>();
                 dictionary.Add("Success", "1");
                 dictionary.Add("data", Output);
-                String FinalResult = giveJson(dictionary);
                 //-------finally return result
-                return FinalResult;
+                return giveJson(dictionary);
             }
             catch (Exception ex)
             {
@@ -460,7 +458,7 @@ namespace BeldeRix
                         }
                     }
                     String vClaimTyp = "";
-                    if (vType == 1)
+                    if (vType == (int)ExpFuelEnum.ReqType.Expense)
                     {
                         vClaimTyp = "Expense";
                     }
