@@ -31,13 +31,13 @@ namespace BeldeRix
                 // The DateTime parameter is given a formatted string. The yyyy-MM-dd pattern keeps
                 // the text independent of the current culture's date order when it is converted
                 // back to a date.
-                cmdParams[0].Value = Convert.ToDateTime(vCurrDate).ToString("yyyy-MM-dd HH:mm:ss");
+                cmdParams[0].Value = vCurrDate.ToString("yyyy-MM-dd HH:mm:ss");
 
                 cmdParams[1] = new SqlParameter("@Amt", System.Data.SqlDbType.Decimal);
-                cmdParams[1].Value = Convert.ToDecimal(0);
+                cmdParams[1].Value = decimal.Zero;
 
                 cmdParams[2] = new SqlParameter("@Notes", System.Data.SqlDbType.NVarChar);
-                cmdParams[2].Value = Convert.ToString("");
+                cmdParams[2].Value = "";
 
                 cmdParams[3] = new SqlParameter("@UserId", System.Data.SqlDbType.BigInt);
                 cmdParams[3].Value = vUserId;
@@ -66,7 +66,7 @@ namespace BeldeRix
                 cmdParams[11] = new SqlParameter("@EffectiveFrom", System.Data.SqlDbType.DateTime);
                 // The record starts on the date part of vCurrDate. Any time of day is dropped
                 // here, although @Date above keeps it.
-                cmdParams[11].Value = Convert.ToDateTime(vCurrDate).ToString("yyyy-MM-dd");
+                cmdParams[11].Value = vCurrDate.ToString("yyyy-MM-dd");
 
                 cmdParams[12] = new SqlParameter("@EffectiveTo", System.Data.SqlDbType.DateTime);
                 // The end of the effective period is fixed at 2100-01-01, so a new record is
@@ -221,7 +221,7 @@ namespace BeldeRix
                 _SqlPrams[4].Value = vSortCode;
 
                 _SqlPrams[5] = new SqlParameter("@EffectiveFrom", System.Data.SqlDbType.DateTime);
-                _SqlPrams[5].Value = Convert.ToDateTime(vCurrDate).ToString("yyyy-MM-dd");
+                _SqlPrams[5].Value = vCurrDate.ToString("yyyy-MM-dd");
 
                 _SqlPrams[6] = new SqlParameter("@EffectiveTo", System.Data.SqlDbType.DateTime);
                 _SqlPrams[6].Value = Convert.ToDateTime("2100-01-1").ToString("yyyy-MM-dd");
@@ -293,7 +293,7 @@ namespace BeldeRix
                 _SqlPrams[0] = new SqlParameter("@Date", System.Data.SqlDbType.DateTime);
                 // The full time is kept, unlike the effective dates, which keep only the date
                 // part.
-                _SqlPrams[0].Value = Convert.ToDateTime(vDate).ToString("yyyy-MM-dd HH:mm:ss");
+                _SqlPrams[0].Value = vDate.ToString("yyyy-MM-dd HH:mm:ss");
 
 
                 _SqlPrams[1] = new SqlParameter("@description", System.Data.SqlDbType.NVarChar);
@@ -582,13 +582,13 @@ namespace BeldeRix
                 SqlParameter[] cmdParams = null;
                 int ActionStatus = -1;
                 string vReqTypeDesc = string.Empty;
-                if (vReqType == 1 || vReqType == 2)
+                if (vReqType == (int)ExpFuelEnum.ReqType.Expense || vReqType == (int)ExpFuelEnum.ReqType.PettyCash)
                 { vReqTypeDesc = "Expense"; }
-                else if (vReqType == 3)
+                else if (vReqType == (int)ExpFuelEnum.ReqType.Fuel)
                 { vReqTypeDesc = "Fuel"; }
-                else if (vReqType == 5)
+                else if (vReqType == (int)ExpFuelEnum.ReqType.BpNumber)
                 { vReqTypeDesc = "BP Number"; }
-                else if (vReqType == 6)
+                else if (vReqType == (int)ExpFuelEnum.ReqType.CreditCard)
                 { vReqTypeDesc = "Credit Card"; }
 
                 // The switch compares the description strings set above. Renaming one of those

@@ -430,10 +430,6 @@ namespace BeldeRix
                 int pId = 0;
                 string sql = "sp_StoreCarDetails";
 
-                // This DateTime is not passed to the stored procedure or used anywhere else in the
-                // method.
-                DateTime dt = new DateTime(1, 1, 1);
-
                 SqlParameter[] param = new SqlParameter[8];
                 param[0] = new SqlParameter("@CarId", SqlDbType.BigInt); param[0].Value = pCarId;
                 param[1] = new SqlParameter("@EmpId", SqlDbType.BigInt); param[1].Value = EmpId;

@@ -154,7 +154,7 @@ namespace BeldeRix
                 dt.Columns.Add("Access", typeof(int));                
                 // DateTime(1,1,1) is the default value of DateTime. It serves as the marker for
                 // "no date given".
-                DateTime lastjoinDate = new DateTime(0001, 01, 01);
+                DateTime vNoDate = new DateTime(0001, 01, 01);
                 string sp = "spAddExpenseDetails";
                 SqlParameter[] param = new SqlParameter[8];
                 lcon = ocSql.OpenDatabaseConnection();
@@ -167,7 +167,7 @@ namespace BeldeRix
                 // it as default and the procedure's own default applies. The same happens for null
                 // notes and file name and for zero flag, employee and type below. This means zero
                 // can never be passed as a real value here.
-                if (ExpDate.Date != lastjoinDate.Date)
+                if (ExpDate.Date != vNoDate.Date)
                     param[1].Value
                         = ExpDate.ToString("yyyy-MM-dd HH:mm:ss");
 
@@ -272,9 +272,8 @@ namespace BeldeRix
                 param[11].Value = vRechargeTo; 
 
                 param[12] = new SqlParameter("@Date", SqlDbType.DateTime);
-                // vExpDate is already a DateTime, so Convert.ToDateTime returns it unchanged. The
-                // string format keeps the date and the time to the second.
-                param[12].Value =Convert.ToDateTime( vExpDate).ToString("yyyy-MM-dd HH:mm:ss");
+                // The string format keeps the date and the time to the second.
+                param[12].Value =vExpDate.ToString("yyyy-MM-dd HH:mm:ss");
 
                 param[13] = new SqlParameter("@ExpFuelReqMAstId", SqlDbType.BigInt);
                 param[13].Value = vExpFuelReqMAstId;
@@ -397,13 +396,13 @@ namespace BeldeRix
                 dt.Columns.Add("Id", typeof(int));
                 dt.Columns.Add("Access", typeof(int));
                 string sp = "spAddFuelDetails";          
-                DateTime lastjoinDate = new DateTime(0001, 01, 01);
+                DateTime vNoDate = new DateTime(0001, 01, 01);
                 SqlParameter[] param = new SqlParameter[7];
                 param[0] = new SqlParameter("@Date", SqlDbType.DateTime);
                 // As in AddExpenseDetails, DateTime(1,1,1) means no date, and the parameter is
                 // sent as default. Unlike there, only the date part is sent here, so the time of
                 // day is dropped. For example, 5 March 2024 at 14:30 is sent as "2024-03-05".
-                if (ExpDate.Date != lastjoinDate.Date)
+                if (ExpDate.Date != vNoDate.Date)
                     param[0].Value
                         = ExpDate.ToString("yyyy-MM-dd");
 

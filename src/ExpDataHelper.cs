@@ -199,20 +199,20 @@ namespace BeldeRix
                 dt.Columns.Add("ActionByStatus");
 
                 string lstrSPName = "";
-                if (vReqType == 1 || vReqType == 2)
+                if (vReqType == (int)ExpFuelEnum.ReqType.Expense || vReqType == (int)ExpFuelEnum.ReqType.PettyCash)
                 {
                     lstrSPName = "sp_GetExpLastActionLog";
 
                 }
-                else if (vReqType == 3)
+                else if (vReqType == (int)ExpFuelEnum.ReqType.Fuel)
                 {
                     lstrSPName = "sp_GetFuelLastActionLog";
                 }
-                else if (vReqType == 5)
+                else if (vReqType == (int)ExpFuelEnum.ReqType.BpNumber)
                 {
                     lstrSPName = "sp_GetBPNoLastActionLog";
                 }
-                else if (vReqType == 6)
+                else if (vReqType == (int)ExpFuelEnum.ReqType.CreditCard)
                 {
                     lstrSPName = "sp_GetCreditCardLastActionLog";
                 }
