@@ -142,7 +142,6 @@ namespace BeldeRix
           */
         public bool DeleteCreditCardRequest(int pExpReqId)
         {
-            SqlConnection sqlConn = new SqlConnection();
             try
             {
                 //Clear Any Errors
@@ -155,8 +154,7 @@ namespace BeldeRix
                 htIn[0].Value = pExpReqId;
 
                 // This call is given a connection string, not an open connection, so the helper
-                // manages that connection itself. The local sqlConn is never used here and this
-                // method has no finally block.
+                // manages that connection itself.
                 ocSql.ExecuteNonQuery(ocSql.connString(), CommandType.StoredProcedure, spName, htIn);
 
                 // The result is true whenever the procedure runs without error, even if no row
@@ -323,7 +321,7 @@ namespace BeldeRix
                 htIn[11] = new SqlParameter("@Date", SqlDbType.DateTime);
                 // Unlike the date-only filters, this keeps the time to the second. For example,
                 // 2013-06-15 09:05:30 is sent in full.
-                htIn[11].Value = Convert.ToDateTime(vExpDate).ToString("yyyy-MM-dd HH:mm:ss");
+                htIn[11].Value = vExpDate.ToString("yyyy-MM-dd HH:mm:ss");
 
 
                 htIn[12] = new SqlParameter("@ExpFuelReqMAstId", SqlDbType.BigInt);
@@ -553,7 +551,7 @@ namespace BeldeRix
                 htIn[10].Value = vRechargeTo;
 
                 htIn[11] = new SqlParameter("@Date", SqlDbType.DateTime);
-                htIn[11].Value = Convert.ToDateTime(vExpDate).ToString("yyyy-MM-dd HH:mm:ss");
+                htIn[11].Value = vExpDate.ToString("yyyy-MM-dd HH:mm:ss");
 
                 htIn[12] = new SqlParameter("@ExpFuelReqMAstId", SqlDbType.BigInt);
                 htIn[12].Value = vExpFuelReqMAstId;
@@ -590,9 +588,6 @@ namespace BeldeRix
             {
                 //Clear Any Errors
                 ClearErrors();
-
-                // This table is never read, filled or returned.
-                DataTable dt = new DataTable();
 
                 string cmdText = "spStoreCreditCardActionLog";
 

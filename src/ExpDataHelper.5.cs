@@ -21,17 +21,17 @@ namespace BeldeRix
             try
             {
                 ClearErrors();
-                DataTable vEmpTable = new DataTable();
-                vEmpTable.Columns.Add("CateId");
-                vEmpTable.Columns.Add("CateName");
-                vEmpTable.Columns.Add("GLId");
-                vEmpTable.Columns.Add("GLCode");
-                vEmpTable.Columns.Add("PaymentId");
-                vEmpTable.Columns.Add("PaymentName");
-                vEmpTable.Columns.Add("CreatedBy");
-                vEmpTable.Columns.Add("CreatedOn", typeof(DateTime));
-                vEmpTable.Columns.Add("UpdatedBy");
-                vEmpTable.Columns.Add("UpdatedOn", typeof(DateTime));
+                DataTable vCategoryTable = new DataTable();
+                vCategoryTable.Columns.Add("CateId");
+                vCategoryTable.Columns.Add("CateName");
+                vCategoryTable.Columns.Add("GLId");
+                vCategoryTable.Columns.Add("GLCode");
+                vCategoryTable.Columns.Add("PaymentId");
+                vCategoryTable.Columns.Add("PaymentName");
+                vCategoryTable.Columns.Add("CreatedBy");
+                vCategoryTable.Columns.Add("CreatedOn", typeof(DateTime));
+                vCategoryTable.Columns.Add("UpdatedBy");
+                vCategoryTable.Columns.Add("UpdatedOn", typeof(DateTime));
 
                 String cStoreProc = String.Empty;
                 SqlParameter[] cParam = null;
@@ -88,7 +88,7 @@ namespace BeldeRix
                     // Column order must match the column definitions above, because Rows.Add fills
                     // by position. The date strings are converted back into the DateTime columns
                     // when the row is added.
-                    vEmpTable.Rows.Add(dr["Id"],dr["Name"], dr["GLID"],dr["GLCode"], dr["PayId"],
+                    vCategoryTable.Rows.Add(dr["Id"],dr["Name"], dr["GLID"],dr["GLCode"], dr["PayId"],
                    dr["PaymentMethod"],
                   (dr["FirstName"] + " " + dr["LastName"]), (Convert.ToDateTime(dr["CreatedOn"]).ToString("yyyy-MM-dd HH:mm:ss")), (lUpFirstName+" "+lUpLastName),
                   UpdatedOn.ToString("yyyy-MM-dd HH:mm:ss"));
@@ -96,7 +96,7 @@ namespace BeldeRix
                 // The reader is closed before returning so the connection can be released in the
                 // finally block.
                 dr.Close();
-                return vEmpTable;
+                return vCategoryTable;
             }
             catch (Exception ex)
             {
@@ -186,13 +186,13 @@ namespace BeldeRix
             {
                 ClearErrors();
                 ClearErrors();
-                DataTable vEmpTable = new DataTable();
-                vEmpTable.Columns.Add("CateId");
-                vEmpTable.Columns.Add("CateName");
-                vEmpTable.Columns.Add("CreatedBy");
-                vEmpTable.Columns.Add("CreatedOn", typeof(DateTime));
-                vEmpTable.Columns.Add("UpdatedBy");
-                vEmpTable.Columns.Add("UpdatedOn", typeof(DateTime));
+                DataTable vCategoryTable = new DataTable();
+                vCategoryTable.Columns.Add("CateId");
+                vCategoryTable.Columns.Add("CateName");
+                vCategoryTable.Columns.Add("CreatedBy");
+                vCategoryTable.Columns.Add("CreatedOn", typeof(DateTime));
+                vCategoryTable.Columns.Add("UpdatedBy");
+                vCategoryTable.Columns.Add("UpdatedOn", typeof(DateTime));
                 String cStoreProc = String.Empty;
                 SqlParameter[] cParam = null;
                 switch (vMode)
@@ -238,12 +238,12 @@ namespace BeldeRix
                         UpdatedOn =Convert.ToDateTime(dr["UpdatedOn"]);
                     }
                     // Six values in the order of the six columns defined above.
-                    vEmpTable.Rows.Add(dr["Id"], dr["Name"],
+                    vCategoryTable.Rows.Add(dr["Id"], dr["Name"],
                    (dr["FirstName"] + " " + dr["LastName"]), (Convert.ToDateTime(dr["CreatedOn"]).ToString("yyyy-MM-dd HH:mm:ss")), (lUpFirstName+" "+lUpLastName),
                    UpdatedOn.ToString("yyyy-MM-dd HH:mm:ss"));
                 }
                 dr.Close();
-                return vEmpTable;
+                return vCategoryTable;
             }
             catch (Exception ex)
             {
@@ -493,8 +493,7 @@ namespace BeldeRix
                 cParam[0] = new SqlParameter("@EmpId", SqlDbType.BigInt); cParam[0].Value = vEmpId;
                 cParam[1] = new SqlParameter("@ExpId", SqlDbType.BigInt); cParam[1].Value = vExpId;
 
-                Double Amt = Convert.ToDouble(ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cStoreProc, cParam));
-                return Amt;
+                return Convert.ToDouble(ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cStoreProc, cParam));
             }
             catch (Exception ex)
             {
@@ -753,13 +752,13 @@ namespace BeldeRix
             try
             {
                 ClearErrors();
-                DataTable vEmpTable = new DataTable();
-                vEmpTable.Columns.Add("VehTypeId");
-                vEmpTable.Columns.Add("VehType");
-                vEmpTable.Columns.Add("CreatedBy");
-                vEmpTable.Columns.Add("CreatedOn", typeof(DateTime));
-                vEmpTable.Columns.Add("UpdatedBy");
-                vEmpTable.Columns.Add("UpdatedOn", typeof(DateTime));
+                DataTable vVehTypeTable = new DataTable();
+                vVehTypeTable.Columns.Add("VehTypeId");
+                vVehTypeTable.Columns.Add("VehType");
+                vVehTypeTable.Columns.Add("CreatedBy");
+                vVehTypeTable.Columns.Add("CreatedOn", typeof(DateTime));
+                vVehTypeTable.Columns.Add("UpdatedBy");
+                vVehTypeTable.Columns.Add("UpdatedOn", typeof(DateTime));
 
                 String cStoreProc = String.Empty;
                 SqlParameter[] cParam = null;
@@ -807,12 +806,12 @@ namespace BeldeRix
                     {
                         UpdatedOn = Convert.ToDateTime(dr["UpdatedOn"]);
                     }
-                    vEmpTable.Rows.Add(dr["Id"], dr["Veh_Type"],
+                    vVehTypeTable.Rows.Add(dr["Id"], dr["Veh_Type"],
                   (dr["FirstName"] + " " + dr["LastName"]), (Convert.ToDateTime(dr["CreatedOn"]).ToString("yyyy-MM-dd HH:mm:ss")),
                   lUFirstName + " " + lULastName, UpdatedOn.ToString("yyyy-MM-dd HH:mm:ss"));
                 }
                 dr.Close();
-                return vEmpTable;
+                return vVehTypeTable;
             }
             catch (Exception ex)
             {

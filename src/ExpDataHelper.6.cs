@@ -618,10 +618,9 @@ namespace BeldeRix
                 cmdParms[2] = new SqlParameter("@ReqType", SqlDbType.TinyInt);
                 cmdParms[2].Value = vReqType;
                 cmdParms[3] = new SqlParameter("@Date", SqlDbType.DateTime);
-                // Convert.ToDateTime on a value that is already a DateTime returns it unchanged.
                 // The value is then sent as a string down to the second, so milliseconds are
                 // dropped.
-                cmdParms[3].Value = Convert.ToDateTime(vDate).ToString("yyyy-MM-dd HH:mm:ss");
+                cmdParms[3].Value = vDate.ToString("yyyy-MM-dd HH:mm:ss");
                 cmdParms[4] = new SqlParameter("@UserId", SqlDbType.BigInt);
                 cmdParms[4].Value = vUserId;
                 cmdParms[5] = new SqlParameter("@EmpId", SqlDbType.BigInt);
@@ -635,10 +634,8 @@ namespace BeldeRix
                 // The single value returned by the procedure is converted to int. A null or DBNull
                 // result becomes 0, and that matches the value returned on failure, so callers
                 // cannot tell the two apart.
-                int Price = Convert.ToInt32(ocSql.ExecuteScalar(ocSql.connString(), 
+                return Convert.ToInt32(ocSql.ExecuteScalar(ocSql.connString(), 
                     CommandType.StoredProcedure, vSpName, cmdParms));
-
-                return Price;
             }
             catch (Exception ex)
             {

@@ -510,9 +510,7 @@ namespace BeldeRix
                 cSqlParam[12].Value = vFileName;
 
                 // A null or DBNull result converts to 0 here, which looks the same as a failure.
-                int val = Convert.ToInt32(ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cStoreName, cSqlParam));
-
-                return val;
+                return Convert.ToInt32(ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cStoreName, cSqlParam));
             }
             catch (Exception ex)
             {
@@ -538,9 +536,7 @@ namespace BeldeRix
 
                 // A DBNull or null result becomes an empty string, the same value returned on
                 // failure.
-                string val = Convert.ToString(ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cStoreName, cSqlParam));
-
-                return val;
+                return Convert.ToString(ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cStoreName, cSqlParam));
             }
             catch (Exception ex)
             {
@@ -565,9 +561,7 @@ namespace BeldeRix
                 cSqlParam[0] = new SqlParameter("@FuelDetId", System.Data.SqlDbType.BigInt);
                 cSqlParam[0].Value = vFuelDetId;
 
-                double val = Convert.ToDouble(ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cStoreName, cSqlParam));
-
-                return val;
+                return Convert.ToDouble(ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cStoreName, cSqlParam));
 
             }
             catch (Exception ex)
