@@ -60,11 +60,11 @@ namespace BeldeRix
         }
 
         /// <summary>
-        /// Returns how many approval rules exist for this requester and type. Returns 0 on error.
+        /// Returns the id of the rule that already covers this requester and type, 0 if none or on error.
         /// </summary>
         public int CheckApprovalRulesExitsOrNot(int vRequestBy,int vType)
         {
-            int RuleCount = 0;
+            int vRuleId = 0;
             try
             {
                 ClearErrors();
@@ -79,8 +79,8 @@ namespace BeldeRix
                 // Convert.ToInt32 turns a DBNull into 0, so no rows reads the same as a count of
                 // zero. On an exception the result is also 0 and ErrorFlag is set, so callers have
                 // to check ErrorFlag to tell a failure apart from "no rule".
-                RuleCount = Convert.ToInt32(objSql.ExecuteScalar(objSql.connString(), CommandType.StoredProcedure, strSqlProcName, arrParam));
-                return RuleCount;
+                vRuleId = Convert.ToInt32(objSql.ExecuteScalar(objSql.connString(), CommandType.StoredProcedure, strSqlProcName, arrParam));
+                return vRuleId;
             }
             catch (Exception e)
             {
@@ -88,7 +88,7 @@ namespace BeldeRix
                 // This message carries the GetApprovalruleMasterId prefix, so a failure here can't
                 // be told apart in the log from a failure in that method.
                 this.vErrorLog = "GetApprovalruleMasterId DB: " + e.Message;
-                return RuleCount;
+                return vRuleId;
             }
         }
 

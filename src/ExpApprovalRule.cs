@@ -22,7 +22,7 @@ namespace BeldeRix
         private string vErrorLog;
         private int vAccountId;
 
-        private ExpApprovalDBHelper objAttRule;
+        private ExpApprovalDBHelper objExpApprDB;
         private clsComman objCommon;
         /// <summary>
         /// Read by both the date-format lookup and the date formatting in the search XML export, so
@@ -43,7 +43,7 @@ namespace BeldeRix
         public ExpApprovalRule(int AccountId)
         {
             this.vAccountId = AccountId;
-            this.objAttRule = new ExpApprovalDBHelper(AccountId);
+            this.objExpApprDB = new ExpApprovalDBHelper(AccountId);
             this.objCommon = new clsComman(AccountId);
         }
 
@@ -75,11 +75,11 @@ namespace BeldeRix
             try
             {
                 ClearErrors();
-                bool bResult = objAttRule.AddApprovalRuleMaster(vRuleName, vCrtBy, System.DateTime.Now, vType);
+                bool bResult = objExpApprDB.AddApprovalRuleMaster(vRuleName, vCrtBy, System.DateTime.Now, vType);
                 if (bResult == false)
                 {
-                    if (objAttRule.ErrorFlag == true)
-                        throw new Exception(objAttRule.ErrorLog);
+                    if (objExpApprDB.ErrorFlag == true)
+                        throw new Exception(objExpApprDB.ErrorLog);
                 }
                 return true;
             }
@@ -102,12 +102,12 @@ namespace BeldeRix
                 ClearErrors();
                 // The rule is looked up by name and type, so the id returned is the one matching
                 // both.
-                int bResult = objAttRule.GetApprovalruleMasterId(vRulename, vType);
-                if (bResult == 0)
+                int vRuleId = objExpApprDB.GetApprovalruleMasterId(vRulename, vType);
+                if (vRuleId == 0)
                 {
-                    throw new Exception(objAttRule.ErrorLog);
+                    throw new Exception(objExpApprDB.ErrorLog);
                 }
-                return bResult;
+                return vRuleId;
             }
             catch (Exception e)
             {
@@ -127,10 +127,10 @@ namespace BeldeRix
             try
             {
                 ClearErrors();
-                bool bResult = objAttRule.AddApproveRules(vRequestBy, vApprovedBy, vPriority, vRuleId);
+                bool bResult = objExpApprDB.AddApproveRules(vRequestBy, vApprovedBy, vPriority, vRuleId);
                 if (bResult == false)
                 {
-                    throw new Exception(objAttRule.ErrorLog);
+                    throw new Exception(objExpApprDB.ErrorLog);
                 }
                 return true;
 
@@ -152,14 +152,14 @@ namespace BeldeRix
             try
             {
                 ClearErrors();
-                bool bResult = objAttRule.CheckRequestBy(vRequestBy);
+                bool bResult = objExpApprDB.CheckRequestBy(vRequestBy);
                 if (bResult == false)
                 {
                     // A false result without the helper's error flag is an ordinary "not found",
                     // so it is returned as false and not treated as an error.
-                    if (objAttRule.ErrorFlag)
+                    if (objExpApprDB.ErrorFlag)
                     {
-                        throw new Exception(objAttRule.ErrorLog);
+                        throw new Exception(objExpApprDB.ErrorLog);
                     }
 
                     return false;
@@ -188,12 +188,12 @@ namespace BeldeRix
             try
             {
                 ClearErrors();
-                bool bResult = objAttRule.CheckApprovedBy(vJobRole);
+                bool bResult = objExpApprDB.CheckApprovedBy(vJobRole);
                 if (bResult == false)
                 {
-                    if (objAttRule.ErrorFlag)
+                    if (objExpApprDB.ErrorFlag)
                     {
-                        throw new Exception(objAttRule.ErrorLog);
+                        throw new Exception(objExpApprDB.ErrorLog);
                     }
 
                     return false;
@@ -224,12 +224,12 @@ namespace BeldeRix
                 ClearErrors();
                 // A non-zero value is the id of a rule that already exists for this requester and
                 // type. In that case nothing is written and "2" is returned.
-                int vRuleExits = objAttRule.CheckApprovalRulesExitsOrNot(vRequestBy, vType);
+                int vRuleExits = objExpApprDB.CheckApprovalRulesExitsOrNot(vRequestBy, vType);
                 if (vRuleExits == 0)
                 {
-                    if (objAttRule.ErrorFlag)
+                    if (objExpApprDB.ErrorFlag)
                     {
-                        throw new Exception(objAttRule.ErrorLog);
+                        throw new Exception(objExpApprDB.ErrorLog);
                     }
 
                 }
@@ -320,10 +320,10 @@ namespace BeldeRix
             try
             {
                 ClearErrors();
-                DataTable dt = objAttRule.PopulateApprovalRule();
+                DataTable dt = objExpApprDB.PopulateApprovalRule();
                 if (dt == null)
                 {
-                    throw new Exception(objAttRule.ErrorLog);
+                    throw new Exception(objExpApprDB.ErrorLog);
                 }
                 return dt;
             }
@@ -344,12 +344,12 @@ namespace BeldeRix
             try
             {
                 ClearErrors();
-                DataTable dt = objAttRule.PopulateApprovalRule();
+                DataTable dt = objExpApprDB.PopulateApprovalRule();
                 if (dt == null)
                 {
-                    if (objAttRule.ErrorFlag)
+                    if (objExpApprDB.ErrorFlag)
                     {
-                        throw new Exception(objAttRule.ErrorLog);
+                        throw new Exception(objExpApprDB.ErrorLog);
                     }
                     return true;
 
@@ -371,35 +371,35 @@ namespace BeldeRix
                 root.AppendChild(RecSet);
                 foreach (System.Data.DataRow dr in dt.Rows)
                 {
-                    XmlElement Id = doc.CreateElement("Rule");
+                    XmlElement Rule = doc.CreateElement("Rule");
 
-                    root.AppendChild(Id);
-                    XmlElement Id1 = doc.CreateElement("Id");
-                    Id1.InnerText = dr["Id"].ToString();
-                    Id.AppendChild(Id1);
+                    root.AppendChild(Rule);
+                    XmlElement Id = doc.CreateElement("Id");
+                    Id.InnerText = dr["Id"].ToString();
+                    Rule.AppendChild(Id);
 
                     XmlElement RuleName = doc.CreateElement("RuleName");
                     RuleName.InnerText = dr["RuleName"].ToString();
-                    Id.AppendChild(RuleName);
+                    Rule.AppendChild(RuleName);
 
                     XmlElement CreatedBy = doc.CreateElement("CreatedBy");
                     CreatedBy.InnerText = Convert.ToString(dr["CreatedBy"]);
-                    Id.AppendChild(CreatedBy);
+                    Rule.AppendChild(CreatedBy);
 
                     XmlElement CreatedOn = doc.CreateElement("CreatedOn");
                     // This export always uses a fixed day/month/year format. The search export
                     // further down formats dates using the user's locale instead.
                     CreatedOn.InnerText = Convert.ToDateTime(dr["CreatedOn"]).ToString("dd/MM/yyyy HH:mm:ss");
-                    Id.AppendChild(CreatedOn);
+                    Rule.AppendChild(CreatedOn);
 
                     XmlElement UpdatedBy = doc.CreateElement("UpdatedBy");
                     UpdatedBy.InnerText = Convert.ToString(dr["UpdatedBy"]);
-                    Id.AppendChild(UpdatedBy);
+                    Rule.AppendChild(UpdatedBy);
 
 
                     XmlElement UpdatedOn = doc.CreateElement("UpdatedOn");
                     UpdatedOn.InnerText = Convert.ToDateTime(dr["UpdatedOn"]).ToString("dd/MM/yyyy HH:mm:ss");
-                    Id.AppendChild(UpdatedOn);
+                    Rule.AppendChild(UpdatedOn);
 
 
                 }
@@ -428,17 +428,17 @@ namespace BeldeRix
                 Dictionary<string, string> ApproveRules = new Dictionary<string, string>();
                 string vApproveStr = "";
                 string reqSTr = "";
-                DataTable dt = objAttRule.GetRuleDetail(vRuleId);
-                DataTable dtrequest = objAttRule.GetExpRuleDetailApprovedBy(vRuleId);
+                DataTable dt = objExpApprDB.GetRuleDetail(vRuleId);
+                DataTable dtrequest = objExpApprDB.GetExpRuleDetailApprovedBy(vRuleId);
                 if (dtrequest == null)
                 {
-                    throw new Exception(objAttRule.ErrorLog);
+                    throw new Exception(objExpApprDB.ErrorLog);
 
                 }
                 if (dt == null)
                 {
 
-                    throw new Exception(objAttRule.ErrorLog);
+                    throw new Exception(objExpApprDB.ErrorLog);
 
                 }
                 // Priorities are renumbered from the first row's value. If that row has Priority
@@ -497,8 +497,7 @@ namespace BeldeRix
         /// </summary>
         private String giveJson(Object convertme)
         {
-            String jsonString = JsonConvert.ExportToString(convertme);
-            return jsonString;
+            return JsonConvert.ExportToString(convertme);
         }
         #endregion
         #region Update
@@ -512,15 +511,15 @@ namespace BeldeRix
                 ClearErrors();
                 // The master row is deleted before its details. If deleting the details fails, the
                 // master row is already gone and the method reports false.
-                bool bResult = objAttRule.DeleteApprovalRuleMaster(vRuleId);
+                bool bResult = objExpApprDB.DeleteApprovalRuleMaster(vRuleId);
                 if (bResult == false)
                 {
-                    throw new Exception(objAttRule.ErrorLog);
+                    throw new Exception(objExpApprDB.ErrorLog);
                 }
-                bool deleteRuleDetail = objAttRule.DeleteAllApprovalDetails(vRuleId);
+                bool deleteRuleDetail = objExpApprDB.DeleteAllApprovalDetails(vRuleId);
                 if (deleteRuleDetail == false)
                 {
-                    throw new Exception(objAttRule.ErrorLog);
+                    throw new Exception(objExpApprDB.ErrorLog);
                 }
                 return true;
 
@@ -542,12 +541,12 @@ namespace BeldeRix
             try
             {
                 ClearErrors();
-                int vRuleExits = objAttRule.CheckApprovalRulesExitsOrNot(vRequestBy, vType);
+                int vRuleExits = objExpApprDB.CheckApprovalRulesExitsOrNot(vRequestBy, vType);
                 if (vRuleExits == 0)
                 {
-                    if (objAttRule.ErrorFlag)
+                    if (objExpApprDB.ErrorFlag)
                     {
-                        throw new Exception(objAttRule.ErrorLog);
+                        throw new Exception(objExpApprDB.ErrorLog);
                     }
 
                 }
@@ -561,10 +560,10 @@ namespace BeldeRix
                     // name and requester changes below are skipped.
                     if (vApprovalString != "")
                     {
-                        DataTable dt = objAttRule.GetRuleDetail(vRuleId);
+                        DataTable dt = objExpApprDB.GetRuleDetail(vRuleId);
                         if (dt == null)
                         {
-                            throw new Exception(objAttRule.ErrorLog);
+                            throw new Exception(objExpApprDB.ErrorLog);
 
                         }
                         // The first detail row supplies the stored name and requester that the new
@@ -644,7 +643,7 @@ namespace BeldeRix
                         // UpdateApproveRuleMaster below.
                         if (vRuleName != vRuleNametemp)
                         {
-                            bool rulIns = AddLogApprovalRules(vRuleId, "Rule Name", Convert.ToString(vRuleNametemp), Convert.ToString(vRuleName), vUpdatedBy);
+                            bool rulIns = AddLogApprovalRules(vRuleId, "Rule Name", vRuleNametemp, vRuleName, vUpdatedBy);
                             if (rulIns == false)
                             {
                                 throw new Exception(vErrorLog);
@@ -677,10 +676,10 @@ namespace BeldeRix
                             {
                                 throw new Exception(vErrorLog);
                             }
-                            bool dResult = objAttRule.DeleteApprovedBy(tmpAppByDel);
+                            bool dResult = objExpApprDB.DeleteApprovedBy(tmpAppByDel);
                             if (dResult == false)
                             {
-                                throw new Exception(objAttRule.ErrorLog);
+                                throw new Exception(objExpApprDB.ErrorLog);
                             }
                         }
                     }
@@ -734,10 +733,10 @@ namespace BeldeRix
             try
             {
                 ClearErrors();
-                bool bResult = objAttRule.AddLogApprovalRules(vApproveRuleId, vType, vOldValue, vNewValue, vCreatedBy);
+                bool bResult = objExpApprDB.AddLogApprovalRules(vApproveRuleId, vType, vOldValue, vNewValue, vCreatedBy);
                 if (bResult == false)
                 {
-                    throw new Exception(objAttRule.ErrorLog);
+                    throw new Exception(objExpApprDB.ErrorLog);
                 }
                 return true;
 
@@ -754,10 +753,10 @@ namespace BeldeRix
             try
             {
                 ClearErrors();
-                bool bResult = objAttRule.UpdateApprovalRules(vRequestBy, vApprovedBy, vPriority, vRuleId);
+                bool bResult = objExpApprDB.UpdateApprovalRules(vRequestBy, vApprovedBy, vPriority, vRuleId);
                 if (bResult == false)
                 {
-                    throw new Exception(objAttRule.ErrorLog);
+                    throw new Exception(objExpApprDB.ErrorLog);
                 }
                 return true;
 
@@ -780,12 +779,12 @@ namespace BeldeRix
             {
                 ClearErrors();
                 // The update time is taken from the local clock here.
-                bool bResult = objAttRule.UpdateApproveRuleMaster(vRuleId, vRuleName, vUpdtBy, System.DateTime.Now, vType);
+                bool bResult = objExpApprDB.UpdateApproveRuleMaster(vRuleId, vRuleName, vUpdtBy, System.DateTime.Now, vType);
                 if (bResult == false)
                 {
 
-                    if (objAttRule.ErrorFlag == true)
-                        throw new Exception(objAttRule.ErrorLog);
+                    if (objExpApprDB.ErrorFlag == true)
+                        throw new Exception(objExpApprDB.ErrorLog);
                     return false;
                 }
                 else
@@ -807,10 +806,10 @@ namespace BeldeRix
             try
             {
                 ClearErrors();
-                bool bResult = objAttRule.UpdateApproveRuleRequestBy(vRuleId, vRequestBy);
+                bool bResult = objExpApprDB.UpdateApproveRuleRequestBy(vRuleId, vRequestBy);
                 if (bResult == false)
                 {
-                    throw new Exception(objAttRule.ErrorLog);
+                    throw new Exception(objExpApprDB.ErrorLog);
                 }
                 else
                 {
@@ -834,10 +833,10 @@ namespace BeldeRix
             try
             {
                 ClearErrors();
-                bool bResult = objAttRule.DeleteApprovalRules(vRequestBy, vApprovedBy, vRuleId);
+                bool bResult = objExpApprDB.DeleteApprovalRules(vRequestBy, vApprovedBy, vRuleId);
                 if (bResult == false)
                 {
-                    throw new Exception(objAttRule.ErrorLog);
+                    throw new Exception(objExpApprDB.ErrorLog);
                 }
                 return true;
 
@@ -859,10 +858,10 @@ namespace BeldeRix
             {
                 ClearErrors();
                 // The logged time is the current local time.
-                bool bResult = objAttRule.AddExpActionLog(vEmpId, vUserId, System.DateTime.Now, vActionStatus);
+                bool bResult = objExpApprDB.AddExpActionLog(vEmpId, vUserId, System.DateTime.Now, vActionStatus);
                 if (bResult == false)
                 {
-                    throw new Exception(objAttRule.ErrorLog);
+                    throw new Exception(objExpApprDB.ErrorLog);
                 }
                 return true;
             }
@@ -892,13 +891,13 @@ namespace BeldeRix
                 {
                     throw new Exception(objCommon.ErrorLog);
                 }
-                DataTable dt = objAttRule.PopulateApprovalRuleSearch(vTLAttApprId, vlimit, vMode, vSearchString, vOrderCol);
+                DataTable dt = objExpApprDB.PopulateApprovalRuleSearch(vTLAttApprId, vlimit, vMode, vSearchString, vOrderCol);
                 // No table and no error means the export succeeds without writing a file.
                 if (dt == null)
                 {
-                    if (objAttRule.ErrorFlag)
+                    if (objExpApprDB.ErrorFlag)
                     {
-                        throw new Exception(objAttRule.ErrorLog);
+                        throw new Exception(objExpApprDB.ErrorLog);
                     }
                     return true;
 
@@ -920,40 +919,38 @@ namespace BeldeRix
                 root.AppendChild(RecSet);
                 foreach (System.Data.DataRow dr in dt.Rows)
                 {
-                    XmlElement Id = doc.CreateElement("Rule");
-                    root.AppendChild(Id);
-                    XmlElement Id1 = doc.CreateElement("Id");
-                    Id1.InnerText = dr["Id"].ToString();
-                    Id.AppendChild(Id1);
+                    XmlElement Rule = doc.CreateElement("Rule");
+                    root.AppendChild(Rule);
+                    XmlElement Id = doc.CreateElement("Id");
+                    Id.InnerText = dr["Id"].ToString();
+                    Rule.AppendChild(Id);
 
                     XmlElement RuleName = doc.CreateElement("RuleName");
                     RuleName.InnerText = dr["RuleName"].ToString();
-                    Id.AppendChild(RuleName);
+                    Rule.AppendChild(RuleName);
 
                     XmlElement CreatedBy = doc.CreateElement("CreatedBy");
                     CreatedBy.InnerText = Convert.ToString(dr["CreatedBy"]);
-                    Id.AppendChild(CreatedBy);
+                    Rule.AppendChild(CreatedBy);
 
                     XmlElement CreatedOn = doc.CreateElement("CreatedOn");
-                    string vCreatedOn = dr["CreatedOn"].ToString();
                     // The value is converted to text and then parsed back, so Convert.ToDateTime
                     // uses the current culture to read it.
-                    CreatedOn.InnerText = objCommon.DisplayDateTimeFormate(vLocaleId,vDateFormate, Convert.ToDateTime(vCreatedOn));
-                    Id.AppendChild(CreatedOn);
+                    CreatedOn.InnerText = objCommon.DisplayDateTimeFormate(vLocaleId,vDateFormate, Convert.ToDateTime(dr["CreatedOn"].ToString()));
+                    Rule.AppendChild(CreatedOn);
 
                     XmlElement UpdatedBy = doc.CreateElement("UpdatedBy");
                     UpdatedBy.InnerText = Convert.ToString(dr["UpdatedBy"]);
-                    Id.AppendChild(UpdatedBy);
+                    Rule.AppendChild(UpdatedBy);
 
 
                     XmlElement UpdatedOn = doc.CreateElement("UpdatedOn");
-                    string vUpdatedOn = dr["UpdatedOn"].ToString();
-                    UpdatedOn.InnerText = objCommon.DisplayDateTimeFormate(vLocaleId,vDateFormate, Convert.ToDateTime(vUpdatedOn));
-                    Id.AppendChild(UpdatedOn);
+                    UpdatedOn.InnerText = objCommon.DisplayDateTimeFormate(vLocaleId,vDateFormate, Convert.ToDateTime(dr["UpdatedOn"].ToString()));
+                    Rule.AppendChild(UpdatedOn);
 
                     XmlElement Reqtype = doc.CreateElement("reqType");
                     Reqtype.InnerText = dr["Type"].ToString();
-                    Id.AppendChild(Reqtype);
+                    Rule.AppendChild(Reqtype);
 
 
                 }

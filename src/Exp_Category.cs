@@ -68,8 +68,7 @@ namespace BeldeRix
         {
             // Serializes through Jayrock, so a list of string dictionaries becomes a JSON array of
             // objects with the same keys.
-            var jsonString = Jayrock.Json.Conversion.JsonConvert.ExportToString(convertme);
-            return jsonString;
+            return Jayrock.Json.Conversion.JsonConvert.ExportToString(convertme);
         }
         #endregion
 
@@ -102,8 +101,8 @@ namespace BeldeRix
                 pi = xmldoc.CreateProcessingInstruction("xml-stylesheet", piText);
                 xmldoc.AppendChild(pi);
 
-                XmlElement nodeRentalMaster = xmldoc.CreateElement("ExpCategories");
-                xmldoc.AppendChild(nodeRentalMaster);
+                XmlElement nodeExpCategories = xmldoc.CreateElement("ExpCategories");
+                xmldoc.AppendChild(nodeExpCategories);
 
                 XmlElement subNode;
 
@@ -125,7 +124,7 @@ namespace BeldeRix
                         string pay_Name = Convert.ToString(dr["PaymentName"]);
 
                         XmlElement subRoot = xmldoc.CreateElement("Category");
-                        nodeRentalMaster.AppendChild(subRoot);
+                        nodeExpCategories.AppendChild(subRoot);
 
                         // Element names are what the stylesheet and client read. Renaming one
                         // breaks them even though the XML stays valid.
@@ -134,7 +133,7 @@ namespace BeldeRix
                         subRoot.AppendChild(subNode);
 
                         subNode = xmldoc.CreateElement("cat_name");
-                        subNode.InnerText = Convert.ToString(catName);
+                        subNode.InnerText = catName;
                         subRoot.AppendChild(subNode);
 
                         subNode = xmldoc.CreateElement("gl_id");
@@ -142,7 +141,7 @@ namespace BeldeRix
                         subRoot.AppendChild(subNode);
 
                         subNode = xmldoc.CreateElement("gl_code");
-                        subNode.InnerText = Convert.ToString(glCode);
+                        subNode.InnerText = glCode;
                         subRoot.AppendChild(subNode);
 
                         subNode = xmldoc.CreateElement("pay_id");
@@ -150,7 +149,7 @@ namespace BeldeRix
                         subRoot.AppendChild(subNode);
 
                         subNode = xmldoc.CreateElement("pay_name");
-                        subNode.InnerText = Convert.ToString(pay_Name);
+                        subNode.InnerText = pay_Name;
                         subRoot.AppendChild(subNode);
 
 
@@ -217,43 +216,43 @@ namespace BeldeRix
         {
             int flagVal = 0;
 
-            JsonObject JOTaxMaster = JsonConvert.Import<JsonObject>(pJson);
+            JsonObject JOCategory = JsonConvert.Import<JsonObject>(pJson);
 
-            if (JOTaxMaster.Contains("exp_cat_id"))
+            if (JOCategory.Contains("exp_cat_id"))
             {
                 // Only an empty string maps to 0. Text that is not a number throws a
                 // FormatException out of this method.
-                catId = ((object)JOTaxMaster["exp_cat_id"]).ToString() == "" ? 0 : Convert.ToInt32(((object)JOTaxMaster["exp_cat_id"]).ToString());
+                catId = JOCategory["exp_cat_id"].ToString() == "" ? 0 : Convert.ToInt32(JOCategory["exp_cat_id"].ToString());
             }
-            if (JOTaxMaster.Contains("exp_cat_name"))
+            if (JOCategory.Contains("exp_cat_name"))
             {
                 // ToString on the value never returns null here, so the null check never applies
                 // and the value is used as sent.
-                catName = ((object)JOTaxMaster["exp_cat_name"]).ToString() == null ? "" : Convert.ToString(((object)JOTaxMaster["exp_cat_name"]).ToString());
+                catName = JOCategory["exp_cat_name"].ToString() == null ? "" : JOCategory["exp_cat_name"].ToString();
             }
-            if (JOTaxMaster.Contains("gl_id"))
+            if (JOCategory.Contains("gl_id"))
             {
-                glId = ((object)JOTaxMaster["gl_id"]).ToString() == "" ? 0 : Convert.ToInt32(((object)JOTaxMaster["gl_id"]).ToString());
+                glId = JOCategory["gl_id"].ToString() == "" ? 0 : Convert.ToInt32(JOCategory["gl_id"].ToString());
             }
-            if (JOTaxMaster.Contains("gl_code"))
+            if (JOCategory.Contains("gl_code"))
             {
-                glCode = ((object)JOTaxMaster["gl_code"]).ToString() == null ? "" : Convert.ToString(((object)JOTaxMaster["gl_code"]).ToString());
+                glCode = JOCategory["gl_code"].ToString() == null ? "" : JOCategory["gl_code"].ToString();
             }
-            if (JOTaxMaster.Contains("pay_type_id"))
+            if (JOCategory.Contains("pay_type_id"))
             {
-                payTypeId = ((object)JOTaxMaster["pay_type_id"]).ToString() == "" ? 0 : Convert.ToInt32(((object)JOTaxMaster["pay_type_id"]).ToString());
+                payTypeId = JOCategory["pay_type_id"].ToString() == "" ? 0 : Convert.ToInt32(JOCategory["pay_type_id"].ToString());
             }
-            if (JOTaxMaster.Contains("exp_cat_type"))
+            if (JOCategory.Contains("exp_cat_type"))
             {
                 // The null check never applies, so an empty exp_cat_type throws rather than
                 // defaulting to 0.
-                cat_Type = ((object)JOTaxMaster["exp_cat_type"]).ToString() == null ? 0 : Convert.ToInt32(((object)JOTaxMaster["exp_cat_type"]).ToString());
+                cat_Type = JOCategory["exp_cat_type"].ToString() == null ? 0 : Convert.ToInt32(JOCategory["exp_cat_type"].ToString());
             }
-            if (JOTaxMaster.Contains("flag_cat"))
+            if (JOCategory.Contains("flag_cat"))
             {
                 // flag_cat selects the action: 1 add, 2 update, 3 delete. An absent or other value
                 // does nothing and returns false.
-                flagVal = ((object)JOTaxMaster["flag_cat"]).ToString() == null ? 0 : Convert.ToInt32(((object)JOTaxMaster["flag_cat"]).ToString());
+                flagVal = JOCategory["flag_cat"].ToString() == null ? 0 : Convert.ToInt32(JOCategory["flag_cat"].ToString());
             }
 
             bool outPut = false;
@@ -344,27 +343,27 @@ namespace BeldeRix
         /// <returns></returns>
         public string FilterCatAndPayById(string pJson)
         {
-            int flagVal = 0;
+            int vCatType = 0;
 
-            JsonObject JOTaxMaster = JsonConvert.Import<JsonObject>(pJson);
+            JsonObject JOCategory = JsonConvert.Import<JsonObject>(pJson);
 
             // catId and payTypeId are shared public fields. A key left out of this request reuses
             // the value from an earlier save or filter on the same instance.
-            if (JOTaxMaster.Contains("cat_id"))
+            if (JOCategory.Contains("cat_id"))
             {
-                catId = ((object)JOTaxMaster["cat_id"]).ToString() == "" ? 0 : Convert.ToInt32(((object)JOTaxMaster["cat_id"]).ToString());
+                catId = JOCategory["cat_id"].ToString() == "" ? 0 : Convert.ToInt32(JOCategory["cat_id"].ToString());
             }
-            if (JOTaxMaster.Contains("pay_id"))
+            if (JOCategory.Contains("pay_id"))
             {
-                payTypeId = ((object)JOTaxMaster["pay_id"]).ToString() == "" ? 0 : Convert.ToInt32(((object)JOTaxMaster["pay_id"]).ToString());
+                payTypeId = JOCategory["pay_id"].ToString() == "" ? 0 : Convert.ToInt32(JOCategory["pay_id"].ToString());
             }
-            if (JOTaxMaster.Contains("cat_type"))
+            if (JOCategory.Contains("cat_type"))
             {
                 // An empty cat_type throws, because the null check never applies. An absent key
                 // passes 0 to the query.
-                flagVal = ((object)JOTaxMaster["cat_type"]).ToString() == null ? 0 : Convert.ToInt32(((object)JOTaxMaster["cat_type"]).ToString());
+                vCatType = JOCategory["cat_type"].ToString() == null ? 0 : Convert.ToInt32(JOCategory["cat_type"].ToString());
             }
-            DataTable dt = ocExpDB.GetCatPayById(catId, payTypeId, flagVal);
+            DataTable dt = ocExpDB.GetCatPayById(catId, payTypeId, vCatType);
             if (dt == null)
             {
                 if (ocExpDB.ErrorFlag == true)

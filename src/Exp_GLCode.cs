@@ -80,8 +80,8 @@ namespace BeldeRix
                 XmlDeclaration xmldec = xmldoc.CreateXmlDeclaration("1.0", "utf-8", null);
                 xmldoc.AppendChild(xmldec);
 
-                XmlElement nodeRentalMaster = xmldoc.CreateElement("ExpenseCode");
-                xmldoc.AppendChild(nodeRentalMaster);
+                XmlElement nodeExpenseCode = xmldoc.CreateElement("ExpenseCode");
+                xmldoc.AppendChild(nodeExpenseCode);
 
                 // An empty result still saves a file holding only the ExpenseCode root.
                 if (dt.Rows.Count > 0)
@@ -98,7 +98,7 @@ namespace BeldeRix
 
 
                         XmlElement subRoot = xmldoc.CreateElement("ExpenseGLCode");
-                        nodeRentalMaster.AppendChild(subRoot);
+                        nodeExpenseCode.AppendChild(subRoot);
 
                         XmlElement subNode;
 
@@ -113,11 +113,11 @@ namespace BeldeRix
                         subRoot.AppendChild(subNode);
 
                         subNode = xmldoc.CreateElement("cat_name");
-                        subNode.InnerText = Convert.ToString(catName);
+                        subNode.InnerText = catName;
                         subRoot.AppendChild(subNode);
 
                         subNode = xmldoc.CreateElement("GL_Code");
-                        subNode.InnerText = Convert.ToString(gLCode);
+                        subNode.InnerText = gLCode;
                         subRoot.AppendChild(subNode);
                     }
                 }
@@ -181,29 +181,29 @@ namespace BeldeRix
         {
             int flagVal = 0;
 
-            JsonObject JOTaxMaster = JsonConvert.Import<JsonObject>(pJson);
+            JsonObject JOGLCode = JsonConvert.Import<JsonObject>(pJson);
 
-            if (JOTaxMaster.Contains("gl_id"))
+            if (JOGLCode.Contains("gl_id"))
             {
                 // Only an empty string maps to 0. Non-numeric text throws and is caught by
                 // SaveExpGLCodeMaster.
-                gLId = ((object)JOTaxMaster["gl_id"]).ToString() == "" ? 0 : Convert.ToInt32(((object)JOTaxMaster["gl_id"]).ToString());
+                gLId = JOGLCode["gl_id"].ToString() == "" ? 0 : Convert.ToInt32(JOGLCode["gl_id"].ToString());
             }
-            if (JOTaxMaster.Contains("cat_id"))
+            if (JOGLCode.Contains("cat_id"))
             {
-                catId = ((object)JOTaxMaster["cat_id"]).ToString() == "" ? 0 : Convert.ToInt32(((object)JOTaxMaster["cat_id"]).ToString());
+                catId = JOGLCode["cat_id"].ToString() == "" ? 0 : Convert.ToInt32(JOGLCode["cat_id"].ToString());
             }
-            if (JOTaxMaster.Contains("gl_code"))
+            if (JOGLCode.Contains("gl_code"))
             {
                 // ToString here never yields null, so the empty-string fallback never applies and
                 // the value is sent as given.
-                gLcode = ((object)JOTaxMaster["gl_code"]).ToString() == null ? "" : Convert.ToString(((object)JOTaxMaster["gl_code"]).ToString());
+                gLcode = JOGLCode["gl_code"].ToString() == null ? "" : JOGLCode["gl_code"].ToString();
             }
-            if (JOTaxMaster.Contains("flag_glCode"))
+            if (JOGLCode.Contains("flag_glCode"))
             {
                 // flag_glCode picks the action: 1 add, 2 update, 3 delete. Any other value, or an
                 // empty string, which throws, means no change is made.
-                flagVal = ((object)JOTaxMaster["flag_glCode"]).ToString() == null ? 0 : Convert.ToInt32(((object)JOTaxMaster["flag_glCode"]).ToString());
+                flagVal = JOGLCode["flag_glCode"].ToString() == null ? 0 : Convert.ToInt32(JOGLCode["flag_glCode"].ToString());
             }
 
             bool outPut = false;
