@@ -77,12 +77,12 @@ namespace BeldeRix
                 int vStatus = 0;
                 foreach (DataRow dr in dtStatus.Rows)
                 {
-                    if (vFlag != 5)
+                    if (vFlag != (int)enumApprovalStatus.Correction)
                     {
                         vStatus = Convert.ToInt32(dr["Status"]);
                     }
                 }
-                if (vStatus == 1 || vStatus == 2 || vStatus == 4)
+                if (vStatus == (int)Status.Approved || vStatus == (int)Status.Declined || vStatus == (int)Status.Reimbursed)
                 {
                     return -1;
                 }
@@ -90,7 +90,7 @@ namespace BeldeRix
                 DataTable dtApp = null;
                 DataTable dtActs = null;
                 int vUserPriority = -1;
-                if (vFlag != 5)
+                if (vFlag != (int)enumApprovalStatus.Correction)
                 {
                     dtApp = ocExpDBH.GetApproverEmpList(pEmpId, vType);
                     if (dtApp == null)
@@ -121,20 +121,20 @@ namespace BeldeRix
                     case 1:
                     case 2:
                         return SaveLines(jobval, vExpFuelReqMastId, vFlag, pEmpId, pUserId, vTempPath, vFilePath, vType, vAppWebFlag);
-                    case 3:
+                    case (int)enumApprovalStatus.Decline:
                         // Declined: logged and closed; nobody is told, as in the siblings.
                         if (!ocCCDBH.StoreCreditCardActionLog(pUserId, 2, vExpFuelReqMastId))
                         {
                             throw new Exception(ocCCDBH.ErrorLog);
                         }
-                        if (!ocExpDBH.UpdateExpFuelReqStatus(vExpFuelReqMastId, 2))
+                        if (!ocExpDBH.UpdateExpFuelReqStatus(vExpFuelReqMastId, (int)Status.Declined))
                         {
                             throw new Exception(ocExpDBH.ErrorLog);
                         }
                         return vExpFuelReqMastId;
-                    case 4:
+                    case (int)enumApprovalStatus.Approve:
                         return Approve(vExpFuelReqMastId, dtApp, dtActs, vUserPriority, pEmpId, pUserId, vType, vAppWebFlag);
-                    case 5:
+                    case (int)enumApprovalStatus.Correction:
                         // As Add_Exp.Correction: the request goes back to pending (keeping its
                         // date) under the id spUpdateExpFuelReqStatusType returns, and the lines
                         // are saved on it again. As in Add_BPNumber.UpdateBPNoDetailTab, the
@@ -234,7 +234,7 @@ namespace BeldeRix
             }
 
             // The status is set first: Add_Exp.AddNotification takes the notice text from it.
-            if (!ocExpDBH.UpdateExpFuelReqStatus(vExpFuelReqMastId, 1))
+            if (!ocExpDBH.UpdateExpFuelReqStatus(vExpFuelReqMastId, (int)Status.Approved))
             {
                 throw new Exception(ocExpDBH.ErrorLog);
             }
@@ -247,7 +247,7 @@ namespace BeldeRix
             {
                 throw new Exception(ocExpDBH.ErrorLog);
             }
-            string vBody = ocAddExp.NotiMailBody(cReqName, vDate, vType, decimal.Zero, 2);
+            string vBody = ocAddExp.NotiMailBody(cReqName, vDate, vType, decimal.Zero, (int)NotifyTypes.Approved);
             if (!ocAddExp.AddNotification(vExpFuelReqMastId, pUserId, pEmpId, vEmpName, vDate.ToString("dd/MM/yyyy"), 1, cReqName, vEmail,
                 "Approved " + cReqName + " request", vBody, vAppWebFlag, vExpFuelReqMastId, vType))
             {
@@ -279,7 +279,7 @@ namespace BeldeRix
             DateTime vDate;
             decimal vAmount;
             GetClaimInfo(vExpFuelReqMastId, out vEmpName, out vDate, out vAmount);
-            string vBody = ocAddExp.NotiMailBody(cReqName, vDate, vType, vAmount, 1);
+            string vBody = ocAddExp.NotiMailBody(cReqName, vDate, vType, vAmount, (int)NotifyTypes.New_request);
             foreach (DataRow dr in dt.Select("Priority=" + vPriority))
             {
                 if (!ocAddExp.AddNotification(vExpFuelReqMastId, pUserId, Convert.ToInt32(dr["EmployeeID"]), vEmpName, vDate.ToString("dd/MM/yyyy"), 0, cReqName,
@@ -337,13 +337,13 @@ namespace BeldeRix
             {
                 return;
             }
-            string destinationFilename = vFilePath + cAccountId + "\\" + pEmpId;
-            if (!Directory.Exists(destinationFilename))
+            string destinationFolder = vFilePath + cAccountId + "\\" + pEmpId;
+            if (!Directory.Exists(destinationFolder))
             {
-                Directory.CreateDirectory(destinationFilename);
+                Directory.CreateDirectory(destinationFolder);
             }
-            string fnldest = destinationFilename + @"\" + vDoc;
-            if (!Add_Exp.IsWithinFolder(destinationFilename, fnldest))
+            string fnldest = destinationFolder + @"\" + vDoc;
+            if (!Add_Exp.IsWithinFolder(destinationFolder, fnldest))
             {
                 throw new Exception("Invalid file name : " + vDoc);
             }

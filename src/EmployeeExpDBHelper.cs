@@ -206,8 +206,8 @@ namespace BeldeRix
             try
             {
                 ClearErrors();
-                DataTable dtExpType = new DataTable();
-                dtExpType.Columns.Add("FuelAmt");
+                DataTable dtFuel = new DataTable();
+                dtFuel.Columns.Add("FuelAmt");
            
                 string lsSqlSp = "spGetEmpFuel";
                 ocConn = ocSql.OpenDatabaseConnection();
@@ -220,12 +220,12 @@ namespace BeldeRix
                 SqlDataReader jrTrans = ocSql.ExecuteReader(ocConn, CommandType.StoredProcedure, lsSqlSp, Sprm);
                 while (jrTrans.Read())
                 {
-                    dtExpType.Rows.Add(new object[] {
+                    dtFuel.Rows.Add(new object[] {
                                                     jrTrans["Fuel_Amt"]
                                                     });
                 }
                 jrTrans.Close();
-                return dtExpType;
+                return dtFuel;
             }
             catch (Exception ex)
             {

@@ -202,8 +202,8 @@ namespace BeldeRix
 
                 // The access lookup overwrites cErrorFlag and cErrorLog, so this check reads the
                 // state it left behind.
-                bool blnAssetTabAccess = GetEmpTabAccessDetails(pTabName, pUserId);
-                if (blnAssetTabAccess == false)
+                bool blnTabAccessLoaded = GetEmpTabAccessDetails(pTabName, pUserId);
+                if (blnTabAccessLoaded == false)
                 {
                     if (cErrorFlag)
                     {
@@ -276,8 +276,7 @@ namespace BeldeRix
                     // processing continues.
                     if (!blnExpChk)
                     {
-                        bool blEFlag = ocEExDB.ErrorFlag;
-                        if (blEFlag)
+                        if (ocEExDB.ErrorFlag)
                         {
                             throw new Exception(ocEExDB.ErrorLog);
                         }
@@ -296,8 +295,7 @@ namespace BeldeRix
                     bool blnExpChk = ocEExDB.CheckEmpExpWithZero(pEmpId);
                     if (!blnExpChk)
                     {
-                        bool blEFlag = ocEExDB.ErrorFlag;
-                        if (blEFlag)
+                        if (ocEExDB.ErrorFlag)
                         {
                             throw new Exception(ocEExDB.ErrorLog);
                         }
@@ -344,12 +342,12 @@ namespace BeldeRix
             try
             {
                 ClearErrors();
-                DataTable dtLeaveTabAccess = GetTabAccessDetails(pTab, pUserId);
-                if (dtLeaveTabAccess == null)
+                DataTable dtTabAccess = GetTabAccessDetails(pTab, pUserId);
+                if (dtTabAccess == null)
                 {
                     throw new Exception(cErrorLog);
                 }
-                foreach (DataRow dr in dtLeaveTabAccess.Rows)
+                foreach (DataRow dr in dtTabAccess.Rows)
                 {
                     cAccess = Convert.ToInt32(dr["Access"].ToString());
                     cIsAdd = Convert.ToInt32(dr["IsAdd"].ToString());
@@ -402,8 +400,8 @@ namespace BeldeRix
             {
                 ClearErrors();
                 // Only the date part of each bound is passed; the time of day is dropped.
-                bool blnEmpInc = objEmpEx.StoreEmpExpCat(vEmpId, vExpCatId, vExpRate, vFromDate.Date, vToDate.Date,vCreatedBy);
-                if (!blnEmpInc)
+                bool blnExpCatStored = objEmpEx.StoreEmpExpCat(vEmpId, vExpCatId, vExpRate, vFromDate.Date, vToDate.Date,vCreatedBy);
+                if (!blnExpCatStored)
                 {
                     throw new Exception(objEmpEx.ErrorLog);
                 }
