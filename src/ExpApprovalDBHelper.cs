@@ -76,8 +76,8 @@ namespace BeldeRix
                 arrParam[1].Value = vType;
 
                 // The value is read from the first row's first column of the procedure's result.
-                // Convert.ToInt32 turns a DBNull into 0, so no rows reads the same as a count of
-                // zero. On an exception the result is also 0 and ErrorFlag is set, so callers have
+                // Convert.ToInt32 turns a DBNull into 0, so no rows reads the same as "no rule"
+                // (0). On an exception the result is also 0 and ErrorFlag is set, so callers have
                 // to check ErrorFlag to tell a failure apart from "no rule".
                 vRuleId = Convert.ToInt32(objSql.ExecuteScalar(objSql.connString(), CommandType.StoredProcedure, strSqlProcName, arrParam));
                 return vRuleId;

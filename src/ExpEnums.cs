@@ -33,15 +33,6 @@ namespace BeldeRix
         Approved = 2
     }
 
-    /// <summary>Request types as Add_Fuel names them: 1 Expense, 2 Petty Cash, 3 Fuel, 5 BP Number.</summary>
-    public enum ExpnMaster
-    {
-        Fuel = 1,
-        Travel_Others = 2,
-        Train = 3,
-        BPNumber = 5
-    }
-
     public enum AppWebFlag
     {
         WebApp = 1
