@@ -87,12 +87,12 @@ namespace BeldeRix
                 XmlElement root = ocGenXML.GetEmpHeaderElement(vEmpId, ref dom, pWidth, pTabMode);
                 dom.AppendChild(root);
 
-                XmlElement NeExpenseRoot = dom.CreateElement("ExpensesRoot");
-                root.AppendChild(NeExpenseRoot);               
+                XmlElement eleExpensesRoot = dom.CreateElement("ExpensesRoot");
+                root.AppendChild(eleExpensesRoot);               
 
                 XmlElement eleEmpId = dom.CreateElement("EmpId");
                 eleEmpId.InnerText = vEmpId.ToString();
-                NeExpenseRoot.AppendChild(eleEmpId);
+                eleExpensesRoot.AppendChild(eleEmpId);
                 DataTable dtExpType = ocEExDB.GetEmpExpense(vEmpId);
                 if (dtExpType == null)
                 {
@@ -107,22 +107,22 @@ namespace BeldeRix
                 {
                     XmlElement eleOFlag = dom.CreateElement("NodFlag");
                     eleOFlag.InnerText = "1";
-                    NeExpenseRoot.AppendChild(eleOFlag);
+                    eleExpensesRoot.AppendChild(eleOFlag);
 
                     XmlElement eleTotalOverall = dom.CreateElement("TotalOverall");
                     // Only the first ExpId 0 row is used if there are several.
                     eleTotalOverall.InnerText = Convert.ToString(drOther[0][3]);
-                    NeExpenseRoot.AppendChild(eleTotalOverall);
+                    eleExpensesRoot.AppendChild(eleTotalOverall);
                 }
                 else
                 {
                     XmlElement eleOFlag = dom.CreateElement("NodFlag");
                     eleOFlag.InnerText = "2";
-                    NeExpenseRoot.AppendChild(eleOFlag);
+                    eleExpensesRoot.AppendChild(eleOFlag);
 
                     XmlElement eleTotalOverall = dom.CreateElement("TotalOverall");
                     eleTotalOverall.InnerText = "0";
-                    NeExpenseRoot.AppendChild(eleTotalOverall);
+                    eleExpensesRoot.AppendChild(eleTotalOverall);
                 }
 
                 DataTable dtEmpExpDetails = ocEExDB.GetEmpExpDetails(vEmpId);
@@ -138,7 +138,7 @@ namespace BeldeRix
                 }
 
                 XmlElement eleExpenseLs = dom.CreateElement("Expenses");
-                NeExpenseRoot.AppendChild(eleExpenseLs);
+                eleExpensesRoot.AppendChild(eleExpenseLs);
                 // Categories with stored amounts come first. They are followed by the categories
                 // without one, which get ExpAmt 0, so together they cover every category once.
                 foreach (DataRow dr in dtEmpExpDetails.Rows)
@@ -188,7 +188,7 @@ namespace BeldeRix
                 {
                     XmlElement eleFuel = dom.CreateElement("Fuel");
                     eleFuel.InnerText = "0";
-                    NeExpenseRoot.AppendChild(eleFuel);
+                    eleExpensesRoot.AppendChild(eleFuel);
                 }
                 else
                 {
@@ -196,7 +196,7 @@ namespace BeldeRix
                     {
                         XmlElement eleFuel = dom.CreateElement("Fuel");
                         eleFuel.InnerText = Convert.ToString(dr["FuelAmt"]);
-                        NeExpenseRoot.AppendChild(eleFuel);
+                        eleExpensesRoot.AppendChild(eleFuel);
                     }
                 }
 

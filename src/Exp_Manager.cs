@@ -272,15 +272,15 @@ namespace BeldeRix
                     BranchName.InnerText = vBrName;
                     Data.AppendChild(BranchName); 
                     
-                    XmlElement Eac = xmldoc.CreateElement("AreaCode");
+                    XmlElement AreaCode = xmldoc.CreateElement("AreaCode");
      
-                    Eac.InnerText = vAreaCode;
-                    Data.AppendChild(Eac);
+                    AreaCode.InnerText = vAreaCode;
+                    Data.AppendChild(AreaCode);
 
-                    XmlElement Erc = xmldoc.CreateElement("RegionCode");
+                    XmlElement RegionCode = xmldoc.CreateElement("RegionCode");
            
-                    Erc.InnerText = vRegionCode;
-                    Data.AppendChild(Erc);
+                    RegionCode.InnerText = vRegionCode;
+                    Data.AppendChild(RegionCode);
                }
 
                 // Save overwrites any existing file at this path; if it throws, the file may be
