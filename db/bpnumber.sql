@@ -1,6 +1,6 @@
 -- =====================================================================================
 -- BPNUMBER: BP-number (bank details) requests, the employee's bank data, the approver's
--- BP grid and the BP-number CSV import (procedures.md, section BPNUMBER, 9 entries).
+-- BP grid and the BP-number CSV import.
 -- Conventions of tables.sql: parameter names = the SqlParameter names without '@', columns
 -- always alias-qualified, result columns named as the callers read them.
 --

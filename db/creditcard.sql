@@ -2,8 +2,8 @@
 -- CREDITCARD: credit-card statement lines imported from the card company's CSV
 -- (CreditCardStatement, the code's "CredCarMast" ids) and the claims employees make for them
 -- (request master ExpFuelReqMast, Req_Type 6, with lines CreditCardDetails and actions in
--- ActionLog, LogType 6) (procedures.md, section CREDITCARD, 13 entries; the section's
--- "Select Id From Employees Where Emp_Code=@EmpCode" is given SQL and needs no procedure).
+-- ActionLog, LogType 6). The code's "Select Id From Employees Where Emp_Code=@EmpCode" is
+-- given SQL and needs no procedure.
 -- Conventions of tables.sql: parameter names = the SqlParameter names without '@', columns
 -- always alias-qualified, result columns named as the callers read them.
 --

@@ -2,7 +2,7 @@
 -- EXPENSE: expense and petty-cash claims (request master ExpFuelReqMast shared by every
 -- request type, lines ExpItemDetails, their history ExpItemDetailsLog), approve / decline /
 -- correct, delete, grids, forms, correction notes, notice data, attachment file names,
--- documents and temporary images (procedures.md, section EXPENSE, 41 entries).
+-- documents and temporary images.
 -- Conventions of tables.sql: parameter names = the SqlParameter names without '@', columns
 -- always alias-qualified, result columns named as the callers read them.
 --

@@ -1,6 +1,6 @@
 -- =====================================================================================
 -- FUEL: fuel (mileage) claims and their lines, the employee's cars, expense settings,
--- fuel grids and forms (procedures.md, section FUEL, 22 entries).
+-- fuel grids and forms.
 --
 -- A fuel claim is an ExpFuelReqMast row with Req_Type 3 and FuelDetails lines.
 -- Approver actions go to ActionLog, LogType 3 (3 approved at ActionBy's level, 2 declined,

@@ -1,6 +1,6 @@
 -- =====================================================================================
 -- MASTERS: expense and fuel categories, payment methods, GL codes, vehicle types, request
--- types, branch dimensions and branch lists (procedures.md, section MASTERS, 26 entries).
+-- types, branch dimensions and branch lists.
 -- Conventions of tables.sql: parameter names = the SqlParameter names without '@', columns
 -- always alias-qualified, result columns named as the callers read them.
 --

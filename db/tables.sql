@@ -17,7 +17,7 @@
 --  * A parameter named like a column hides that column inside the body. So in every
 --    procedure body qualify every column with a table alias (e.Id, m.Status) and
 --    never rely on an unqualified column name.
---  * Result columns: return exactly the names procedures.md lists (reader look-ups
+--  * Result columns: return exactly the names the callers read (reader look-ups
 --    ignore case) with the types the callers read. INT columns come out as INT;
 --    COUNT(*), integer arithmetic and CAST(x AS INT/INTEGER/SIGNED) are all BIGINT
 --    in MariaDB. Where a caller reads an int-typed DataTable column or casts with

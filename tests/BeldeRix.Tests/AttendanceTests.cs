@@ -10,7 +10,7 @@ using Xunit;
 
 namespace BeldeRix.Tests
 {
-    // ATTENDANCE (jobs T1, T2): the break minutes charged to an employee on a date, and the upload
+    // ATTENDANCE: the break minutes charged to an employee on a date, and the upload
     // of a branch's worked shifts to the IQX stand-in (stubs/IQX, at the IQXWebURL setting).
     // Seed: tests/seed_attendance.sql (branch 9301, employees 9301-9304, March-April 2032).
     public class AttendanceTests

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace BeldeRix.Tests
 {
-    // BPNUMBER (jobs B1, B2): BP-number requests through the approval chain, bank data, the
+    // BPNUMBER: BP-number requests through the approval chain, bank data, the
     // approver's BP grid, and the BP-number CSV import. Seed: type-5 chain Staff -> Manager
     // (Priority 2: users 2, 5) -> Finance (Priority 1: user 1); staff claimants 3, 4, 6.
     public class BpNumberTests
@@ -105,10 +105,8 @@ namespace BeldeRix.Tests
             return path;
         }
 
-        // ---------------------------------------------------------------- B1
-
         [Fact]
-        public void B1_SubmitNotifiesFirstLevelAndIsListedInPendingGrid()
+        public void SubmitNotifiesFirstLevelAndIsListedInPendingGrid()
         {
             string bank = "Bank" + Num();
             int mails = Mails("emp2@example.test", "New BP Number request");
@@ -137,7 +135,7 @@ namespace BeldeRix.Tests
         }
 
         [Fact]
-        public void B1_ApprovalCompletesOnlyAfterTheWholeChain()
+        public void ApprovalCompletesOnlyAfterTheWholeChain()
         {
             string bank = "Bank" + Num(), bp = Num();
             int approvedMails = Mails("emp3@example.test", "Approved BP Number request");
@@ -172,7 +170,7 @@ namespace BeldeRix.Tests
         }
 
         [Fact]
-        public void B1_DeclineClosesTheRequest()
+        public void DeclineClosesTheRequest()
         {
             int id = Submit(6, "Bank" + Num());
             JObject r = Send(5, 6, id, 3);
@@ -183,7 +181,7 @@ namespace BeldeRix.Tests
         }
 
         [Fact]
-        public void B1_CorrectionUpdatesDetailsAndNotifiesFirstLevelAgain()
+        public void CorrectionUpdatesDetailsAndNotifiesFirstLevelAgain()
         {
             int id = Submit(4, "Bank" + Num());
             string bank = "Fixed" + Num();
@@ -200,7 +198,7 @@ namespace BeldeRix.Tests
         }
 
         [Fact]
-        public void B1_ClaimantCorrectionWithoutBpNumberIsSaved()
+        public void ClaimantCorrectionWithoutBpNumberIsSaved()
         {
             int id = Submit(6, "Bank" + Num());
             Assert.True(new Exp_Manager(1).StoreExpFuelCorrection(id, "Wrong account", 2, "BP Number"));
@@ -215,7 +213,7 @@ namespace BeldeRix.Tests
         }
 
         [Fact]
-        public void B1_GridTotalCountsTheListedRows()
+        public void GridTotalCountsTheListedRows()
         {
             Submit(4, "Bank" + Num());
             Directory.CreateDirectory(Dir);
@@ -226,7 +224,7 @@ namespace BeldeRix.Tests
         }
 
         [Fact]
-        public void B1_DeletedRequestLeavesTheGrid()
+        public void DeletedRequestLeavesTheGrid()
         {
             int id = Submit(6, "Bank" + Num());
             Assert.NotNull(Row(2, 0, id));
@@ -235,10 +233,8 @@ namespace BeldeRix.Tests
             Assert.Null(Row(2, 0, id));
         }
 
-        // ---------------------------------------------------------------- B2
-
         [Fact]
-        public void B2_CsvImportStoresEachEmployeesNumber()
+        public void CsvImportStoresEachEmployeesNumber()
         {
             string n2 = Num(), n5 = Num();
             Exp_Manager man = new Exp_Manager(1);
@@ -248,7 +244,7 @@ namespace BeldeRix.Tests
         }
 
         [Fact]
-        public void B2_WrongExtensionIsRefusedAndUnknownEmployeeIsSkipped()
+        public void WrongExtensionIsRefusedAndUnknownEmployeeIsSkipped()
         {
             string n = Num();
             Exp_Manager man = new Exp_Manager(1);

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace BeldeRix.Tests
 {
-    // CREDITCARD (jobs C1, C2): the card statement CSV import with its grids and form, and the
+    // CREDITCARD: the card statement CSV import with its grids and form, and the
     // claims employees make for statement lines. Seed: type-6 chain Staff -> Manager (Priority 2:
     // users 2, 5) -> Finance (Priority 1: user 1); staff claimants 3 (E003), 4 (E004).
     public class CreditCardTests
@@ -105,10 +105,8 @@ namespace BeldeRix.Tests
                 .Count(t => t.Contains(to) && t.Contains("Subject: " + subject));
         }
 
-        // ---------------------------------------------------------------- C1
-
         [Fact]
-        public void C1_ClaimCopiesReceiptClaimsTheLineAndNotifiesFirstLevel()
+        public void ClaimCopiesReceiptClaimsTheLineAndNotifiesFirstLevel()
         {
             string tag = Tag();
             int card = Statement("E003", 3, tag);
@@ -140,10 +138,8 @@ namespace BeldeRix.Tests
             Assert.Equal(mails + 1, Mails("emp2@example.test", "New Credit Card request"));
         }
 
-        // ---------------------------------------------------------------- C2
-
         [Fact]
-        public void C2_ImportedLineIsListedTakesAReceiptAndOpensInTheForm()
+        public void ImportedLineIsListedTakesAReceiptAndOpensInTheForm()
         {
             string tag = Tag();
             int card = Statement("E004", 4, tag);

@@ -135,7 +135,7 @@ namespace BeldeRix.Tests
         }
 
         [Fact]
-        public void E1_SubmitAndResubmitSaveClaimItemsAndAttachment()
+        public void SubmitAndResubmitSaveClaimItemsAndAttachment()
         {
             string date = NewDate(), file = "r" + Guid.NewGuid().ToString("N") + ".pdf";
             File.WriteAllText(Temp + "/" + file, "receipt");
@@ -170,7 +170,7 @@ namespace BeldeRix.Tests
         }
 
         [Fact]
-        public void E2_TwoApproversCompleteTheClaimInPriorityOrderWithNotices()
+        public void TwoApproversCompleteTheClaimInPriorityOrderWithNotices()
         {
             string date = NewDate();
             int id = SubmitOne(date, 75m);
@@ -236,7 +236,7 @@ namespace BeldeRix.Tests
         }
 
         [Fact]
-        public void E3_DeleteClaimAndLineAndRecordAttachmentName()
+        public void DeleteClaimAndLineAndRecordAttachmentName()
         {
             string date = NewDate();
             int id = Submit(date, 1, Item(date, 0, "Taxi", 10m, 1), Item(date, 0, "Bus", 5m, 1));
@@ -254,7 +254,7 @@ namespace BeldeRix.Tests
         }
 
         [Fact]
-        public void E4_SentBackForCorrectionListsNoteAndCorrectionRestartsTheChain()
+        public void SentBackForCorrectionListsNoteAndCorrectionRestartsTheChain()
         {
             string date = NewDate();
             int id = SubmitOne(date, 60m);
@@ -290,7 +290,7 @@ namespace BeldeRix.Tests
         }
 
         [Fact]
-        public void E5_ApproverGridsListTheClaim()
+        public void ApproverGridsListTheClaim()
         {
             string date = NewDate();
             int id = SubmitOne(date, 33m, 2);
@@ -305,7 +305,7 @@ namespace BeldeRix.Tests
         }
 
         [Fact]
-        public void E6_EmployeeGridsListOwnClaims()
+        public void EmployeeGridsListOwnClaims()
         {
             string date = NewDate();
             int id = SubmitOne(date, 21m);
@@ -331,7 +331,7 @@ namespace BeldeRix.Tests
         }
 
         [Fact]
-        public void E7_ClaimFormAndItemDetails()
+        public void ClaimFormAndItemDetails()
         {
             string date = NewDate();
             string[] r = Act(Emma, Emma, Json(0, date, 1, "claim.pdf", Item(date, 0, "Taxi", 14m, 1, "receipt1.pdf")));

@@ -186,7 +186,7 @@ namespace BeldeRix.Tests
             Assert.NotNull(form.SelectSingleNode("/Employees/FualData/CarDetails/CarDetail[CarId='" + car + "'][FuelType='Petrol']"));
             XmlNode detail = form.SelectSingleNode("/Employees/FualData/FuelsDetails/Details");
             Assert.Equal("5.55", detail["Amount"].InnerText);
-            // Slip 6: one FuelId (the type id) and the type name under FuelType.
+            // one FuelId (the type id) and the type name under FuelType.
             Assert.Equal("1", detail.SelectSingleNode("CarDetail/FuelId").InnerText);
             Assert.Single(detail.SelectNodes("CarDetail/FuelId").Cast<XmlNode>());
             Assert.Equal("Petrol", detail.SelectSingleNode("CarDetail/FuelType").InnerText);

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace BeldeRix.Tests
 {
-    // MASTERS (jobs M1 to M5): categories, payment methods, GL codes, vehicle types, request types,
+    // MASTERS: categories, payment methods, GL codes, vehicle types, request types,
     // branch dimensions. Seed: categories 1 Travel, 2 Meals (Personal Card), 3 Accommodation
     // (expense), 4 Business Mileage, 5 Personal Mileage (fuel); payment methods 1 Cash,
     // 2 Company Card, 3 Personal Card; branch 3 Leeds; users 1 Alice Admin, 2 Mark Manager.
@@ -81,7 +81,7 @@ namespace BeldeRix.Tests
         // ---------------------------------------------------------------- one test per job
 
         [Fact]
-        public void M1_CategorySavedFromJsonIsListedWithGlCodeAndPaymentMethod()
+        public void CategorySavedFromJsonIsListedWithGlCodeAndPaymentMethod()
         {
             string t = Tok();
             SaveCategory("{\"exp_cat_name\":\"" + t + "\",\"gl_code\":\"GL" + t + "\",\"pay_type_id\":\"2\",\"exp_cat_type\":\"2\",\"flag_cat\":\"1\"}");
@@ -100,7 +100,7 @@ namespace BeldeRix.Tests
         }
 
         [Fact]
-        public void M1_PaymentMethodListAndCategoryLookupAsJson()
+        public void PaymentMethodListAndCategoryLookupAsJson()
         {
             Exp_Category cat = new Exp_Category(1);
             JArray pays = JArray.Parse(cat.GetPaymentMastEntry());
@@ -118,7 +118,7 @@ namespace BeldeRix.Tests
         }
 
         [Fact]
-        public void M1_FuelCategoryStoredRenamedAndListed()
+        public void FuelCategoryStoredRenamedAndListed()
         {
             string t = Tok();
             Add_Fuel fuel = new Add_Fuel(1);
@@ -138,7 +138,7 @@ namespace BeldeRix.Tests
         }
 
         [Fact]
-        public void M2_GlCodeSavedFromJsonIsListedWithItsCategory()
+        public void GlCodeSavedFromJsonIsListedWithItsCategory()
         {
             string t = Tok();
             string catId = NewCategory("C" + t);
@@ -150,7 +150,7 @@ namespace BeldeRix.Tests
         }
 
         [Fact]
-        public void M3_VehicleTypeStoredRenamedAndListed()
+        public void VehicleTypeStoredRenamedAndListed()
         {
             string t = Tok();
             Exp_Manager man = new Exp_Manager(1);
@@ -167,7 +167,7 @@ namespace BeldeRix.Tests
         }
 
         [Fact]
-        public void M4_RequestTypesAsJsonAndXml()
+        public void RequestTypesAsJsonAndXml()
         {
             Exp_Manager man = new Exp_Manager(1);
             JObject json = JObject.Parse(man.GetRequestTypeMaster());
@@ -181,7 +181,7 @@ namespace BeldeRix.Tests
         }
 
         [Fact]
-        public void M5_BranchDimensionSavedFlaggedListedAndUpdated()
+        public void BranchDimensionSavedFlaggedListedAndUpdated()
         {
             Exp_Manager man = new Exp_Manager(1);
             string t = Tok();
